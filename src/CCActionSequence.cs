@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using MenuAssets;
 
 /// <summary>
 /// State for one queued action: a unit attack, a system action, or dialogue and scene changes. The

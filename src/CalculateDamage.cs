@@ -238,7 +238,7 @@ public static CCDamage GetDamagePerTile(ControllerTile targetTile, CCDamage dama
 static int AdjustedDamage(ControllerTile targetTile, CCDamage damage, ControllerUnit attackingUnit, CCAttack attack, bool isRegularAttack, MetaManagerBattleScene data)
   {
     // isPositionBasedAttack from the caller is passed on here as isRegularAttack.
-    var damageAmount = attack.GetDamage(data, attackingUnit.unit, isRegularAttack);
+    var damageAmount = attack.GetDamage(data, attackingUnit.unit, isRegularAttack, null, false);
     int adjustedDamage = damageAmount.value;
 
     if (targetTile.unitController == null)

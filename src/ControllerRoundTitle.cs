@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using csTools.Fast.Events;
 using TMPro;
 using UnityEngine.UI;
 

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using csTools.Fast.Events;
 using UnityEngine;
-using static PartyManager;
 
 public class ControllerSceneObjects : MonoBehaviour {
     public CSRoomTiles roomSize;

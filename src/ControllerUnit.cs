@@ -183,7 +183,7 @@ public class ControllerUnit : MonoBehaviour
         if (meta.managerSave.s.accountData.alwasyShowDamage && !this.IsForSale(meta)) { //Always Show when option is on
             this.hitPointBox.SetActive(true);
         } else if (show || currentHP < maxHP || unit.armor > 0) { //When option is off, only show when TP is on (map info) or information is important (armor, hp<max)
-            if (currentHP > 0 && (meta.managerAreas.GetCurrentEntity().entityType == CSMapEntity.Type.Battle || meta.managerAreas.GetCurrentEntity().entityType == CSMapEntity.Type.Normal)) { //Only show on battle room and cant attack
+            if (currentHP > 0 && (meta.managerAreas.GetCurrentEntity().entityType == CSMapEntity.Type.Battle || meta.managerAreas.GetCurrentEntity().entityType == CSMapEntity.Type.Empty)) { //Only show on battle room and cant attack
                 this.hitPointBox.SetActive(true);
             } else {
                 this.hitPointBox.SetActive(false);

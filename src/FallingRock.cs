@@ -54,7 +54,7 @@ public class FallingRock : MonoBehaviour
       animationSpriteRenderer.sprite = sprites[spriteNumber];
 
       if(FindObjectOfType<ManagerSound>() != null)
-        FindObjectOfType<ManagerSound>().PlaySFX(sfx);
+        FindObjectOfType<ManagerSound>().PlaySFX(sfx, 1f, 1f, 1f);
     }
 
     void Animate()

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using MyBox;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -77,7 +76,7 @@ public class ManagerDebugMenu : MonoBehaviour
         var titleScreenMenu = FindObjectOfType<ControllerTitleScreenMenu>();
         titleScreenMenu.StartNewGame();
 
-        StartingData sd = meta.GetStartingData();
+        CSStartingData sd = meta.GetStartingData();
 
         foreach (CSUnitData startingUnit in sd.unlockedUnits)
         {

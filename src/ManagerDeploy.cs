@@ -881,7 +881,7 @@ public class ManagerDeploy : MonoBehaviour
         CCAttack spellAttack = deployEntity.deployingSpell.GetSpell().attack;
         ControllerUnit champion = ManagerBoardInfo.GetChampionUnit(data);
         CCAttacking attacking = new CCAttacking(deployEntity.deployingSpell.GetSpell().dataID, data.tiles[gridLocation[0], gridLocation[1]], champion.GetLastTileOccupied(data), champion, spellAttack);
-        CCActionSequence actionSequence = new CCActionSequence(new CCAttacking[] { attacking });
+        CCActionSequence actionSequence = new CCActionSequence(attacking);
         data.managerActionQueue.AddActionSequence(actionSequence, false);
 
         deployEntity.deployingSpell.ReduceSpellCasts();

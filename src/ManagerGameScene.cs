@@ -5,11 +5,8 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.EventSystems;
 using System.Linq;
-using Gods.Steam;
 using UnityEngine.UI;
 using UnityEngine.Analytics;
-using Unity.Analytics;
-using Unity.Analytics.StandardEvents;
 
 public class ManagerGameScene : MonoBehaviour
 {

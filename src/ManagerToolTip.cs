@@ -11,7 +11,7 @@ public class ManagerToolTip : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Only the Link format fills text; any other format logs an error and shows an empty tooltip.
+	/// Only the TitleAndText format fills text; any other format logs an error and shows an empty tooltip.
 	/// </summary>
 	public void UpdateToolTip(CCToolTipData toolTipData)
 	{
@@ -20,7 +20,7 @@ public class ManagerToolTip : MonoBehaviour
 		string text = "";
 		switch (toolTipData.toolTipFormat)
 		{
-		case CCToolTipData.ToolTipFormat.Link:
+		case CCToolTipData.ToolTipFormat.TitleAndText:
 			text = FormatToolTipLink(toolTipData);
 			break;
 		default:

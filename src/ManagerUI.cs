@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using MyBox;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -284,14 +283,14 @@ public class ManagerUI : MonoBehaviour
     }
 
     /// <summary>
-    /// The unit list is rebuilt in planning or undefined phases, or when empty; in other phases the
+    /// The unit list is rebuilt in planning or pre-battle phases, or when empty; in other phases the
     /// existing turn order is kept.
     /// </summary>
     public void ShowAttackOrder()
     {
         Highlight.ClearText(data.tiles);
 
-        if (data.managerTurn.GetPhase() == ManagerTurn.Phase.PlanningPhase || data.managerTurn.GetPhase() == ManagerTurn.Phase.Undefined ||
+        if (data.managerTurn.GetPhase() == ManagerTurn.Phase.PlanningPhase || data.managerTurn.GetPhase() == ManagerTurn.Phase.PreBattle ||
             data.managerTurn.GetUnitList().Count == 0)
             data.managerTurn.ResetUnitList();
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using MyBox;
 using UnityEngine;
 using UnityEngine.UI;
 

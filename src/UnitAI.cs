@@ -192,7 +192,7 @@ public class UnitAI : MonoBehaviour
             // special attacks fail silently.
             if (attackData != null && 
                 unitAICall.attackType == CCBattleTrigger.AttackType.PositionBased &&
-                attackData.attackType == CCAttack.AttackType.RegularAttack)
+                attackData.attackType == CSAttack.AttackType.Attack)
             {
                 data.managerBattleSceneActions.SpawnRisingTextString(attackingUnitController.unitObj.transform.position,
                     data.managerLocalization.GetString("NoTargets"), 

@@ -283,7 +283,7 @@ public class ValidateAttack : MonoBehaviour
 			return suitableTiles;
 		}
 
-		if(attack.attackPreferenceStatusEffect != CSStatusEffect.Type.None)
+		if(attack.attackPreferenceStatusEffect != CSStatusEffect.Effect.None)
 		{
 			if(!enemyChampion.unit.UnitHasStatusEffect(attack.attackPreferenceStatusEffect))
 			{
@@ -430,7 +430,7 @@ public class ValidateAttack : MonoBehaviour
 
 		public static bool ValidateAttackPreferenceTileEffect(ControllerTile targetTile, ControllerTile attackerTile, ControllerUnit attackingUnit, CCAttack attack, MetaManagerBattleScene data)
 		{
-			if(attack.attackPreferenceTileEffect == CSTileEffect.EffectType.None)
+			if(attack.attackPreferenceTileEffect == CSTileEffect.TileEffect.None)
 			{
 				// if the preference is none we don't need this check
 				return true;
@@ -514,7 +514,7 @@ public class ValidateAttack : MonoBehaviour
 		
 		public static bool ValidateAttackPreferenceStatusEffect(ControllerTile targetTile, ControllerTile attackerTile, ControllerUnit attackingUnit, CCAttack attack, MetaManagerBattleScene data)
 		{
-			if(attack.attackPreferenceStatusEffect == CSStatusEffect.Type.None)
+			if(attack.attackPreferenceStatusEffect == CSStatusEffect.Effect.None)
 			{
 				// none is always true
 				return true;

@@ -78,7 +78,7 @@ public class ValidateUnitData : MonoBehaviour
 			result.AddReason(String.Format("<color=red> - </color> Upgraded unit has less HP!", unitData.GetLocID()));
 		}
 
-		if (unitData.GetAttackLocation() == CSUnitData.AttackLocation.NoLocation)
+		if (unitData.GetAttackLocation() == CSUnitData.AttackLocation.None)
 		{
 			result.isValid = false;
 			result.AddReason(String.Format("<color=red> - </color> The unit has no attack location ({0})!", unitData.GetLocID()));
@@ -98,7 +98,7 @@ public class ValidateUnitData : MonoBehaviour
 
 		foreach (CCBattleTrigger trigger in unitData.GetBattleTriggers())
 		{
-			if (trigger.GetEffectType() == CCBattleTrigger.EffectType.CastAttackOfNeighbour)
+			if (trigger.GetEffectType() == CCBattleTrigger.EffectType.CastSpecialAttack)
 			{
 				if (trigger.GetCastAttack() == null)
 				{

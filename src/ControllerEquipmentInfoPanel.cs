@@ -1,0 +1,12 @@
+// PLACEHOLDER: signatures only, until the real class lands.
+using System;
+using System.Collections.Generic;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Experimental.Rendering.Universal;
+using UnityEngine.UI;
+
+public class ControllerEquipmentInfoPanel : MonoBehaviour
+{
+	public void SetPanelInfo(ControllerTile tile, ControllerTile deployNewTile, MetaManagerBattleScene data) { }
+}

@@ -1,0 +1,13 @@
+// PLACEHOLDER: signatures only, until the real class lands.
+using System;
+using System.Collections.Generic;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Experimental.Rendering.Universal;
+using UnityEngine.UI;
+
+public class ControllerObjectives : MonoBehaviour
+{
+	public void HidePanel() { }
+	public void ShowPanel(MetaManagerBattleScene data) { }
+}
