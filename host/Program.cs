@@ -145,10 +145,11 @@ public static class Program
 		return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
 	}
 
-	/// <summary>The text of every active text component, with its object's name.</summary>
+	/// <summary>The text of every active text component (TextMesh Pro and UI), with its object's name.</summary>
 	public static string Show()
 	{
-		return string.Concat(UnityEngine.Object.FindObjectsOfType<TMP_Text>().Where(t => t.enabled && t.text.Trim() != "")
-			.Select(t => t.name + ": " + t.text.Replace("\n", " / ") + "\n")) + "--\n";
+		IEnumerable<(string name, string text)> texts = UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Graphic>().Where(g => g.enabled)
+			.Select(g => (g.name, (g as TMP_Text)?.text ?? (g as UnityEngine.UI.Text)?.text)).Where(t => !string.IsNullOrWhiteSpace(t.Item2));
+		return string.Concat(texts.Select(t => t.name + ": " + t.text.Replace("\n", " / ") + "\n")) + "--\n";
 	}
 }

@@ -47,6 +47,10 @@ namespace UnityEngine
 			{
 				return Element(element) == null && IsSerializable(element);
 			}
+			if (type.IsArray)
+			{
+				return false;
+			}
 			return type.IsDefined(typeof(SerializableAttribute), false) && !type.IsAbstract && !typeof(Delegate).IsAssignableFrom(type)
 				&& !(type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Dictionary<,>));
 		}
