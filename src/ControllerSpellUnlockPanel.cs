@@ -55,7 +55,7 @@ public class ControllerSpellUnlockPanel : MonoBehaviour
 	/// </summary>
 	public void ChooseRelic(int index)
 	{
-		if (!panelObj.activeSelf || index < 0 || index >= relicChoices.Count || index >= choiceObjs.Count)
+		if (!panelObj.activeSelf || index < 0 || index >= relicChoices.Count)
 		{
 			return;
 		}
