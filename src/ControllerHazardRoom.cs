@@ -1,13 +1,37 @@
-// PLACEHOLDER: signatures only, until the real class lands.
-using System;
-using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Experimental.Rendering.Universal;
 using UnityEngine.UI;
 
+/// <summary>
+/// Panel describing the hazard chosen for a battle room.
+/// </summary>
 public class ControllerHazardRoom : MonoBehaviour
 {
-	public void SetPanel(CSHazardRoom hazardRoom, MetaManagerBattleScene data) { }
-	public void HidePanel() { }
+	public GameObject panelObj;
+
+	public TextMeshProUGUI title;
+
+	public TextMeshProUGUI description;
+
+	public Image image;
+
+	/// <summary>
+	/// Also places the hazard's decoration, if it has one, in the room.
+	/// </summary>
+	public void SetPanel(CSHazardRoom hazard, MetaManagerBattleScene data)
+	{
+		panelObj.SetActive(true);
+		title.text = data.managerLocalization.GetString(hazard.GetTitleLocID()).ToUpper();
+		description.text = data.managerLocalization.GetString(hazard.GetDescriptionLocID());
+		image.sprite = hazard.image;
+		if (hazard.decorationObj != null)
+		{
+			Instantiate(hazard.decorationObj);
+		}
+	}
+
+	public void HidePanel()
+	{
+		panelObj.SetActive(false);
+	}
 }

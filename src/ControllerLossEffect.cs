@@ -1,12 +1,21 @@
-// PLACEHOLDER: signatures only, until the real class lands.
-using System;
-using System.Collections.Generic;
-using TMPro;
 using UnityEngine;
-using UnityEngine.Experimental.Rendering.Universal;
-using UnityEngine.UI;
 
+/// <summary>
+/// A burst that grows out of the champion when it dies.
+/// </summary>
 public class ControllerLossEffect : MonoBehaviour
 {
-	public void TriggerLossEffect(ControllerUnit unit) { }
+	public GameObject effectObj;
+
+	public float effectScale = 10f;
+
+	public float effectTime = 1f;
+
+	public void TriggerLossEffect(ControllerUnit unit)
+	{
+		effectObj.SetActive(true);
+		effectObj.transform.position = unit.transform.position;
+		effectObj.transform.localScale = Vector3.zero;
+		LeanTween.scale(effectObj, Vector3.one * effectScale, effectTime).setEaseOutQuint();
+	}
 }

@@ -1,18 +1,24 @@
-// PLACEHOLDER: signatures only, until the real class lands.
-using System;
-using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Experimental.Rendering.Universal;
 using UnityEngine.UI;
 
+/// <summary>
+/// One objective line: its data and the widgets that show it. ControllerObjectives fills it,
+/// ManagerBonusObjectives colours it and ControllerRoundTitle reveals it after a win.
+/// </summary>
 public class ControllerObjective : MonoBehaviour
 {
 	public CSBonusObjective bonusObjective;
+
 	public TextMeshProUGUI objectiveDescription;
+
 	public TextMeshProUGUI goldAmount;
+
 	public Image image;
+
 	public Image backgroundImage;
+
 	public ParticleSystem particleSystemGood;
+
 	public ParticleSystem particleSystemBad;
 }

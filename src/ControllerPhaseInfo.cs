@@ -1,13 +1,26 @@
-// PLACEHOLDER: signatures only, until the real class lands.
-using System;
-using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Experimental.Rendering.Universal;
-using UnityEngine.UI;
 
+/// <summary>
+/// Panel naming the current phase (planning, battle, victory...) with a short description.
+/// </summary>
 public class ControllerPhaseInfo : MonoBehaviour
 {
-	public void SetPhase(string titleLocID, string descriptionLocID, MetaManagerBattleScene data) { }
-	public void HidePhase() { }
+	public GameObject panelObj;
+
+	public TextMeshProUGUI title;
+
+	public TextMeshProUGUI description;
+
+	public void SetPhase(string titleLocID, string descriptionLocID, MetaManagerBattleScene data)
+	{
+		panelObj.SetActive(true);
+		title.text = data.managerLocalization.GetString(titleLocID).ToUpper();
+		description.text = data.managerLocalization.GetString(descriptionLocID);
+	}
+
+	public void HidePhase()
+	{
+		panelObj.SetActive(false);
+	}
 }

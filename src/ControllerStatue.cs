@@ -1,12 +1,17 @@
-// PLACEHOLDER: signatures only, until the real class lands.
-using System;
-using System.Collections.Generic;
-using TMPro;
 using UnityEngine;
-using UnityEngine.Experimental.Rendering.Universal;
-using UnityEngine.UI;
 
+/// <summary>
+/// A statue in a room's scenery that takes the look of a unit.
+/// </summary>
 public class ControllerStatue : MonoBehaviour
 {
-	public void SetBossStatue(CCUnit bossUnit, MetaManagerBattleScene data) { }
+	public SpriteRenderer statueSprite;
+
+	/// <summary>
+	/// Takes the look of the boss of the current dungeon room.
+	/// </summary>
+	public void SetBossStatue(CCUnit bossUnit, MetaManagerBattleScene data)
+	{
+		statueSprite.sprite = bossUnit.GetSprites()[0];
+	}
 }

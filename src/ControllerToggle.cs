@@ -1,11 +1,9 @@
-// PLACEHOLDER: signatures only, until the real class lands.
-using System;
-using System.Collections.Generic;
-using TMPro;
 using UnityEngine;
-using UnityEngine.Experimental.Rendering.Universal;
 using UnityEngine.UI;
 
+/// <summary>
+/// Only holds a reference to a toggle for the settings menu to use.
+/// </summary>
 public class ControllerToggle : MonoBehaviour
 {
 	public Toggle toggle;

@@ -1,13 +1,17 @@
-// PLACEHOLDER: signatures only, until the real class lands.
-using System;
-using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Experimental.Rendering.Universal;
-using UnityEngine.UI;
 
+/// <summary>
+/// The tooltip box that ManagerToolTip fills; it sits next to the mouse.
+/// </summary>
 public class ControllerToolTip : MonoBehaviour
 {
 	public TextMeshProUGUI text;
-	public void UpdatePosition() { }
+
+	public Vector3 offset;
+
+	public void UpdatePosition()
+	{
+		transform.position = Input.mousePosition + offset;
+	}
 }

@@ -1,12 +1,26 @@
-// PLACEHOLDER: signatures only, until the real class lands.
-using System;
-using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Experimental.Rendering.Universal;
-using UnityEngine.UI;
 
+/// <summary>
+/// Panel of tutorial tips. A tip given while the panel is open is added below the others.
+/// </summary>
 public class ControllerTutorialTextPanel : MonoBehaviour
 {
-	public void AddTutorialText(string text, MetaManagerBattleScene data) { }
+	public GameObject panelObj;
+
+	public TextMeshProUGUI text;
+
+	public void AddTutorialText(string tutorialLocID, MetaManagerBattleScene data)
+	{
+		string tip = data.managerLocalization.GetString(tutorialLocID);
+		if (!panelObj.activeSelf)
+		{
+			text.text = tip;
+		}
+		else
+		{
+			text.text = text.text + "\n\n" + tip;
+		}
+		panelObj.SetActive(true);
+	}
 }
