@@ -29,7 +29,6 @@ public static class SaveGameSystem
 	public static void SaveGame(string fileName)
 	{
 		SavedData savedData = UnityEngine.Object.FindObjectOfType<ManagerSave>().s;
-		Directory.CreateDirectory(Application.persistentDataPath);
 		File.WriteAllText(GetSavePath(fileName), JsonSerializer.Serialize(savedData, options));
 		Debug.Log(string.Format("[<color=green>SAVE</color>] Game saved to {0}", GetSavePath(fileName)));
 	}
@@ -73,7 +72,7 @@ public static class SaveGameSystem
 		{
 			foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
-				if ((field.Attributes & FieldAttributes.NotSerialized) != 0)
+				if (field.IsDefined(typeof(NonSerializedAttribute), false))
 				{
 					continue;
 				}

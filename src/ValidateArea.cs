@@ -22,8 +22,9 @@ public class ValidateArea : MonoBehaviour
 			return result;
 		}
 
-		// The area title is shown by loc ID when a room with showAreaTitle starts.
-		if (!managerLocalization.StringExists(area.GetAreaLocID()))
+		// The area title is shown by loc ID when a room with showAreaTitle starts; a blank ID shows
+		// no title.
+		if (!string.IsNullOrEmpty(area.GetAreaLocID()) && !managerLocalization.StringExists(area.GetAreaLocID()))
 		{
 			result.AddMissingString(area.GetAreaLocID());
 		}
