@@ -1,12 +1,9 @@
-// PLACEHOLDER: signatures only, until the real class lands.
-using System;
-using System.Collections.Generic;
-using TMPro;
-using UnityEngine;
-using UnityEngine.Experimental.Rendering.Universal;
-using UnityEngine.UI;
+using UnityEngine.SceneManagement;
 
 public static class SceneLoader
 {
-	public static void LoadSceneFromName(string sceneName) { }
+	public static void LoadSceneFromName(string sceneName)
+	{
+		SceneManager.LoadScene(sceneName);
+	}
 }
