@@ -30,10 +30,11 @@ public static class Scenes
 		title.titleScreenMenu = Child<ControllerTitleScreenMenu>(title, "titleScreenMenu");
 		title.championMenu = Child<ControllerChampionMenu>(title, "championMenu");
 		title.championMenu.controllerTitleScreenMenu = title.titleScreenMenu;
-		title.championMenu.buttons = Enumerable.Range(0, 3).Select(i => Child<ControllerButtonChooseChampion>(title.championMenu, "button" + i)).ToList();
+		// The champion cards sit in the choice panel, which the menu shows and hides.
+		title.championMenu.chooseChampionObj = Child<Transform>(title.championMenu, "chooseChampionObj").gameObject;
+		title.championMenu.buttons = Enumerable.Range(0, 3).Select(i => Child<ControllerButtonChooseChampion>(title.championMenu.chooseChampionObj.transform, "button" + i)).ToList();
 		title.controllerDailyRunPanel = Child<ControllerDailyRunPanel>(title, "controllerDailyRunPanel");
 		title.controllerDailyRunPanel.controllerTitleScreenMenu = title.titleScreenMenu;
-		title.musicPack = (CSMusicPack)Resources.Load("Data/Music/MP_Title");
 		Root<ManagerDebugMenu>();
 		Wire(title);
 	}
@@ -41,9 +42,7 @@ public static class Scenes
 	private static void BuildChampion()
 	{
 		Root<MetaManagerChampionScreen>();
-		ManagerChampionGameScreen screen = Root<ManagerChampionGameScreen>();
-		screen.quoteLocIds = new List<string> { "Quote_1" };
-		Wire(screen);
+		Wire(Root<ManagerChampionGameScreen>());
 	}
 
 	private static void BuildBattle()
@@ -56,7 +55,7 @@ public static class Scenes
 		Root<ManagerBoardInfo>();
 		Root<ManagerDeploy>();
 		Root<ManagerStatusEffects>();
-		ManagerBattleSceneActions actions = Root<ManagerBattleSceneActions>();
+		Root<ManagerBattleSceneActions>();
 		Root<ManagerBattleStats>();
 		Root<ManagerDialogue>();
 		ManagerLoss loss = Root<ManagerLoss>();
@@ -72,32 +71,12 @@ public static class Scenes
 		loss.controllerLoseBattlePanel = ui.controllerLoseBattlePanel;
 		Wire(loss);
 		Wire(resources);
-		foreach (FieldInfo f in Fields(typeof(ManagerBattleSceneActions)).Where(f => typeof(ScriptableObject).IsAssignableFrom(f.FieldType)))
+		foreach (DialogueData dialogue in loss.areaDialogues)
 		{
-			f.SetValue(actions, Resources.Load("Scenes/BattleScene/" + f.Name));
+			dialogue.forcedOption.unityEvent.AddListener(loss.ShowDefeatedUnits);
 		}
-		CSActionSequence close = (CSActionSequence)Resources.Load("Scenes/BattleScene/closeDialogue");
-		Set(actions, "timeIsUpWarning", new List<RoomDialogueData> { Speech(Dialogue("TimeIsUpWarning", "TimeIsUp_Option", close, null)) });
-		Set(actions, "timeIsUp", new List<RoomDialogueData> { Speech(Dialogue("TimeIsUp", "TimeIsUp_Option", close, null)) });
-		loss.dialogueData = Speech(null);
-		loss.areaDialogues = new List<DialogueData> { Dialogue("Loss_Dialogue", "Loss_Option", close, loss.ShowDefeatedUnits) };
-		loss.dialogueDataFollowUp = Dialogue("Loss_FollowUp", "Loss_FollowUpOption", close, loss.ShowScorePanel);
-		loss.dialogueDataFollowUp_Area1 = loss.dialogueDataFollowUp;
-	}
-
-	private static RoomDialogueData Speech(DialogueData dialogue)
-	{
-		return new RoomDialogueData { speakerLocID = "Narrator", speakerVoiceFreq = 1f, dialogueData = dialogue, dialogueSprite = new Sprite() };
-	}
-
-	private static DialogueData Dialogue(string locID, string optionLocID, CSActionSequence sequence, UnityAction then)
-	{
-		DialogueOption option = new DialogueOption { optionLocID = optionLocID, optionActionSequence = sequence, useUnityEvent = then != null, unityEvent = new UnityEvent() };
-		if (then != null)
-		{
-			option.unityEvent.AddListener(then);
-		}
-		return new DialogueData { dialogueLocID = locID, forcedOption = option, otherOptions = new List<DialogueOption>() };
+		loss.dialogueDataFollowUp.forcedOption.unityEvent.AddListener(loss.ShowScorePanel);
+		loss.dialogueDataFollowUp_Area1.forcedOption.unityEvent.AddListener(loss.ShowScorePanel);
 	}
 
 	/// <summary>The world position of the board's tile I, J.</summary>
@@ -106,16 +85,20 @@ public static class Scenes
 		return GridLocation.GridSpaceToWorldSpace(i, j, 0f, UnityEngine.Object.FindObjectOfType<MetaManagerBattleScene>());
 	}
 
+	/// <summary>A root object with the component; its data assets come from the prefab Prefabs/SceneData/TYPE, if any.</summary>
 	private static T Root<T>() where T : Component
 	{
-		return new GameObject(typeof(T).Name).AddComponent<T>();
+		GameObject prefab = Resources.Load("Prefabs/SceneData/" + typeof(T).Name) as GameObject;
+		GameObject go = prefab != null ? UnityEngine.Object.Instantiate(prefab) : new GameObject();
+		go.name = typeof(T).Name;
+		return go.GetComponent<T>() ?? go.AddComponent<T>();
 	}
 
 	private static T Child<T>(Component parent, string name) where T : Component
 	{
 		GameObject go = new GameObject(name);
 		go.transform.SetParent(parent.transform, false);
-		return go.AddComponent<T>();
+		return go.GetComponent<T>() ?? go.AddComponent<T>();
 	}
 
 	private static void Set(object target, string field, object value)
@@ -157,11 +140,16 @@ public static class Scenes
 			}
 			foreach (Component part in (value as System.Collections.IEnumerable ?? new[] { value }).OfType<Component>())
 			{
-				if (part.transform.parent == component.transform)
+				if (part != component && Below(part.transform, component.transform))
 				{
 					Wire(part);
 				}
 			}
 		}
+	}
+
+	private static bool Below(Transform t, Transform ancestor)
+	{
+		return t != null && (t.parent == ancestor || Below(t.parent, ancestor));
 	}
 }

@@ -66,6 +66,8 @@ public class MetaManagerAllScenes : MonoBehaviour
 	/// </summary>
 	public void LoadManagers()
 	{
+		// The cross-scene managers outlive scene loads, so the run they hold reaches the next scene.
+		Object.DontDestroyOnLoad(gameObject);
 		// Logging is silenced outside the editor.
 		if (Application.isEditor)
 		{

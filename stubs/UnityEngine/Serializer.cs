@@ -125,11 +125,21 @@ namespace UnityEngine
 			}
 			if (IsPlainClass(type) && depth < MaxDepth)
 			{
-				object value = Activator.CreateInstance(type, true);
+				object value = New(type);
 				Normalize(value, depth + 1);
 				return value;
 			}
 			return null;
+		}
+
+		/// <summary>A plain object as the engine makes one: by its parameterless constructor, else with no constructor run.</summary>
+		private static object New(Type type)
+		{
+			if (type.IsValueType || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+			{
+				return Activator.CreateInstance(type, true);
+			}
+			return System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
 		}
 
 		/// <summary>Unity's defaults, then a blank engine object for each engine-type field left empty.</summary>
@@ -311,7 +321,7 @@ namespace UnityEngine
 			}
 			if (value.GetType().IsDefined(typeof(SerializableAttribute), false))
 			{
-				object copy = Activator.CreateInstance(value.GetType(), true);
+				object copy = New(value.GetType());
 				CopyFields(value, copy, map, depth + 1);
 				return copy;
 			}
@@ -402,13 +412,14 @@ namespace UnityEngine
 				{
 					continue;
 				}
-				FieldInfo field = Fields(type).FirstOrDefault(f => f.Name == p.Name);
+				string name = p.Name.TrimStart('@');
+				FieldInfo field = Fields(type).FirstOrDefault(f => f.Name == name);
 				if (field != null)
 				{
 					field.SetValue(target, Read(p.Value, field.FieldType, root, load));
 					continue;
 				}
-				PropertyInfo property = type.Assembly == typeof(Object).Assembly ? type.GetProperty(p.Name) : null;
+				PropertyInfo property = type.Assembly == typeof(Object).Assembly ? type.GetProperty(name) : null;
 				if (property != null && property.CanWrite)
 				{
 					property.SetValue(target, Read(p.Value, property.PropertyType, root, load));
@@ -501,7 +512,7 @@ namespace UnityEngine
 				}
 				return found;
 			}
-			object value = Activator.CreateInstance(type, true);
+			object value = New(type);
 			SetFields(value, json, root, load);
 			return value;
 		}
