@@ -109,7 +109,14 @@ public static class Program
 			.FirstOrDefault(m => m.Name == name && m.GetParameters().Length == args.Length)
 			?? throw new ArgumentException(component.GetType().Name + " has no public " + name + " taking " + args.Length);
 		object[] values = method.GetParameters().Select((p, i) => Argument(args[i], p.ParameterType)).ToArray();
-		Engine.Catch(() => method.Invoke(component, values));
+		Engine.Catch(() =>
+		{
+			object result = method.Invoke(component, values);
+			if (method.ReturnType != typeof(void))
+			{
+				Console.WriteLine(result);
+			}
+		});
 	}
 
 	/// <summary>TYPE or TYPE#N: the N-th (from 0) active component of that type.</summary>
