@@ -15,6 +15,9 @@ namespace UnityEngine
 		/// <summary>Every live GameObject of the loaded scene and the kept ones, in creation order.</summary>
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 
+		/// <summary>The behaviours of those objects, in the order they were added.</summary>
+		private static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
+
 		private static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 
 		private static readonly List<Object> toDestroy = new List<Object>();
@@ -193,12 +196,13 @@ namespace UnityEngine
 		/// <summary>The active, enabled behaviours of the scene, in creation order.</summary>
 		private static List<MonoBehaviour> Running()
 		{
-			return objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()).Where(mb => mb.enabled && mb.awoken && !mb.destroyed).ToList();
+			return behaviours.Where(mb => mb.enabled && mb.awoken && !mb.destroyed && mb.gameObject.activeInHierarchy).ToList();
 		}
 
 		internal static IEnumerable<Component> FindAll(Type type)
 		{
-			return objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).Where(c => type.IsInstanceOfType(c) && !c.destroyed).ToList();
+			IEnumerable<Component> candidates = typeof(MonoBehaviour).IsAssignableFrom(type) ? behaviours : objects.SelectMany(o => o.components);
+			return candidates.Where(c => type.IsInstanceOfType(c) && !c.destroyed && c.gameObject.activeInHierarchy).ToList();
 		}
 
 		internal static void Register(GameObject go)
@@ -207,11 +211,21 @@ namespace UnityEngine
 			{
 				go.inScene = true;
 				objects.Add(go);
+
+			}
+		}
+
+		internal static void Attached(Component component)
+		{
+			if (component.gameObject.inScene && component is MonoBehaviour behaviour)
+			{
+				behaviours.Add(behaviour);
 			}
 		}
 
 		internal static void Added(Component component)
 		{
+
 			if (component.gameObject.inScene && !buildingScene && component.gameObject.activeInHierarchy)
 			{
 				Wake(component as MonoBehaviour);
@@ -347,6 +361,7 @@ namespace UnityEngine
 					o.components.ForEach(c => c.destroyed = true);
 					objects.Remove(o);
 				}
+				behaviours.RemoveAll(b => b.destroyed);
 				go.transform.parentValue?.children.Remove(go.transform);
 			}
 			else if (obj is Transform)
@@ -365,6 +380,7 @@ namespace UnityEngine
 				}
 				component.destroyed = true;
 				component.gameObject.components.Remove(component);
+				behaviours.Remove(component as MonoBehaviour);
 			}
 			else
 			{

@@ -29,8 +29,8 @@ namespace UnityEngine
 		{
 			this.name = name;
 			order = ++created;
-			Attach(new RectTransform());
 			Engine.Register(this);
+			Attach(new RectTransform());
 		}
 
 		public Transform transform
@@ -68,6 +68,7 @@ namespace UnityEngine
 		{
 			component.owner = this;
 			components.Add(component);
+			Engine.Attached(component);
 			return component;
 		}
 

@@ -108,18 +108,23 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
+		private static Camera current;
+
 		/// <summary>The scene's first camera; one is made, and kept, when the scene has none.</summary>
 		public static Camera main
 		{
 			get
 			{
-				Camera camera = Object.FindObjectOfType<Camera>();
-				if (camera == null)
+				if (current == null)
 				{
-					camera = new GameObject("Main Camera").AddComponent<Camera>();
-					Object.DontDestroyOnLoad(camera);
+					current = Object.FindObjectOfType<Camera>();
 				}
-				return camera;
+				if (current == null)
+				{
+					current = new GameObject("Main Camera").AddComponent<Camera>();
+					Object.DontDestroyOnLoad(current);
+				}
+				return current;
 			}
 		}
 
