@@ -1,0 +1,80 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Drives the game as the start program does: its scenes, built by host/'s own scene code, and the commands a user
+/// types. Each start uses a new save folder.
+/// </summary>
+public static class Play
+{
+	private static bool registered;
+
+	/// <summary>Starts SCENE in a fresh save folder and runs its first frame.</summary>
+	public static void Start(string scene = Scenes.Title, bool editor = false)
+	{
+		if (!registered)
+		{
+			Scenes.Register();
+			registered = true;
+		}
+		string saves = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+		Environment.SetEnvironmentVariable("GAME_SAVE_PATH", saves);
+		Engine.editor = editor;
+		Engine.Start(scene);
+		Engine.Frame();
+	}
+
+	/// <summary>Runs typed commands, one a line, and returns what they printed.</summary>
+	public static string Run(string commands)
+	{
+		TextWriter console = Console.Out;
+		StringWriter output = new StringWriter();
+		Console.SetOut(output);
+		try
+		{
+			foreach (string line in commands.Split('\n'))
+			{
+				Program.Run(line);
+			}
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		return output.ToString();
+	}
+
+	/// <summary>From the title screen: a new run with the first champion, up to the inn's open door.</summary>
+	public static void NewRun()
+	{
+		Start();
+		Run("call ControllerTitleScreenMenu.StartNewGame\ncall ControllerButtonChooseChampion.ChooseChampion\ncall ControllerChampionMenu.ConfirmChampionChoice\nwait 10");
+	}
+
+	/// <summary>A new run, through the inn's door into the first battle, ready to plan.</summary>
+	public static void FirstBattle()
+	{
+		NewRun();
+		Run("call ControllerButtonNextRoom.ChangeRoom\nwait 5\nkey Space\nwait 3");
+	}
+
+	public static T Find<T>() where T : UnityEngine.Object
+	{
+		return UnityEngine.Object.FindObjectOfType<T>();
+	}
+
+	public static MetaManagerBattleScene Battle => Find<MetaManagerBattleScene>();
+
+	public static RunData RunData => Find<ManagerSave>().s.runData;
+
+	/// <summary>No exception escaped the game's code.</summary>
+	public static void NoErrors()
+	{
+		Assert.True(Engine.errors.Count == 0, string.Join("\n", Engine.errors.Select(e => e.ToString())));
+	}
+}
