@@ -68,6 +68,9 @@ public static class Scenes
 		Root<ShowDamage>();
 		// The room's own objects come with its prefab, which the game instantiates.
 		Wire(ui, "controllerSceneObjects");
+		// Panels the scene starts closed.
+		ui.controllerConfirmAbandonRun.panelObj = Hidden(ui.controllerConfirmAbandonRun, "panelObj");
+		ui.controllerSpellUnlockPanel.panelObj = Hidden(ui.controllerSpellUnlockPanel, "panelObj");
 		loss.controllerLoseBattlePanel = ui.controllerLoseBattlePanel;
 		Wire(loss);
 		Wire(resources);
@@ -146,6 +149,13 @@ public static class Scenes
 				}
 			}
 		}
+	}
+
+	private static GameObject Hidden(Component parent, string name)
+	{
+		GameObject go = Child<Transform>(parent, name).gameObject;
+		go.SetActive(false);
+		return go;
 	}
 
 	private static bool Below(Transform t, Transform ancestor)

@@ -558,7 +558,9 @@ public class ManagerTurn : MonoBehaviour
     /// </summary>
     public void CheckIfBattleIsOver()
     {
-        if (phase == Phase.Loss || phase == Phase.Win)
+        // Before the battle starts (PreBattle) there is nothing to decide; this also covers the
+        // frame in which the room is left and the next room's entity is already current.
+        if (phase == Phase.Loss || phase == Phase.Win || phase == Phase.PreBattle)
         {
             return;
         }
