@@ -71,6 +71,7 @@ public static class Scenes
 		// Panels the scene starts closed.
 		ui.controllerConfirmAbandonRun.panelObj = Hidden(ui.controllerConfirmAbandonRun, "panelObj");
 		ui.controllerSpellUnlockPanel.panelObj = Hidden(ui.controllerSpellUnlockPanel, "panelObj");
+		ui.controllerTutorialTextPanel.panelObj = Hidden(ui.controllerTutorialTextPanel, "panelObj");
 		loss.controllerLoseBattlePanel = ui.controllerLoseBattlePanel;
 		Wire(loss);
 		Wire(resources);
