@@ -75,6 +75,11 @@ public static class Scenes
 		loss.controllerLoseBattlePanel = ui.controllerLoseBattlePanel;
 		Wire(loss);
 		Wire(resources);
+		// The resource widgets' tips are texts the game sets (ManagerResources.SetToolTips), not links.
+		foreach (FieldInfo f in Fields(typeof(ManagerResources)).Where(f => f.FieldType == typeof(ToolTipUIText)))
+		{
+			((ToolTipUIText)f.GetValue(resources)).toolTipType = CCToolTipData.ToolTipType.SetText;
+		}
 		foreach (DialogueData dialogue in loss.areaDialogues)
 		{
 			dialogue.forcedOption.unityEvent.AddListener(loss.ShowDefeatedUnits);
