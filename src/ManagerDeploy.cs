@@ -705,6 +705,7 @@ public class ManagerDeploy : MonoBehaviour
         deployEntity.deployingTile.unitController = null;
         // The hazard warning is refreshed because the tile is now empty.
         deployEntity.deployingTile.ShowHazardWarning();
+        data.managerResources.UpdatePartyLimit(data);
         CollectGold(price, data.managerUI.controllerSellPanel.transform.position);
         data.managerUI.UpdateDisplayedUnitOrEquipment(null, null);
         DeselectDeployingUnitOrEquipment();
