@@ -1,0 +1,343 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The rooms between battles (campfire, store, dialogue), the battle's menus and panels, and the rules they rest on.
+/// </summary>
+public class RoomTests
+{
+	const int Campfire = 0, Store = 1, Dialogue = 2;
+
+	/// <summary>
+	/// From the inn, through its door into the room behind door DOOR of map room ROOM (default: room 2, the campfire,
+	/// store and dialogue room). The run's map is rolled so that this room comes first, which spares playing the first
+	/// battle to reach it.
+	/// </summary>
+	static void Enter(int door, int room = 2, float wait = 5)
+	{
+		RunData run = Play.RunData;
+		run.areaMap.rooms[1].roomEntity = run.areaMap.rooms[room].doorOptions[door].mapEntities[0];
+		Play.Run("call ControllerButtonNextRoom.ChangeRoom\nwait " + wait);
+	}
+
+	/// <summary>Sets a field of a data asset as the game loaded it; the change lasts until the next start.</summary>
+	static void Set(string asset, string field, object value)
+	{
+		Object data = Resources.Load(asset);
+		data.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(data, value);
+	}
+
+	const string Banner = "Data/Equipment/Relic_Banner";
+
+	static ControllerTile Tile(int i, int j) => Play.Battle.tiles[i, j];
+
+	static ControllerTile Stock(string item) => Play.Battle.tiles.Cast<ControllerTile>().First(t => t.equipmentController != null && t.equipmentController.equipment.name == item);
+
+	static string At(ControllerTile tile) => "tile " + tile.position[0] + " " + tile.position[1];
+
+	static int Gold => Play.RunData.gold;
+
+	/// <summary>How a typed call names this component: TYPE#N.</summary>
+	static string Ref(Component c) => c.GetType().Name + "#" + Object.FindObjectsOfType<Component>().Where(c.GetType().IsInstanceOfType).ToList().IndexOf(c);
+
+	[Fact]
+	public void ACampfireUnitDraggedIntoThePartyIsHiredDismissedForItsPriceAndRerolledByRefresh()
+	{
+		Play.NewRun();
+		Enter(Campfire);
+		string shown = Play.Run("tile 6 1\nclick\ntile 2 1\nclick\nshow");
+		Assert.False(Tile(2, 1).unitController.unit.enemy);
+		Assert.Equal(2, Gold);
+		Assert.Contains("partyLimit: 3/6", shown);
+		shown = Play.Run("tile 2 1\nclick\ncall ControllerSellPanel.SellUnitOrItem\nshow");
+		Assert.Null(Tile(2, 1).unitController);
+		Assert.Equal(5, Gold);
+		Assert.Contains("partyLimit: 2/6", shown);
+		Play.Run("call ControllerRefreshCampfireButton.RefreshCampfire");
+		Assert.True(Tile(6, 1).unitController.unit.enemy);
+		Assert.Equal(4, Gold);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void AStoreItemDroppedOnAPartyUnitIsBoughtSoldBackThroughTheSellPanelAndRestocked()
+	{
+		Play.NewRun();
+		Enter(Store);
+		ControllerTile sword = Stock("Item_Sword");
+		Play.Run(At(sword) + "\nclick\ntile 3 2\nclick");
+		ControllerUnit soldier = Tile(3, 2).unitController;
+		Assert.Equal("Item_Sword", soldier.unit.equipments.Single().GetEquipmentData().name);
+		Assert.Null(sword.equipmentController);
+		Assert.Equal(2, Gold);
+		Assert.Contains("SELL EQUIPMENT", Play.Run("rclick\nshow"));
+		Play.Run("call ControllerSellPanel.SellUnitOrItem");
+		Assert.Empty(soldier.unit.equipments);
+		Assert.Equal(3, Gold);
+		Play.Run("call ControllerRefreshStore.RefreshStore");
+		Assert.NotNull(sword.equipmentController);
+		Assert.Equal(1, Gold);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void ADialogueTypesItsLineAClickRevealsItAndAChoiceLeadsToItsFollowUp()
+	{
+		Play.NewRun();
+		Enter(Dialogue, wait: 3);
+		Assert.DoesNotContain("Teach me.", Play.Run("show"));
+		Assert.Contains("Text: Teach me.", Play.Run("click\nshow"));
+		// The forced option comes first, then the other one.
+		string shown = Play.Run("call ControllerDialogueButton#1.ButtonActionIsChosen\nwait 2\nshow");
+		Assert.Contains("Use it well.", shown);
+		Assert.Contains("Text: Farewell.", shown);
+		Play.Run("call ControllerDialogueButton.ButtonActionIsChosen\nwait 1");
+		Assert.False(Play.Find<ManagerUI>().controllerDialogue.PanelIsOpen());
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void ARoomsTutorialTipsStackInTheTipPanel()
+	{
+		Play.NewRun();
+		Enter(Campfire);
+		ControllerTutorialTextPanel tips = Play.Find<ControllerTutorialTextPanel>();
+		Assert.True(tips.panelObj.activeSelf);
+		Assert.Equal("Rest here and hire new units.\n\nDrag a unit into your party to hire it.", tips.text.text);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void ResetBattleReloadsTheRoomOnlyOnce()
+	{
+		Play.FirstBattle();
+		Play.Run("tile 3 2\nclick\ntile 2 1\nclick");
+		string shown = Play.Run("call ControllerConfirmationPanel.ShowPanel\ncall ControllerConfirmationPanel.ResetBattle\nwait 5\nshow");
+		Assert.NotNull(Tile(3, 2).unitController);
+		Assert.Contains("RESET USED", shown);
+		Assert.False(Play.Find<ControllerButtonResetBattle>().button.interactable);
+		Play.Run("key Space\nwait 3\ntile 3 2\nclick\ntile 2 1\nclick\ncall ControllerConfirmationPanel.ResetBattle\nwait 5");
+		Assert.NotNull(Tile(2, 1).unitController);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void EscapeOpensThePauseMenuWhichHoldsDeploymentAbandonsTheRunAndQuits()
+	{
+		Play.FirstBattle();
+		Play.Run("key Escape\ntile 3 2\nclick");
+		Assert.True(Play.Find<ControllerBattleSceneMenu>().MenuIsOpen());
+		Assert.False(Play.Find<ManagerDeploy>().SomethingIsBeingDeployed());
+		Play.Run("call ControllerBattleSceneMenu.MenuAbandonRun\nwait 1");
+		Assert.Equal(ManagerTurn.Phase.Loss, Play.Battle.managerTurn.GetPhase());
+		Assert.False(Play.Find<ControllerBattleSceneMenu>().MenuIsOpen());
+		Assert.True(Play.RunData.runWasLost);
+		Play.Run("call ControllerBattleSceneMenu.MenuQuitGame");
+		Assert.True(Engine.quit);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void SettingsKeepVolumesTogglesAndScreenChoicesOnTheAccount()
+	{
+		Play.NewRun();
+		Play.Run("key Escape\ncall ControllerBattleSceneMenu.ShowSettings");
+		ControllerSettingsMenu settings = Play.Find<ControllerSettingsMenu>();
+		Assert.Equal(new[] { "1280 x 720", "1920 x 1080", "---" }, settings.resolutionDropDown.dropdown.options);
+		settings.musicVolumeSlider.slider.value = 0.25f;
+		settings.effectsVolumeSlider.slider.value = 0.5f;
+		settings.screenShakeToggle.toggle.isOn = false;
+		Play.Run("call ControllerSettingsMenu.ChangeMusicVolume " + Ref(settings.musicVolumeSlider.slider) + "\ncall ControllerSettingsMenu.ChangeEffectsVolume " + Ref(settings.effectsVolumeSlider.slider) + "\ncall ControllerSettingsMenu.ChangeScreenShake\ncall ControllerSettingsMenu.SetFullScreen false\nkey Escape");
+		Assert.False(settings.settingsMenuObj.activeSelf);
+		AccountData account = Play.Find<ManagerSave>().s.accountData;
+		Assert.Equal((0.25f, 0.5f, false), (account.musicVolume, account.sfxVolume, account.screenShake));
+		Assert.Equal(0.5f, Play.Find<ManagerSound>().GetMaxSFXVolume());
+		Assert.False(Screen.fullScreen);
+		Assert.Contains("Percent: 25%", Play.Run("call ControllerBattleSceneMenu.ShowSettings\nshow"));
+		Play.NoErrors();
+	}
+
+	/// <summary>Also the rule of ToolTipText: the unit panel lists a keyword's tip (priority 1) before the champion's (0).</summary>
+	[Fact]
+	public void KeywordTokensAreSpelledOutInTheUnitPanelWithTheirTipsBeforeTheChampionTip()
+	{
+		Play.NewRun();
+		Enter(0, room: 4);
+		string shown = Play.Run("click\nwait 1\ntile 8 2\nwait 2\nshow");
+		Assert.Contains("unitSpecials: Start of battle: summons a Goblin.", shown);
+		int keyword = shown.IndexOf("Text: Start of battle: acts once when the battle begins.");
+		Assert.InRange(keyword, 0, shown.IndexOf("Text: Champion: if your champion falls, the run is over.") - 1);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void HoveringATileFillsTheUnitPanelHoldingAOrDShowsOverlaysAndRestingOnAWidgetShowsItsTip()
+	{
+		Play.FirstBattle();
+		Assert.Contains("unitName: BANDIT CHIEF", Play.Run("tile 8 2\nwait 0.5\nshow"));
+		string shown = Play.Run("hold A\nshow\nrelease A");
+		Assert.True(new[] { "1", "2", "3", "4" }.All(n => shown.Contains("tileText: " + n + "\n")), shown);
+		shown = Play.Run("hold D\nshow\nrelease D");
+		Assert.Contains("Text: 15\n", shown);
+		Assert.DoesNotContain("Text: 15\n", Play.Run("show"));
+		ToolTipUIText partyLimit = Object.FindObjectsOfType<ToolTipUIText>().First(t => t.name == "partyLimitToolTip");
+		partyLimit.OnPointerEnter(null);
+		Assert.Contains("Text: <b>PARTY SIZE</b> /  / How many units can join your party.", Play.Run("wait 0.5\nshow"));
+		partyLimit.OnPointerExit(null);
+		Assert.False(Play.Find<MetaManagerAllScenes>().tooltip.gameObject.activeSelf);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void TheBestiaryPagesUnitsByLevelHidesLockedOnesAndShowsEachLevelForm()
+	{
+		Play.NewRun();
+		ControllerBestiary bestiary = Play.Find<ControllerBestiary>();
+		Play.Run("call ControllerBestiary.ShowPanel");
+		Assert.True(bestiary.PanelIsOpen());
+		Assert.Equal(new[] { "???" }, Object.FindObjectsOfType<ControllerBestiaryUnitPreview>().Select(p => p.unitName.text));
+		Play.Run("call ControllerBestiary.IncreasePage");
+		Assert.Equal(new[] { "Archer", "Soldier" }, Object.FindObjectsOfType<ControllerBestiaryUnitPreview>().Select(p => p.unitName.text));
+		Play.Run("call ControllerBestiaryUnitPreview#1.DisplayUnit\ncall ControllerBestiary.ShowLevel 3");
+		Assert.Equal("VETERAN SOLDIER", bestiary.unitDisplay.unitName.text);
+		Play.Run("call ControllerBestiary.CloseWindow true");
+		Assert.False(bestiary.PanelIsOpen());
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void FastForwardPlaysARoundFaster()
+	{
+		Play.FirstBattle();
+		Assert.Contains("text: x3", Play.Run("call ControllerFastForward.ChangeSpeed\ncall ControllerFastForward.ChangeSpeed\nshow"));
+		// A first round takes 13.5 s at x1.
+		Play.Run("key Space\nwait 9");
+		Assert.Equal(ManagerTurn.Phase.PlanningPhase, Play.Battle.managerTurn.GetPhase());
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void WinningTheBossOfADemoShowsTheDemoEndPanel()
+	{
+		Play.Start();
+		// A demo build: the flag its MetaManagerAllScenes prefab would carry.
+		Play.Find<MetaManagerAllScenes>().isDemo = true;
+		Play.Run("call ControllerTitleScreenMenu.StartNewGame\ncall ControllerButtonChooseChampion.ChooseChampion\ncall ControllerChampionMenu.ConfirmChampionChoice\nwait 10");
+		Enter(0, room: 4);
+		Play.Run("click\nwait 1");
+		for (int i = 0; i < 60 && Play.Battle.managerTurn.GetPhase() != ManagerTurn.Phase.Win; i++)
+		{
+			Play.Run("key Space\nwait 1");
+		}
+		Assert.True(Play.Find<ControllerDemoEnd>().panelObj.activeSelf);
+		Assert.True(Play.RunData.runWasLost);
+		Assert.Contains("Open URL: https://store.steampowered.com/", Play.Run("call ControllerDemoEnd.OpenSteamStorePage"));
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void StorePricesScaleWithDifficultyLessRelicDiscountsAndNeedTheGold()
+	{
+		Play.NewRun();
+		Set("Data/Equipment/Item_Sword", "buyCostDifficultyMultiplier", new List<float> { 1f, 2f });
+		Play.RunData.currentDifficulty = 1;
+		Enter(Store);
+		ControllerTile sword = Stock("Item_Sword");
+		Assert.Equal(6, sword.equipmentController.GetBuyCost(Play.Battle));
+		Assert.Contains("Not enough gold", Play.Run(At(sword) + "\nclick\ntile 3 2\nclick\nshow"));
+		Assert.Equal(5, Gold);
+		Set(Banner, "shopDiscount", 2);
+		Assert.Equal(4, sword.equipmentController.GetBuyCost(Play.Battle));
+		Play.Run("click");
+		Assert.Equal(1, Gold);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void HiresCostTheirLevelLessCampfireDiscountsDownToFreeAndPartyMembersSellForOne()
+	{
+		Play.NewRun();
+		Enter(Campfire);
+		CCUnit archer = Tile(6, 1).unitController.unit;
+		Assert.Equal(3, archer.GetBuyCost(Play.Battle));
+		Assert.Equal(1, Tile(3, 2).unitController.unit.GetBuyCost(Play.Battle));
+		Play.RunData.gold = 2;
+		Assert.Contains("Not enough gold", Play.Run("tile 6 1\nclick\ntile 2 1\nclick\nshow"));
+		Assert.True(archer.enemy);
+		Set(Banner, "campfireDiscount", 4);
+		Assert.Equal(0, archer.GetBuyCost(Play.Battle));
+		Play.Run("click");
+		Assert.False(Tile(2, 1).unitController.unit.enemy);
+		Assert.Equal(2, Gold);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void ThePartyHoldsFiveUnitsPlusRelicModifiers()
+	{
+		Play.NewRun();
+		Enter(Campfire);
+		Assert.Contains("partyLimit: 2/6", Play.Run("show"));
+		Set(Banner, "partyLimitModifier", -3);
+		Assert.True(Play.Battle.managerResources.PartyIsFull(Play.Battle));
+		Assert.Contains("Party full", Play.Run("tile 6 1\nclick\ntile 2 1\nclick\nshow"));
+		Assert.True(Tile(6, 1).unitController.unit.enemy);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void RefreshesAreRefusedShortOfGoldOrUnderANoRefreshRelic()
+	{
+		Play.NewRun();
+		Play.RunData.gold = 1;
+		Enter(Store);
+		ControllerEquipment first = Stock("Item_Sword").equipmentController;
+		Play.Run("call ControllerRefreshStore.RefreshStore");
+		Assert.Same(first, Stock("Item_Sword").equipmentController);
+		Assert.Equal(1, Gold);
+
+		Play.NewRun();
+		Set(Banner, "cantRefreshCampfires", true);
+		Enter(Campfire);
+		Assert.False(Play.Find<ControllerRefreshCampfireButton>().button.interactable);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void FastForwardStepsWrapAreKeptOnTheAccountAndEndWithTheBattle()
+	{
+		Play.FirstBattle();
+		ControllerFastForward fastForward = Play.Battle.managerResources.controllerFastForward;
+		Play.Run("call ControllerFastForward.ChangeSpeed\ncall ControllerFastForward.ChangeSpeed");
+		Assert.Equal((3, 2f), (Play.Battle.managerResources.GetSpeed(), Play.Battle.managerResources.GetAnimationSpeed()));
+		Play.Run("call ControllerFastForward.ChangeSpeed\ncall ControllerFastForward.ChangeSpeed");
+		Assert.Equal(2, Play.Battle.managerResources.GetSpeed());
+		Assert.Equal(1, Play.Find<ManagerSave>().s.accountData.lastSpeedSetting);
+		Play.Run("call ControllerBattleSceneMenu.MenuAbandonRun\ncall ControllerFastForward.ChangeSpeed");
+		Assert.Equal(1, Play.Battle.managerResources.GetSpeed());
+		Assert.Equal("x1", fastForward.text.text);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void ContinueIsOfferedOnlyWithASavedRunThatIsNotLost()
+	{
+		Play.Start();
+		Assert.Equal(ButtonAnimations.ButtonState.Disabled, Play.Find<ControllerTitleScreenMenu>().continueButton.buttonState);
+		Play.Run("call ControllerTitleScreenMenu.ContinueSavedGame\nwait 1");
+		Assert.Equal(Scenes.Title, Engine.sceneName);
+		Play.Run("call ControllerTitleScreenMenu.StartNewGame\ncall ControllerButtonChooseChampion.ChooseChampion\ncall ControllerChampionMenu.ConfirmChampionChoice\nwait 10");
+		// The game starts again, on the same saves.
+		Engine.Start(Scenes.Title);
+		Engine.Frame();
+		Assert.Equal(ButtonAnimations.ButtonState.Normal, Play.Find<ControllerTitleScreenMenu>().continueButton.buttonState);
+		Play.Run("call ControllerTitleScreenMenu.ContinueSavedGame\nwait 5");
+		Assert.Equal("ME_Inn", Play.Battle.managerAreas.GetCurrentEntity().dataID);
+		Play.Run("call ControllerBattleSceneMenu.MenuAbandonRun\nwait 10\ncall ControllerDialogueButton.ButtonActionIsChosen\nwait 10\ncall ControllerDialogueButton.ButtonActionIsChosen\nwait 10\ncall ControllerScorePanel.ReturnToMainMenu\nwait 5");
+		Assert.Equal(ButtonAnimations.ButtonState.Disabled, Play.Find<ControllerTitleScreenMenu>().continueButton.buttonState);
+		Play.NoErrors();
+	}
+}
