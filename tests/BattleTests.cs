@@ -168,7 +168,7 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void AStunnedUnitSkipsItsTurnAndAUnitOnAWebCannotBeMoved()
+	public void AStunnedUnitSkipsItsTurnAMovedOneIsExhaustedAndOneOnAWebCannotBeMoved()
 	{
 		Play.FirstBattle();
 		ControllerUnit soldier = At(3, 2), goblin = At(6, 2);
@@ -184,6 +184,8 @@ public class BattleTests
 		Click(web);
 		Assert.Same(soldier.unit, web.unitController.unit);
 		Assert.True(web.hazardWarning.activeSelf);
+		// Moved after the first round: it will sit the next one out.
+		Assert.True(soldier.unit.IsExhausted(Data));
 		string shown = Click(web) + Play.Run("show");
 		Assert.Null(Data.managerDeploy.deployEntity);
 		Assert.Contains("Can't move", shown);
