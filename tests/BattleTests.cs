@@ -22,7 +22,7 @@ public class BattleTests
 	static ControllerTile Loot(string id) => Where(t => t.equipmentController != null && t.equipmentController.equipment.GetLocID() == id);
 
 	/// <summary>A free tile of the party's zone with no effect on it.</summary>
-	static ControllerTile Free(Func<ControllerTile, bool> test) => Where(t => t.IsFriendlyDeployArea() && t.unitController == null && t.GetTileEffect() == null && test(t));
+	static ControllerTile Free() => Where(t => t.IsFriendlyDeployArea() && t.unitController == null && t.GetTileEffect() == null);
 
 	/// <summary>Mouse over the tile, then a left (or right) click; returns what was printed.</summary>
 	static string Click(ControllerTile tile, string button = "click") => Play.Run($"tile {tile.position[0]} {tile.position[1]}\n{button}");
@@ -70,6 +70,7 @@ public class BattleTests
 	public void PlanningPicksUpAUnitShowsWhereItCanGoAndMovesOrSwapsIt()
 	{
 		Play.NewRun();
+		// The inn's unit joins the party, so that there are two units to swap.
 		Play.Run("tile 6 1\nclick\ntile 2 1\nclick");
 		Play.Run("call ControllerButtonNextRoom.ChangeRoom\nwait 5\nkey Space\nwait 3");
 		ControllerUnit soldier = At(3, 2), hired = At(2, 1);
@@ -81,7 +82,7 @@ public class BattleTests
 		Assert.Equal(Color.clear, Tile(6, 1).outlineSprite.color);
 		Play.Run("rclick");
 		Assert.Null(Data.managerDeploy.deployEntity);
-		ControllerTile free = Free(t => true);
+		ControllerTile free = Free();
 		Play.Run("tile 3 2\nclick");
 		Click(free);
 		Assert.Same(soldier.unit, free.unitController.unit);
