@@ -35,11 +35,7 @@ public static class Scenes
 		title.championMenu.buttons = Enumerable.Range(0, 3).Select(i => Child<ControllerButtonChooseChampion>(title.championMenu.chooseChampionObj.transform, "button" + i)).ToList();
 		title.controllerDailyRunPanel = Child<ControllerDailyRunPanel>(title, "controllerDailyRunPanel");
 		title.controllerDailyRunPanel.controllerTitleScreenMenu = title.titleScreenMenu;
-		ManagerDebugMenu debugMenu = Root<ManagerDebugMenu>();
-		// The debug menu's texts sit in its panel, which D shows and hides.
-		debugMenu.menuObj = Child<Transform>(debugMenu, "menuObj").gameObject;
-		debugMenu.version = Child<UnityEngine.UI.Text>(debugMenu.menuObj.transform, "version");
-		debugMenu.unlockedUnitsText = Child<UnityEngine.UI.Text>(debugMenu.menuObj.transform, "unlockedUnitsText");
+		Root<ManagerDebugMenu>();
 		Wire(title);
 	}
 
