@@ -33,8 +33,6 @@ public class MetaTests
 		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
 	}
 
-	private const string PlayBattleToItsEnd = "key Space\nwait 15\nkey Space\nwait 15\nkey Space\nwait 15\nkey Space\nwait 15";
-
 	// ---- Jobs ----
 
 	[Fact]
@@ -173,7 +171,7 @@ public class MetaTests
 		Play.Run("key O");
 		Assert.Empty(SteamUserStats.achieved);
 		Play.FirstBattle();
-		Play.Run(PlayBattleToItsEnd);
+		Play.Run("key Space\nwait 15\nkey Space\nwait 15\nkey Space\nwait 15\nkey Space\nwait 15");
 		Assert.Contains("ACHIEVEMENT_FIRSTBATTLE", SteamUserStats.achieved);
 		Play.NoErrors();
 	}
