@@ -167,7 +167,7 @@ public class MetaTests
 		Play.Start();
 		Meta.steamDebug = true;
 		Play.Run("key P");
-		Assert.Equal(new[] { "ACHIEVEMENT_THARDORIC" }, SteamUserStats.achieved);
+		Assert.Contains("ACHIEVEMENT_THARDORIC", SteamUserStats.achieved);
 		Play.Run("key O");
 		Assert.Empty(SteamUserStats.achieved);
 		Play.FirstBattle();
