@@ -191,27 +191,16 @@ public class MetaTests
 	[Fact]
 	public void TheEditorWritesTheUnitBalanceSheetAndABuildDoesNot()
 	{
-		string previous = Environment.GetEnvironmentVariable("GAME_DATA_PATH");
-		string data = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
-		Environment.SetEnvironmentVariable("GAME_DATA_PATH", data);
-		try
-		{
-			Play.Start();
-			Assert.False(File.Exists(Path.Combine(data, "unitData.csv")));
-			Play.Start(editor: true);
-			string[] lines = File.ReadAllLines(Path.Combine(data, "unitData.csv"));
-			Assert.Equal("ID,NAME,CLASS,TYPE,MAXHP,SPEED,DAMAGE,ATTACKSFROM,SPECIAL,INNLEVEL,HP0,HP1,HP2,HP3,HP4,HP5,", lines[0]);
-			Assert.Contains("Archer,ARCHER,Archer,Human,3,1,1,Middle,Stuns its target.,1,3,3,3,3,3,3,", lines);
-			Assert.Equal(11, lines.Length);
-			Play.NoErrors();
-		}
-		finally
-		{
-			Environment.SetEnvironmentVariable("GAME_DATA_PATH", previous);
-		}
+		Play.Start();
+		Assert.False(File.Exists(Path.Combine(Application.dataPath, "unitData.csv")));
+		Play.Start(editor: true);
+		string[] lines = File.ReadAllLines(Path.Combine(Application.dataPath, "unitData.csv"));
+		Assert.Equal("ID,NAME,CLASS,TYPE,MAXHP,SPEED,DAMAGE,ATTACKSFROM,SPECIAL,INNLEVEL,HP0,HP1,HP2,HP3,HP4,HP5,", lines[0]);
+		Assert.Contains("Archer,ARCHER,Archer,Human,3,1,1,Middle,Stuns its target.,1,3,3,3,3,3,3,", lines);
+		Assert.Equal(11, lines.Length);
+		Play.NoErrors();
 	}
 
-	// No scene of the game holds the trailer helpers (they served to film a trailer), so they are put on objects here.
 	[Fact]
 	public void TheTrailerHelpersHideTheCursorAndCycleTheirObjectsAfterSpace()
 	{

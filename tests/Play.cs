@@ -24,6 +24,7 @@ public static class Play
 		}
 		string saves = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("GAME_SAVE_PATH", saves);
+		Environment.SetEnvironmentVariable("GAME_DATA_PATH", saves);
 		Engine.editor = editor;
 		Engine.Start(scene);
 		Engine.Frame();
