@@ -71,6 +71,11 @@ public static class Scenes
 		// Panels the scene starts closed.
 		ui.controllerConfirmAbandonRun.panelObj = Hidden(ui.controllerConfirmAbandonRun, "panelObj");
 		ui.controllerSpellUnlockPanel.panelObj = Hidden(ui.controllerSpellUnlockPanel, "panelObj");
+		// The spell panel's buttons, one a spell slot.
+		ControllerSpellPanel spells = ui.controllerSpellPanel;
+		spells.panel = Child<Transform>(spells, "panel").gameObject;
+		spells.spellButtons = Enumerable.Range(0, 3).Select(i => Child<ControllerSpellButton>(spells.panel.transform, "spellButton" + i)).ToList();
+		spells.spellButtons.ForEach(b => Wire(b));
 		loss.controllerLoseBattlePanel = ui.controllerLoseBattlePanel;
 		Wire(loss);
 		Wire(resources);
