@@ -71,6 +71,7 @@ public static class Scenes
 		// Panels the scene starts closed.
 		ui.controllerConfirmAbandonRun.panelObj = Hidden(ui.controllerConfirmAbandonRun, "panelObj");
 		ui.controllerSpellUnlockPanel.panelObj = Hidden(ui.controllerSpellUnlockPanel, "panelObj");
+		ui.controllerLevelUpPanel.panelObj = Hidden(ui.controllerLevelUpPanel, "panelObj");
 		// The spell panel's buttons, one a spell slot.
 		ControllerSpellPanel spells = ui.controllerSpellPanel;
 		spells.panel = Child<Transform>(spells, "panel").gameObject;
