@@ -1,0 +1,429 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The run's jobs from the battle on (B14-B24: triggers and hazards, summons, spells, the turn timer, level up, winning,
+/// objectives, bosses, losing, the score panel, the next room) and the rules they rest on.
+/// </summary>
+public class RunTests
+{
+	private static MetaManagerBattleScene Data => Play.Battle;
+
+	private static ManagerTurn.Phase Phase => Data.managerTurn.GetPhase();
+
+	/// <summary>
+	/// A new run whose inn door opens on room N of the map, as if the rooms before it were done: the inn's door leads
+	/// on from the run's room count.
+	/// </summary>
+	private static void Room(int n)
+	{
+		Play.NewRun();
+		Play.RunData.roomsCompletedInCurrentArea = n - 1;
+		Play.Run("call ControllerButtonNextRoom.ChangeRoom\nwait 5");
+	}
+
+	/// <summary>Space, then frames until the round is over or the battle decided and its end played out.</summary>
+	private static void Round()
+	{
+		Play.Run("key Space");
+		for (int i = 0; i < 30 && (Data.managerActionQueue.ActionsAreRunning() || Phase != ManagerTurn.Phase.PlanningPhase && Phase != ManagerTurn.Phase.Win); i++)
+		{
+			Play.Run("wait 1");
+		}
+	}
+
+	private static void WinBattle()
+	{
+		for (int i = 0; i < 6 && Phase != ManagerTurn.Phase.Win; i++)
+		{
+			Round();
+		}
+		Assert.Equal(ManagerTurn.Phase.Win, Phase);
+	}
+
+	private static ControllerTile[] Tiles => Data.tiles.Cast<ControllerTile>().ToArray();
+
+	private static ControllerUnit Unit(string id)
+	{
+		return Tiles.FirstOrDefault(t => t.unitController != null && t.unitController.unit.GetLocID() == id)?.unitController;
+	}
+
+	private static ControllerUnit[] Summoned => Tiles.Where(t => t.unitController != null && t.unitController.unit.isSummonedUnit).Select(t => t.unitController).ToArray();
+
+	private static ControllerTile[] Items => Tiles.Where(t => t.equipmentController != null).ToArray();
+
+	private static string At(ControllerTile tile)
+	{
+		return $"tile {tile.position[0]} {tile.position[1]}";
+	}
+
+	/// <summary>Reveals the whole text of the open dialogue.</summary>
+	private const string Reveal = "click\nwait 1";
+
+	/// <summary>Reveals the open dialogue's text and picks its first option.</summary>
+	private const string Answer = Reveal + "\ncall ControllerDialogueButton.ButtonActionIsChosen\nwait 3";
+
+	/// <summary>The turns left, which the game keeps to itself and sets only when a room starts.</summary>
+	private static void SetLantern(int amount)
+	{
+		typeof(ManagerResources).GetField("lanternAmount", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Data.managerResources, amount);
+	}
+
+	private static SerializableDoorOption Door(string mapEntity)
+	{
+		SerializableDoorOption door = new SerializableDoorOption();
+		door.mapEntities = new List<CCMapEntity> { new CCMapEntity(Resources.Load("Data/MapEntities/" + mapEntity) as CSMapEntity, 0, 0) };
+		return door;
+	}
+
+	// ---- Jobs ----
+
+	[Fact]
+	public void TheHazardWebsATileAndAUnitDroppedOnItIsStuck()
+	{
+		Play.FirstBattle();
+		Assert.Contains("title: WEBS", Play.Run("show"));
+		ControllerTile web = Tiles.Single(t => t.HasTileEffect(CSTileEffect.TileEffect.Web));
+		Assert.True(web.IsFriendlyDeployArea());
+		Play.Run($"tile 3 2\nclick\n{At(web)}\nclick");
+		Assert.Equal("Soldier", web.unitController.unit.GetLocID());
+		Play.Run($"{At(web)}\nclick\ntile 3 2\nclick");
+		Assert.Equal("Soldier", web.unitController.unit.GetLocID());
+		Assert.Null(Data.tiles[3, 2].unitController);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void TheBossSummonsAtTheStartOfBattleAndAFallenUnitIsRevivedAfterTheWin()
+	{
+		Room(4);
+		Play.Run("key Space\nwait 3");
+		Assert.Equal("Goblin", Assert.Single(Summoned).unit.GetLocID());
+		Unit("Soldier").unit.hp = 1;
+		Round();
+		Assert.Null(Unit("Soldier"));
+		WinBattle();
+		Assert.Equal(4, Unit("Soldier").unit.hp);
+		Assert.Empty(Summoned);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void ASpellLearnedInTheSpellRoomIsCastInTheNextBattle()
+	{
+		Room(2);
+		Play.Run("call ControllerButtonNextRoom#1.ChangeRoom\nwait 5");
+		Assert.Equal(CSMapEntity.Type.SpellRoom, Data.managerAreas.GetCurrentEntity().entityType);
+		ControllerTile tome = Items.Single(t => t.equipmentController.equipment.IsChooseRelicItem());
+		Play.Run($"{At(tome)}\nclick\ncall ControllerSpellUnlockPanel.ChooseRelic 0");
+		Assert.Equal("Spell_Bolt", Assert.Single(Play.RunData.spells).dataID);
+		Assert.Contains(Play.RunData.relics, r => r.GetEquipmentData().GetDataID() == "Relic_BoltTome");
+		Play.Run("call ControllerButtonNextRoom.ChangeRoom\nwait 5\nkey Space\nwait 3");
+		Assert.Contains("numberOfCasts: 1/1", Play.Run("show"));
+		string shown = Play.Run("call ControllerSpellButton.DeploySpell\ntile 6 2\nclick\nwait 3\nshow");
+		Assert.Equal(1, Data.tiles[6, 2].unitController.unit.hp);
+		Assert.Contains("numberOfCasts: 0/1", shown);
+		Assert.False(Data.managerUI.controllerSpellPanel.spellButtons[0].button.interactable);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void WhenTheLanternRunsOutEnemiesArrive()
+	{
+		Play.FirstBattle();
+		Assert.Contains("turnsRemaining: 8/8", Play.Run("show"));
+		// The lantern on its last round.
+		SetLantern(1);
+		string shown = Play.Run("key Space\nwait 15\n" + Reveal + "\nshow");
+		Assert.Contains("turnsRemaining: 0/8", shown);
+		Assert.Contains("The lantern is out! More enemies come.", shown);
+		Assert.Empty(Summoned);
+		Play.Run(Answer + "\nwait 3");
+		Assert.Equal("Goblin", Assert.Single(Summoned).unit.GetLocID());
+		Assert.True(Data.managerUI.controllerOutOfTime.effectObj.activeSelf);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void AUnitAtMaxXPIsReplacedByItsLeveledUpFormWhileThePanelWaits()
+	{
+		Play.FirstBattle();
+		WinBattle();
+		Assert.Equal(1, Unit("Soldier").unit.currentXP);
+		ControllerTile potion = Items.Single(t => t.equipmentController.equipment.IsXP());
+		string shown = Play.Run($"{At(potion)}\nclick\ntile 3 2\nclick\nwait 3\nshow");
+		Assert.Contains("unitName: VETERAN SOLDIER", shown);
+		Assert.Equal("Soldier_Veteran", Data.tiles[3, 2].unitController.unit.GetLocID());
+		Assert.False(Data.managerUI.controllerLevelUpPanel.PanelIsClosed());
+		Assert.True(Data.managerActionQueue.ActionsAreRunning());
+		Play.Run("call ControllerLevelUpPanel.ClosePanel\nwait 3");
+		Assert.True(Data.managerUI.controllerLevelUpPanel.PanelIsClosed());
+		Assert.False(Data.managerActionQueue.ActionsAreRunning());
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void AWonBattleHealsThePartyDropsTheLootAndOpensTheDoors()
+	{
+		Play.FirstBattle();
+		WinBattle();
+		Assert.Contains("VICTORY", Play.Run("show"));
+		Assert.Equal(4, Unit("Soldier").unit.hp);
+		Assert.Equal(new[] { "Gold_Small", "Item_Sword", "Potion_Heal", "Potion_XP" }, Items.Select(t => t.equipmentController.equipment.GetLocID()).OrderBy(s => s));
+		Assert.All(Items, t => Assert.True(t.IsEnemyDeployArea()));
+		ControllerTile gold = Items.Single(t => t.equipmentController.equipment.IsGold());
+		Play.Run($"{At(gold)}\nclick");
+		Assert.Equal(7, Play.RunData.gold);
+		Assert.Null(gold.equipmentController);
+		ControllerSceneObjects room = Data.managerUI.controllerSceneObjects;
+		Assert.All(new[] { room.buttonNorth, room.buttonEast, room.buttonWest }, b => Assert.True(b.buttonObj.activeSelf));
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void TheBonusObjectiveFailsWhenTheChampionIsHurt()
+	{
+		Play.FirstBattle();
+		WinBattle();
+		Play.Run("wait 2");
+		Assert.True(Unit("Knight").unit.hp < 15);
+		ControllerObjectives objectives = Data.managerUI.controllerObjectives;
+		Assert.Equal(Color.green, objectives.mainObjective.objectiveDescription.color);
+		Assert.Equal(Color.red, objectives.bonusObjective.objectiveDescription.color);
+		Assert.False(Data.managerBonusObjectives.BonusObjectiveWasAchieved());
+		Assert.Equal(4, Items.Length);
+		Assert.Equal(0, Play.RunData.bonusObjectivesCompleted);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void BossesShowAPreviewAndAHealthBarAndAbaddonsDeathEndsTheRunInVictory()
+	{
+		Room(4);
+		Assert.Contains("DUNGEON BOSS", Play.Run("show"));
+		Play.Run("click\nwait 1");
+		Assert.False(Data.managerUI.GetBossPreview().panelObj.activeSelf);
+		Assert.Equal("GOBLIN WARLORD", Data.managerUI.controllerBossHealthBar.bossName.text);
+		WinBattle();
+		// The boss's death slowed the game and left its outline; time runs at full speed again.
+		Assert.True(Data.managerUI.controllerBossDeathEffect.bossOutline.gameObject.activeSelf);
+		Assert.Equal(1f, Time.timeScale);
+		Play.Run("call ControllerButtonNextRoom.ChangeRoom\nwait 5\nkey Space\nwait 3");
+		Assert.Equal("ABADDON", Data.managerUI.controllerBossHealthBar.bossName.text);
+		WinBattle();
+		Assert.Contains("The old god is defeated!", Play.Run("show"));
+		Assert.True(Play.RunData.abaddonWasDefeated);
+		Assert.Contains("title: VICTORY!", Play.Run("wait 12\nshow"));
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void WhenTheChampionFallsTheLossDialogueLeadsToTheScorePanel()
+	{
+		Play.FirstBattle();
+		// A champion on its last hit point.
+		Unit("Knight").unit.hp = 1;
+		string shown = Play.Run("key Space\nwait 15\n" + Reveal + "\nshow");
+		Assert.Equal(ManagerTurn.Phase.Loss, Phase);
+		Assert.True(Play.RunData.runWasLost);
+		Assert.True(Data.managerLoss.controllerLossEffect.effectObj.activeSelf);
+		Assert.True(Data.managerUI.controllerLoseBattlePanel.panelObj.activeSelf);
+		Assert.Contains("Your champion has fallen.", shown);
+		Assert.Contains("The dungeon claims another party.", Play.Run(Answer + "\n" + Reveal + "\nshow"));
+		Assert.Contains("title: DEFEATED", Play.Run(Answer + "\nshow"));
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void AnAbandonedRunScoresUnlocksAUnitAndReturnsToTheTitle()
+	{
+		Play.FirstBattle();
+		WinBattle();
+		Play.Run("call ControllerButtonNextRoom.ChangeRoom\nwait 5\nkey Escape\ncall ControllerBattleSceneMenu.MenuAbandonRun\nwait 6");
+		Play.Run(Answer);
+		// The enemies beaten in the first battle burst out of the fallen champion.
+		Assert.NotEmpty(Play.RunData.defeatedUnits);
+		Assert.Equal(Play.RunData.defeatedUnits.Count, Object.FindObjectsOfType<SpriteRenderer>().Count(r => r.name.StartsWith("DeadUnit")));
+		string shown = Play.Run(Answer + "\nwait 2\nshow");
+		Assert.Contains("Rooms completed (2)", shown);
+		AccountData account = Play.Find<ManagerSave>().s.accountData;
+		Assert.Contains($"finalScore: {account.highScore}\n", shown);
+		Assert.Contains($"bestScore: {account.highScore}\n", shown);
+		Play.Run("call ControllerScorePanel.ContinueScorePanel");
+		Assert.True(Play.Find<ManagerSave>().s.GetUnitAccountData("Goblin").isUnlocked);
+		Assert.True(Data.managerUI.controllrScorePanel.unitUnlockPanel.panelObj.activeSelf);
+		Play.Run("call ControllerScorePanel.CheckForNewDifficultyUnlock\nwait 6");
+		Assert.NotNull(Play.Find<ManagerTitleScreen>());
+		Play.NoErrors();
+	}
+
+	/// <summary>
+	/// Nothing in the game shows the return-to-inn button (ControllerButtonReturnToInn.SetButton has no caller), so its
+	/// handler is called as the button would: the run goes back without advancing, and the room reloads.
+	/// </summary>
+	[Fact]
+	public void ADoorLeadsToTheRoomItShowsAndReturningToTheInnDoesNotAdvance()
+	{
+		Room(2);
+		ControllerSceneObjects room = Data.managerUI.controllerSceneObjects;
+		Assert.All(new[] { room.buttonNorth, room.buttonEast, room.buttonWest }, b => Assert.True(b.buttonObj.activeSelf));
+		Play.Run("call ControllerButtonNextRoom#2.ChangeRoom\nwait 5");
+		Assert.Equal("ME_Empty", Data.managerAreas.GetCurrentEntity().dataID);
+		Assert.Equal(3, SaveGameSystem.LoadGame(Data.metaManagerAllScenes.GetSaveFileName()).runData.roomsCompletedInCurrentArea);
+		MetaManagerBattleScene before = Data;
+		Data.managerUI.returnToInnButton.ReturnToInn();
+		Play.Run("wait 5");
+		Assert.NotSame(before, Data);
+		Assert.True(Play.RunData.returnedToInn);
+		Assert.Equal(3, Play.RunData.roomsCompletedInCurrentArea);
+		Play.NoErrors();
+	}
+
+	// ---- Rules ----
+
+	[Fact]
+	public void XPLevelsAUnitUpOnlyAtItsThresholdAndItsNewFormKeepsItsItems()
+	{
+		Play.FirstBattle();
+		ControllerUnit soldier = Unit("Soldier");
+		soldier.AddEquipment(Resources.Load("Data/Equipment/Item_Sword") as CSEquipment, Data);
+		ActionXP.GiveUnitsXP(Data);
+		Assert.Equal(1, soldier.unit.currentXP);
+		Assert.Equal(0, Unit("Knight").unit.currentXP);
+		ActionXP.GainXP(1, soldier, Data);
+		Play.Run("wait 1");
+		Assert.Same(soldier, Data.tiles[3, 2].unitController);
+		ActionXP.GainXP(1, soldier, Data);
+		Play.Run("wait 4\ncall ControllerLevelUpPanel.ClosePanel\nwait 2");
+		ControllerUnit veteran = Data.tiles[3, 2].unitController;
+		Assert.Equal("Soldier_Veteran", veteran.unit.GetLocID());
+		Assert.Equal("Item_Sword", Assert.Single(veteran.unit.GetEquipment()).GetEquipmentData().GetDataID());
+		ActionXP.GainXP(5, veteran, Data);
+		Assert.Equal(0, veteran.unit.currentXP);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void EachLootDropComesFromItsOwnListAndAnEmptyListDropsNothing()
+	{
+		Play.FirstBattle();
+		ActionEndBattle.SpawnRewardsFromLootTable(Resources.Load("Data/LootTables/LT_Relics") as CSLootTable, null, true, Data);
+		ControllerTile drop = Assert.Single(Items);
+		Assert.Contains(drop.equipmentController.equipment.GetLocID(), new[] { "Relic_Whetstone", "Relic_Amulet", "Item_SpellChoice" });
+		Assert.True(drop.IsEnemyDeployArea());
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void TheLanternWarnsAtOneAndSpawnsOnItsScheduleOnlyInBattles()
+	{
+		Play.NewRun();
+		Data.managerResources.DecreaseLantern(Data);
+		Assert.Contains("turnsRemaining: 7/8", Play.Run("wait 1\nshow"));
+		Assert.False(Data.managerUI.controllerDialogue.PanelIsOpen());
+		Play.Run("call ControllerButtonNextRoom.ChangeRoom\nwait 5\nkey Space\nwait 3");
+		SetLantern(2);
+		Data.managerResources.DecreaseLantern(Data);
+		Assert.Contains("The lantern is almost out.", Play.Run("wait 2\n" + Reveal + "\nshow"));
+		Play.Run(Answer);
+		Assert.Empty(Summoned);
+		SetLantern(0);
+		Data.managerResources.DecreaseLantern(Data);
+		Play.Run("wait 3");
+		Assert.Empty(Summoned);
+		Data.managerResources.DecreaseLantern(Data);
+		Assert.Contains("turnsRemaining: 0/8", Play.Run("wait 3\nshow"));
+		Assert.Single(Summoned);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void AChampionUnhurtAtTheWinAchievesTheBonusObjectiveAndEarnsItsReward()
+	{
+		Play.FirstBattle();
+		// The enemy champion falls to the knight's first blow.
+		Unit("Bandit").unit.hp = 1;
+		WinBattle();
+		string shown = Play.Run("wait 2\nshow");
+		Assert.Equal(15, Unit("Knight").unit.hp);
+		Assert.Equal(Color.green, Data.managerUI.controllerObjectives.bonusObjective.objectiveDescription.color);
+		Assert.Equal(1, Play.RunData.bonusObjectivesCompleted);
+		Assert.Equal(2, Items.Count(t => t.equipmentController.equipment.GetLocID() == "Gold_Small"));
+		Assert.Contains("Bonus", shown);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void TheScoreWeighsEachRunStatisticAndKeepsTheBestScore()
+	{
+		Play.NewRun();
+		RunData run = Play.RunData;
+		AccountData account = Play.Find<ManagerSave>().s.accountData;
+		run.roomsCompletedInCurrentArea = 3;
+		run.bonusObjectivesCompleted = 2;
+		run.gold = 7;
+		run.currentDifficulty = 2;
+		account.highScore = 100;
+		Data.managerUI.controllrScorePanel.ShowPanel(false, Data);
+		string shown = Play.Run("wait 3\nshow");
+		Assert.Contains("Description: Rooms completed (3)\nAmount: 15\n", shown);
+		Assert.Contains("Description: Objectives completed (2)\nAmount: 10\n", shown);
+		Assert.Contains("Description: Unspent gold (7)\nAmount: 7\n", shown);
+		Assert.Contains("Description: Difficulty bonus (100)\nAmount: 32\n", shown);
+		Assert.DoesNotContain("Bosses defeated", shown);
+		Assert.Contains("finalScore: 64\n", shown);
+		Assert.Contains("bestScore: 100\n", shown);
+		Assert.Equal(100, account.highScore);
+		run.bossesDefeated = 1;
+		run.bossDamage = 12;
+		run.currentDifficulty = 0;
+		Assert.Equal(15 + 10 + 7 + 10 + 2, Data.managerUI.controllrScorePanel.GetScore(Data));
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void ANewDifficultyUnlocksOnlyWhenAbaddonFallsOnTheHighestUnlockedDifficulty()
+	{
+		Play.NewRun();
+		RunData run = Play.RunData;
+		AccountData account = Play.Find<ManagerSave>().s.accountData;
+		ControllerScorePanel panel = Data.managerUI.controllrScorePanel;
+		panel.ShowPanel(false, Data);
+		foreach ((bool abaddon, int difficulty) in new[] { (false, 1), (true, 0), (true, 2) })
+		{
+			run.abaddonWasDefeated = abaddon;
+			run.currentDifficulty = difficulty;
+			panel.CheckForNewDifficultyUnlock();
+			Assert.Equal(2, account.difficultyLevelsUnlocked);
+		}
+		run.currentDifficulty = 1;
+		panel.CheckForNewDifficultyUnlock();
+		Assert.Equal(3, account.difficultyLevelsUnlocked);
+		Assert.True(panel.newDifficultyUnlocked.panelObj.activeSelf);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void ADoorSkipsABattleRoomAlreadyVisitedAndRoomsWhoseRequirementsFail()
+	{
+		Play.FirstBattle();
+		WinBattle();
+		Play.Run("call ControllerButtonNextRoom.ChangeRoom\nwait 5");
+		ControllerButtonNextRoom door = Data.managerUI.controllerSceneObjects.buttonNorth;
+		door.ShowButton(Door("ME_Battle1"), true, Data);
+		door.ChangeRoom();
+		Assert.Equal("ME_Empty", Data.managerAreas.GetNextRoom().roomEntity.dataID);
+		door.ShowButton(Door("ME_Store"), true, Data);
+		door.ChangeRoom();
+		Assert.Equal("ME_Store", Data.managerAreas.GetNextRoom().roomEntity.dataID);
+		// More gems on the last run than the store allows.
+		Play.Find<ManagerSave>().s.accountData.areaReachedLastRun = 100;
+		door.ShowButton(Door("ME_Store"), true, Data);
+		door.ChangeRoom();
+		Assert.Equal("ME_Empty", Data.managerAreas.GetNextRoom().roomEntity.dataID);
+		Play.NoErrors();
+	}
+}
