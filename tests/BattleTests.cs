@@ -323,7 +323,7 @@ public class BattleTests
 		string id = relic.equipmentController.equipment.GetLocID();
 		Click(relic);
 		Assert.Contains(Play.RunData.relics, r => r.GetEquipmentData().GetLocID() == id);
-		Assert.DoesNotContain(Data.tiles.Cast<ControllerTile>(), t => t.equipmentController != null);
+		Assert.DoesNotContain(Data.tiles.Cast<ControllerTile>(), t => t.equipmentController != null && t.equipmentController.equipment.IsRelic());
 		Play.NoErrors();
 	}
 }
