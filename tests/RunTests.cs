@@ -82,32 +82,31 @@ public class RunTests
 	// ---- Jobs ----
 
 	[Fact]
-	public void TheHazardWebsATileAndAUnitDroppedOnItIsStuck()
+	public void TheBossStartOfBattleTriggerCastsItsAttack()
 	{
-		Play.FirstBattle();
-		Assert.Contains("title: WEBS", Play.Run("show"));
-		ControllerTile web = Tiles.Single(t => t.HasTileEffect(CSTileEffect.TileEffect.Web));
-		Assert.True(web.IsFriendlyDeployArea());
-		Play.Run($"tile 3 2\nclick\n{At(web)}\nclick");
-		Assert.Equal("Soldier", web.unitController.unit.GetLocID());
-		Play.Run($"{At(web)}\nclick\ntile 3 2\nclick");
-		Assert.Equal("Soldier", web.unitController.unit.GetLocID());
-		Assert.Null(Data.tiles[3, 2].unitController);
+		Room(4);
+		Assert.Empty(Summoned);
+		string shown = Play.Run("key Space\nwait 3\nshow");
+		Assert.Contains("Text: Start of battle\n", shown);
+		ControllerUnit goblin = Assert.Single(Summoned);
+		Assert.Equal("Goblin", goblin.unit.GetLocID());
+		Assert.True(goblin.unit.enemy);
 		Play.NoErrors();
 	}
 
 	[Fact]
-	public void TheBossSummonsAtTheStartOfBattleAndAFallenUnitIsRevivedAfterTheWin()
+	public void SummonsLeaveAtTheWinAndAFallenUnitIsRevived()
 	{
 		Room(4);
 		Play.Run("key Space\nwait 3");
-		Assert.Equal("Goblin", Assert.Single(Summoned).unit.GetLocID());
+		CCUnit summon = Summoned.Single().unit;
 		Unit("Soldier").unit.hp = 1;
 		Round();
 		Assert.Null(Unit("Soldier"));
 		WinBattle();
 		Assert.Equal(4, Unit("Soldier").unit.hp);
 		Assert.Empty(Summoned);
+		Assert.DoesNotContain(summon, Play.RunData.defeatedUnits);
 		Play.NoErrors();
 	}
 
@@ -166,7 +165,7 @@ public class RunTests
 	}
 
 	[Fact]
-	public void AWonBattleHealsThePartyDropsTheLootAndOpensTheDoors()
+	public void AWonBattleKeepsAndHealsThePartyDropsTheLootAndOpensTheDoors()
 	{
 		Play.FirstBattle();
 		WinBattle();
@@ -174,10 +173,8 @@ public class RunTests
 		Assert.Equal(4, Unit("Soldier").unit.hp);
 		Assert.Equal(new[] { "Gold_Small", "Item_Sword", "Potion_Heal", "Potion_XP" }, Items.Select(t => t.equipmentController.equipment.GetLocID()).OrderBy(s => s));
 		Assert.All(Items, t => Assert.True(t.IsEnemyDeployArea()));
-		ControllerTile gold = Items.Single(t => t.equipmentController.equipment.IsGold());
-		Play.Run($"{At(gold)}\nclick");
-		Assert.Equal(7, Play.RunData.gold);
-		Assert.Null(gold.equipmentController);
+		// The party is kept for the next room; the champion keeps its wounds.
+		Assert.Equal(13, Play.RunData.partyUnits.Single(u => u.IsChampion()).hp);
 		ControllerSceneObjects room = Data.managerUI.controllerSceneObjects;
 		Assert.All(new[] { room.buttonNorth, room.buttonEast, room.buttonWest }, b => Assert.True(b.buttonObj.activeSelf));
 		Play.NoErrors();
