@@ -72,6 +72,12 @@ public static class Scenes
 		ui.controllerConfirmAbandonRun.panelObj = Hidden(ui.controllerConfirmAbandonRun, "panelObj");
 		ui.controllerSpellUnlockPanel.panelObj = Hidden(ui.controllerSpellUnlockPanel, "panelObj");
 		ui.controllerTutorialTextPanel.panelObj = Hidden(ui.controllerTutorialTextPanel, "panelObj");
+		ui.controllerLevelUpPanel.panelObj = Hidden(ui.controllerLevelUpPanel, "panelObj");
+		// The spell panel's buttons, one a spell slot.
+		ControllerSpellPanel spells = ui.controllerSpellPanel;
+		spells.panel = Child<Transform>(spells, "panel").gameObject;
+		spells.spellButtons = Enumerable.Range(0, 3).Select(i => Child<ControllerSpellButton>(spells.panel.transform, "spellButton" + i)).ToList();
+		spells.spellButtons.ForEach(b => Wire(b));
 		loss.controllerLoseBattlePanel = ui.controllerLoseBattlePanel;
 		Wire(loss);
 		Wire(resources);
