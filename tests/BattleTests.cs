@@ -25,7 +25,7 @@ public class BattleTests
 	static ControllerTile Free() => Where(t => t.IsFriendlyDeployArea() && t.unitController == null && t.GetTileEffect() == null);
 
 	/// <summary>Mouse over the tile, then a left (or right) click; returns what was printed.</summary>
-	static string Click(ControllerTile tile, string button = "click") => Play.Run($"tile {tile.position[0]} {tile.position[1]}\n{button}");
+	static string Click(ControllerTile tile, string button = "click") => Play.Run(Play.Over(tile) + "\n" + button);
 
 	static T Load<T>(string path) where T : UnityEngine.Object => (T)Resources.Load(path);
 

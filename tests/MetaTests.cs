@@ -27,12 +27,6 @@ public class MetaTests
 		return AnalyticsEvent.sent.Where(e => e.name == "error").Select(e => (string)e.data["message"]).ToArray();
 	}
 
-	/// <summary>Sets a private serialized field of a data asset, as the inspector would.</summary>
-	private static void SetField(object target, string field, object value)
-	{
-		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
-	}
-
 	// ---- Jobs ----
 
 	[Fact]
@@ -337,13 +331,13 @@ public class MetaTests
 		Assert.True(ValidateUnitData.Validate(soldier, loc).isValid);
 		Assert.Contains("Missing unit data", ValidateUnitData.Validate(null, loc).GetReasons());
 		soldier.GetAttack().attackActionSequence = null;
-		SetField(soldier, "xpForNextLevel", 2);
+		Play.SetField(soldier, "xpForNextLevel", 2);
 		CCValidateReason reason = ValidateUnitData.Validate(soldier, loc);
 		Assert.False(reason.isValid);
 		Assert.Contains("incorrect XP cap (Soldier)", reason.GetReasons());
 		Assert.Contains("Attack (Attack_Slash) is missing a action sequence", reason.GetReasons());
 		// A copied asset left with the loc ID of the one it was copied from.
-		SetField(Resources.Load("Data/Units/Knight"), "locID", "Soldier");
+		Play.SetField(Resources.Load("Data/Units/Knight"), "locID", "Soldier");
 		Assert.Contains("Filename / loc ID mismatch (Soldier)", ValidateUnitData.Validate(soldier, loc).GetReasons());
 	}
 

@@ -64,6 +64,18 @@ public static class Play
 		Run("call ControllerButtonNextRoom.ChangeRoom\nwait 5\nkey Space\nwait 3");
 	}
 
+	/// <summary>The command that moves the mouse over the tile.</summary>
+	public static string Over(ControllerTile tile)
+	{
+		return $"tile {tile.position[0]} {tile.position[1]}";
+	}
+
+	/// <summary>Sets a serialized field that the game keeps private, as a scene or the inspector would.</summary>
+	public static void SetField(object target, string field, object value)
+	{
+		target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(target, value);
+	}
+
 	public static T Find<T>() where T : UnityEngine.Object
 	{
 		return UnityEngine.Object.FindObjectOfType<T>();

@@ -26,8 +26,7 @@ public class RoomTests
 	/// <summary>Sets a field of a data asset as the game loaded it; the change lasts until the next start.</summary>
 	static void Set(string asset, string field, object value)
 	{
-		Object data = Resources.Load(asset);
-		data.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(data, value);
+		Play.SetField(Resources.Load(asset), field, value);
 	}
 
 	const string Banner = "Data/Equipment/Relic_Banner";
@@ -35,8 +34,6 @@ public class RoomTests
 	static ControllerTile Tile(int i, int j) => Play.Battle.tiles[i, j];
 
 	static ControllerTile Stock(string item) => Play.Battle.tiles.Cast<ControllerTile>().First(t => t.equipmentController != null && t.equipmentController.equipment.name == item);
-
-	static string At(ControllerTile tile) => "tile " + tile.position[0] + " " + tile.position[1];
 
 	static int Gold => Play.RunData.gold;
 
@@ -68,7 +65,7 @@ public class RoomTests
 		Play.NewRun();
 		Enter(Store);
 		ControllerTile sword = Stock("Item_Sword");
-		Play.Run(At(sword) + "\nclick\ntile 3 2\nclick");
+		Play.Run(Play.Over(sword) + "\nclick\ntile 3 2\nclick");
 		ControllerUnit soldier = Tile(3, 2).unitController;
 		Assert.Equal("Item_Sword", soldier.unit.equipments.Single().GetEquipmentData().name);
 		Assert.Null(sword.equipmentController);
@@ -247,7 +244,7 @@ public class RoomTests
 		Enter(Store);
 		ControllerTile sword = Stock("Item_Sword");
 		Assert.Equal(6, sword.equipmentController.GetBuyCost(Play.Battle));
-		Assert.Contains("Not enough gold", Play.Run(At(sword) + "\nclick\ntile 3 2\nclick\nshow"));
+		Assert.Contains("Not enough gold", Play.Run(Play.Over(sword) + "\nclick\ntile 3 2\nclick\nshow"));
 		Assert.Equal(5, Gold);
 		Set(Banner, "shopDiscount", 2);
 		Assert.Equal(4, sword.equipmentController.GetBuyCost(Play.Battle));

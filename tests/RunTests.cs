@@ -55,11 +55,6 @@ public class RunTests
 
 	private static ControllerTile[] Items => Tiles.Where(t => t.equipmentController != null).ToArray();
 
-	private static string At(ControllerTile tile)
-	{
-		return $"tile {tile.position[0]} {tile.position[1]}";
-	}
-
 	/// <summary>Reveals the whole text of the open dialogue.</summary>
 	private const string Reveal = "click\nwait 1";
 
@@ -69,7 +64,7 @@ public class RunTests
 	/// <summary>The turns left, which the game keeps to itself and sets only when a room starts.</summary>
 	private static void SetLantern(int amount)
 	{
-		typeof(ManagerResources).GetField("lanternAmount", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Data.managerResources, amount);
+		Play.SetField(Data.managerResources, "lanternAmount", amount);
 	}
 
 	private static SerializableDoorOption Door(string mapEntity)
@@ -117,7 +112,7 @@ public class RunTests
 		Play.Run("call ControllerButtonNextRoom#1.ChangeRoom\nwait 5");
 		Assert.Equal(CSMapEntity.Type.SpellRoom, Data.managerAreas.GetCurrentEntity().entityType);
 		ControllerTile tome = Items.Single(t => t.equipmentController.equipment.IsChooseRelicItem());
-		Play.Run($"{At(tome)}\nclick\ncall ControllerSpellUnlockPanel.ChooseRelic 0");
+		Play.Run($"{Play.Over(tome)}\nclick\ncall ControllerSpellUnlockPanel.ChooseRelic 0");
 		Assert.Equal("Spell_Bolt", Assert.Single(Play.RunData.spells).dataID);
 		Assert.Contains(Play.RunData.relics, r => r.GetEquipmentData().GetDataID() == "Relic_BoltTome");
 		Play.Run("call ControllerButtonNextRoom.ChangeRoom\nwait 5\nkey Space\nwait 3");
@@ -153,7 +148,7 @@ public class RunTests
 		WinBattle();
 		Assert.Equal(1, Unit("Soldier").unit.currentXP);
 		ControllerTile potion = Items.Single(t => t.equipmentController.equipment.IsXP());
-		string shown = Play.Run($"{At(potion)}\nclick\ntile 3 2\nclick\nwait 3\nshow");
+		string shown = Play.Run($"{Play.Over(potion)}\nclick\ntile 3 2\nclick\nwait 3\nshow");
 		Assert.Contains("unitName: VETERAN SOLDIER", shown);
 		Assert.Equal("Soldier_Veteran", Data.tiles[3, 2].unitController.unit.GetLocID());
 		Assert.False(Data.managerUI.controllerLevelUpPanel.PanelIsClosed());
