@@ -8,69 +8,69 @@ using UnityEngine.UI;
 /// </summary>
 public class ControllerButtonChooseChampion : MonoBehaviour
 {
-	public ButtonAnimations animations;
+    public ButtonAnimations animations;
 
-	public Button button;
+    public Button button;
 
-	public TextMeshProUGUI championName;
+    public TextMeshProUGUI championName;
 
-	public TextMeshProUGUI championDescription;
+    public TextMeshProUGUI championDescription;
 
-	public Image championImage;
+    public Image championImage;
 
-	public Image bonusImage;
+    public Image bonusImage;
 
-	public TextMeshProUGUI relicName;
+    public TextMeshProUGUI relicName;
 
-	public TextMeshProUGUI relicDescription;
+    public TextMeshProUGUI relicDescription;
 
-	public Image relicImage;
+    public Image relicImage;
 
-	private CSChampion champion;
+    private CSChampion champion;
 
-	private CSEquipment relic;
+    private CSEquipment relic;
 
-	private ControllerChampionMenu menu;
+    private ControllerChampionMenu menu;
 
-	private MetaManagerTitleScreen meta;
+    private MetaManagerTitleScreen meta;
 
-	private bool disabled;
+    private bool disabled;
 
-	public void SetButton(CSChampion _champion, CSEquipment _relic, ControllerChampionMenu _menu, MetaManagerTitleScreen _meta)
-	{
-		champion = _champion;
-		relic = _relic;
-		menu = _menu;
-		meta = _meta;
-		championName.text = meta.managerLocalization.GetString(champion.GetTitleLocID()).ToUpper();
-		championDescription.text = meta.managerLocalization.GetString(champion.GetSelectionPanelLocID());
-		championImage.sprite = champion.GetUnitData().GetMainSprite();
-		bonusImage.sprite = champion.GetBonusSprite();
-		relicName.text = meta.managerLocalization.GetString(relic.GetLocID()).ToUpper();
-		relicDescription.text = relic.GetEquipmentInfoString(meta.metaManagerAllScenes);
-		relicImage.sprite = relic.GetSprite();
-	}
+    public void SetButton(CSChampion _champion, CSEquipment _relic, ControllerChampionMenu _menu, MetaManagerTitleScreen _meta)
+    {
+        champion = _champion;
+        relic = _relic;
+        menu = _menu;
+        meta = _meta;
+        championName.text = meta.managerLocalization.GetString(champion.GetTitleLocID()).ToUpper();
+        championDescription.text = meta.managerLocalization.GetString(champion.GetSelectionPanelLocID());
+        championImage.sprite = champion.GetUnitData().GetMainSprite();
+        bonusImage.sprite = champion.GetBonusSprite();
+        relicName.text = meta.managerLocalization.GetString(relic.GetLocID()).ToUpper();
+        relicDescription.text = relic.GetEquipmentInfoString(meta.metaManagerAllScenes);
+        relicImage.sprite = relic.GetSprite();
+    }
 
-	/// <summary>
-	/// The card's click: selects this champion and relic in the menu, which then waits for its
-	/// confirm button. Does nothing on a card without a menu, or once the card is disabled.
-	/// </summary>
-	public void ChooseChampion()
-	{
-		if (menu == null || disabled)
-		{
-			return;
-		}
-		menu.ChooseChampion(this, champion, relic);
-	}
+    /// <summary>
+    /// The card's click: selects this champion and relic in the menu, which then waits for its
+    /// confirm button. Does nothing on a card without a menu, or once the card is disabled.
+    /// </summary>
+    public void ChooseChampion()
+    {
+        if (menu == null || disabled)
+        {
+            return;
+        }
+        menu.ChooseChampion(this, champion, relic);
+    }
 
-	/// <summary>
-	/// Once a run starts no card can be chosen.
-	/// </summary>
-	public void DisableButton()
-	{
-		disabled = true;
-		button.interactable = false;
-		animations.SetInteractable(false);
-	}
+    /// <summary>
+    /// Once a run starts no card can be chosen.
+    /// </summary>
+    public void DisableButton()
+    {
+        disabled = true;
+        button.interactable = false;
+        animations.SetInteractable(false);
+    }
 }

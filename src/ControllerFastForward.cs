@@ -9,85 +9,85 @@ using UnityEngine.UI;
 /// </summary>
 public class ControllerFastForward : MonoBehaviour
 {
-	public Button button;
+    public Button button;
 
-	public TextMeshProUGUI text;
+    public TextMeshProUGUI text;
 
-	/// <summary>
-	/// Multiplier of every action speed, one per step.
-	/// </summary>
-	public int[] speeds = new int[] { 1, 2, 3 };
+    /// <summary>
+    /// Multiplier of every action speed, one per step.
+    /// </summary>
+    public int[] speeds = new int[] { 1, 2, 3 };
 
-	/// <summary>
-	/// Multiplier of the unit bounce animation, one per step.
-	/// </summary>
-	public float[] bounceSpeeds = new float[] { 1f, 1.5f, 2f };
+    /// <summary>
+    /// Multiplier of the unit bounce animation, one per step.
+    /// </summary>
+    public float[] bounceSpeeds = new float[] { 1f, 1.5f, 2f };
 
-	private int speedSetting;
+    private int speedSetting;
 
-	private MetaManagerBattleScene data;
+    private MetaManagerBattleScene data;
 
-	/// <summary>
-	/// Called at the start of each battle; restores the step last chosen on the account.
-	/// </summary>
-	public void ShowButton(MetaManagerBattleScene _data)
-	{
-		data = _data;
-		button.gameObject.SetActive(true);
-		button.interactable = true;
-		SetSpeed(data.managerSave.s.accountData.lastSpeedSetting);
-	}
+    /// <summary>
+    /// Called at the start of each battle; restores the step last chosen on the account.
+    /// </summary>
+    public void ShowButton(MetaManagerBattleScene _data)
+    {
+        data = _data;
+        button.gameObject.SetActive(true);
+        button.interactable = true;
+        SetSpeed(data.managerSave.s.accountData.lastSpeedSetting);
+    }
 
-	public void HideButton()
-	{
-		button.gameObject.SetActive(false);
-		SetSpeed(0);
-	}
+    public void HideButton()
+    {
+        button.gameObject.SetActive(false);
+        SetSpeed(0);
+    }
 
-	/// <summary>
-	/// Greys the button out and goes back to normal speed, so an ending battle or a boss death is
-	/// never skipped through.
-	/// </summary>
-	public void DisableButton()
-	{
-		button.interactable = false;
-		SetSpeed(0);
-	}
+    /// <summary>
+    /// Greys the button out and goes back to normal speed, so an ending battle or a boss death is
+    /// never skipped through.
+    /// </summary>
+    public void DisableButton()
+    {
+        button.interactable = false;
+        SetSpeed(0);
+    }
 
-	/// <summary>
-	/// The button's click. Does nothing while the button is disabled.
-	/// </summary>
-	public void ChangeSpeed()
-	{
-		if (data == null || !button.interactable)
-		{
-			return;
-		}
-		SetSpeed((speedSetting + 1) % speeds.Length);
-		data.managerSave.s.accountData.lastSpeedSetting = speedSetting;
-		data.managerSound.PlayFastFoward(bounceSpeeds[speedSetting]);
-	}
+    /// <summary>
+    /// The button's click. Does nothing while the button is disabled.
+    /// </summary>
+    public void ChangeSpeed()
+    {
+        if (data == null || !button.interactable)
+        {
+            return;
+        }
+        SetSpeed((speedSetting + 1) % speeds.Length);
+        data.managerSave.s.accountData.lastSpeedSetting = speedSetting;
+        data.managerSound.PlayFastFoward(bounceSpeeds[speedSetting]);
+    }
 
-	public int GetSpeed()
-	{
-		return speeds[speedSetting];
-	}
+    public int GetSpeed()
+    {
+        return speeds[speedSetting];
+    }
 
-	public float GetBounceSpeed()
-	{
-		return bounceSpeeds[speedSetting];
-	}
+    public float GetBounceSpeed()
+    {
+        return bounceSpeeds[speedSetting];
+    }
 
-	/// <summary>
-	/// A saved step outside the list falls back to the first.
-	/// </summary>
-	private void SetSpeed(int setting)
-	{
-		if (setting < 0 || setting >= speeds.Length)
-		{
-			setting = 0;
-		}
-		speedSetting = setting;
-		text.text = string.Format("x{0}", GetSpeed());
-	}
+    /// <summary>
+    /// A saved step outside the list falls back to the first.
+    /// </summary>
+    private void SetSpeed(int setting)
+    {
+        if (setting < 0 || setting >= speeds.Length)
+        {
+            setting = 0;
+        }
+        speedSetting = setting;
+        text.text = string.Format("x{0}", GetSpeed());
+    }
 }

@@ -7,31 +7,31 @@ using UnityEngine.UI;
 /// </summary>
 public class ControllerHazardRoom : MonoBehaviour
 {
-	public GameObject panelObj;
+    public GameObject panelObj;
 
-	public TextMeshProUGUI title;
+    public TextMeshProUGUI title;
 
-	public TextMeshProUGUI description;
+    public TextMeshProUGUI description;
 
-	public Image image;
+    public Image image;
 
-	/// <summary>
-	/// Also places the hazard's decoration, if it has one, in the room.
-	/// </summary>
-	public void SetPanel(CSHazardRoom hazard, MetaManagerBattleScene data)
-	{
-		panelObj.SetActive(true);
-		title.text = data.managerLocalization.GetString(hazard.GetTitleLocID()).ToUpper();
-		description.text = data.managerLocalization.GetString(hazard.GetDescriptionLocID());
-		image.sprite = hazard.image;
-		if (hazard.decorationObj != null)
-		{
-			Instantiate(hazard.decorationObj);
-		}
-	}
+    /// <summary>
+    /// Also places the hazard's decoration, if it has one, in the room.
+    /// </summary>
+    public void SetPanel(CSHazardRoom hazard, MetaManagerBattleScene data)
+    {
+        panelObj.SetActive(true);
+        title.text = data.managerLocalization.GetString(hazard.GetTitleLocID()).ToUpper();
+        description.text = data.managerLocalization.GetString(hazard.GetDescriptionLocID());
+        image.sprite = hazard.image;
+        if (hazard.decorationObj != null)
+        {
+            Instantiate(hazard.decorationObj);
+        }
+    }
 
-	public void HidePanel()
-	{
-		panelObj.SetActive(false);
-	}
+    public void HidePanel()
+    {
+        panelObj.SetActive(false);
+    }
 }

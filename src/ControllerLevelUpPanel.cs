@@ -6,48 +6,48 @@ using UnityEngine;
 /// </summary>
 public class ControllerLevelUpPanel : MonoBehaviour
 {
-	public GameObject panelObj;
+    public GameObject panelObj;
 
-	public RectTransform panelObjRectTransform;
+    public RectTransform panelObjRectTransform;
 
-	public ControllerUIInfoPanel oldUnitPanel;
+    public ControllerUIInfoPanel oldUnitPanel;
 
-	public ControllerUIInfoPanel newUnitPanel;
+    public ControllerUIInfoPanel newUnitPanel;
 
-	private MetaManagerBattleScene data;
+    private MetaManagerBattleScene data;
 
-	/// <summary>
-	/// actingUnit is the old form and targetUnit the new one; the new form's changed stats are
-	/// tinted. Scales up from zero over 0.25 s.
-	/// </summary>
-	public void SetInfoPanels(ControllerTile tile, ControllerUnit actingUnit, ControllerUnit targetUnit, MetaManagerBattleScene _data)
-	{
-		data = _data;
-		panelObj.SetActive(true);
-		panelObjRectTransform.localScale = Vector3.zero;
-		LeanTween.scale(panelObjRectTransform, Vector3.one, 0.25f).setEase(LeanTweenType.easeInOutCubic);
-		data.managerSound.PlayObjectiveComplete();
+    /// <summary>
+    /// actingUnit is the old form and targetUnit the new one; the new form's changed stats are
+    /// tinted. Scales up from zero over 0.25 s.
+    /// </summary>
+    public void SetInfoPanels(ControllerTile tile, ControllerUnit actingUnit, ControllerUnit targetUnit, MetaManagerBattleScene _data)
+    {
+        data = _data;
+        panelObj.SetActive(true);
+        panelObjRectTransform.localScale = Vector3.zero;
+        LeanTween.scale(panelObjRectTransform, Vector3.one, 0.25f).setEase(LeanTweenType.easeInOutCubic);
+        data.managerSound.PlayObjectiveComplete();
 
-		oldUnitPanel.SetPanelInfoImmediate(tile, actingUnit.unit, data);
-		newUnitPanel.SetPanelInfoImmediate(tile, targetUnit.unit, data);
-		newUnitPanel.CompareToUnit(actingUnit.unit);
-	}
+        oldUnitPanel.SetPanelInfoImmediate(tile, actingUnit.unit, data);
+        newUnitPanel.SetPanelInfoImmediate(tile, targetUnit.unit, data);
+        newUnitPanel.CompareToUnit(actingUnit.unit);
+    }
 
-	public bool PanelIsClosed()
-	{
-		return !panelObj.activeSelf;
-	}
+    public bool PanelIsClosed()
+    {
+        return !panelObj.activeSelf;
+    }
 
-	/// <summary>
-	/// The panel's close button.
-	/// </summary>
-	public void ClosePanel()
-	{
-		if (!panelObj.activeSelf)
-		{
-			return;
-		}
-		data.managerSound.PlayClick();
-		panelObj.SetActive(false);
-	}
+    /// <summary>
+    /// The panel's close button.
+    /// </summary>
+    public void ClosePanel()
+    {
+        if (!panelObj.activeSelf)
+        {
+            return;
+        }
+        data.managerSound.PlayClick();
+        panelObj.SetActive(false);
+    }
 }

@@ -6,19 +6,19 @@ using UnityEngine;
 /// </summary>
 public class ControllerLoseBattlePanel : MonoBehaviour
 {
-	public GameObject panelObj;
+    public GameObject panelObj;
 
-	public SpriteRenderer background;
+    public SpriteRenderer background;
 
-	public SpriteRenderer champion;
+    public SpriteRenderer champion;
 
-	public float fadeTime = 1f;
+    public float fadeTime = 1f;
 
-	public void SetPanel(MetaManagerBattleScene data)
-	{
-		panelObj.SetActive(true);
-		background.color = new Color(background.color.r, background.color.g, background.color.b, 0);
-		LeanTween.alpha(background.gameObject, 1f, fadeTime);
-		champion.sprite = data.managerSave.s.runData.champion.GetUnit().GetMainSprite();
-	}
+    public void SetPanel(MetaManagerBattleScene data)
+    {
+        panelObj.SetActive(true);
+        background.color = new Color(background.color.r, background.color.g, background.color.b, 0);
+        LeanTween.alpha(background.gameObject, 1f, fadeTime);
+        champion.sprite = data.managerSave.s.runData.champion.GetUnit().GetMainSprite();
+    }
 }

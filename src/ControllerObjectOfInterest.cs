@@ -7,19 +7,19 @@ using UnityEngine;
 /// </summary>
 public class ControllerObjectOfInterest : MonoBehaviour
 {
-	public int idNumber;
-	/// <summary>
-	/// Hidden by ManagerGameScene when the player comes back to an empty room.
-	/// </summary>
-	public bool removeIfRoomIsRevisited;
-	/// <summary>
-	/// Shown when the object is triggered, for example its awakened animation.
-	/// </summary>
-	public GameObject triggeredObject;
+    public int idNumber;
+    /// <summary>
+    /// Hidden by ManagerGameScene when the player comes back to an empty room.
+    /// </summary>
+    public bool removeIfRoomIsRevisited;
+    /// <summary>
+    /// Shown when the object is triggered, for example its awakened animation.
+    /// </summary>
+    public GameObject triggeredObject;
 
-	public void TriggerObject(CCActionSequence actionSequence, MetaManagerBattleScene data)
-	{
-		triggeredObject.SetActive(true);
-		data.managerSound.PlayMagic();
-	}
+    public void TriggerObject(CCActionSequence actionSequence, MetaManagerBattleScene data)
+    {
+        triggeredObject.SetActive(true);
+        data.managerSound.PlayMagic();
+    }
 }

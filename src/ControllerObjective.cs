@@ -8,17 +8,17 @@ using UnityEngine.UI;
 /// </summary>
 public class ControllerObjective : MonoBehaviour
 {
-	public CSBonusObjective bonusObjective;
+    public CSBonusObjective bonusObjective;
 
-	public TextMeshProUGUI objectiveDescription;
+    public TextMeshProUGUI objectiveDescription;
 
-	public TextMeshProUGUI goldAmount;
+    public TextMeshProUGUI goldAmount;
 
-	public Image image;
+    public Image image;
 
-	public Image backgroundImage;
+    public Image backgroundImage;
 
-	public ParticleSystem particleSystemGood;
+    public ParticleSystem particleSystemGood;
 
-	public ParticleSystem particleSystemBad;
+    public ParticleSystem particleSystemBad;
 }

@@ -6,21 +6,21 @@ using UnityEngine;
 /// </summary>
 public class ControllerPhaseInfo : MonoBehaviour
 {
-	public GameObject panelObj;
+    public GameObject panelObj;
 
-	public TextMeshProUGUI title;
+    public TextMeshProUGUI title;
 
-	public TextMeshProUGUI description;
+    public TextMeshProUGUI description;
 
-	public void SetPhase(string titleLocID, string descriptionLocID, MetaManagerBattleScene data)
-	{
-		panelObj.SetActive(true);
-		title.text = data.managerLocalization.GetString(titleLocID).ToUpper();
-		description.text = data.managerLocalization.GetString(descriptionLocID);
-	}
+    public void SetPhase(string titleLocID, string descriptionLocID, MetaManagerBattleScene data)
+    {
+        panelObj.SetActive(true);
+        title.text = data.managerLocalization.GetString(titleLocID).ToUpper();
+        description.text = data.managerLocalization.GetString(descriptionLocID);
+    }
 
-	public void HidePhase()
-	{
-		panelObj.SetActive(false);
-	}
+    public void HidePhase()
+    {
+        panelObj.SetActive(false);
+    }
 }

@@ -5,13 +5,13 @@ using UnityEngine;
 /// </summary>
 public class ControllerStatue : MonoBehaviour
 {
-	public SpriteRenderer statueSprite;
+    public SpriteRenderer statueSprite;
 
-	/// <summary>
-	/// Takes the look of the boss of the current dungeon room.
-	/// </summary>
-	public void SetBossStatue(CCUnit bossUnit, MetaManagerBattleScene data)
-	{
-		statueSprite.sprite = bossUnit.GetSprites()[0];
-	}
+    /// <summary>
+    /// Takes the look of the boss of the current dungeon room.
+    /// </summary>
+    public void SetBossStatue(CCUnit bossUnit, MetaManagerBattleScene data)
+    {
+        statueSprite.sprite = bossUnit.GetSprites()[0];
+    }
 }

@@ -7,20 +7,20 @@ using UnityEngine;
 /// </summary>
 public class ControllerStatues : MonoBehaviour
 {
-	public List<ControllerStatue> statues;
+    public List<ControllerStatue> statues;
 
-	public void SetStatues(MetaManagerBattleScene data)
-	{
-		List<CCUnit> highScoreParty = data.managerSave.s.accountData.highScoreParty;
-		for (int i = 0; i < statues.Count; i++)
-		{
-			if (highScoreParty == null || i >= highScoreParty.Count)
-			{
-				statues[i].gameObject.SetActive(false);
-				continue;
-			}
-			statues[i].gameObject.SetActive(true);
-			statues[i].statueSprite.sprite = highScoreParty[i].GetSprites()[0];
-		}
-	}
+    public void SetStatues(MetaManagerBattleScene data)
+    {
+        List<CCUnit> highScoreParty = data.managerSave.s.accountData.highScoreParty;
+        for (int i = 0; i < statues.Count; i++)
+        {
+            if (highScoreParty == null || i >= highScoreParty.Count)
+            {
+                statues[i].gameObject.SetActive(false);
+                continue;
+            }
+            statues[i].gameObject.SetActive(true);
+            statues[i].statueSprite.sprite = highScoreParty[i].GetSprites()[0];
+        }
+    }
 }

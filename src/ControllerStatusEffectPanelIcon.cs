@@ -8,19 +8,19 @@ using TMPro;
 /// </summary>
 public class ControllerStatusEffectPanelIcon : MonoBehaviour
 {
-	public Image icon;
-	public TextMeshProUGUI stackText;
+    public Image icon;
+    public TextMeshProUGUI stackText;
 
-	/// <summary>
-	/// Stackable effects show their stack size next to the icon; others show no number.
-	/// </summary>
-	public void SetPanel(CSStatusEffect statusEffect, int stackSize)
-	{
-		icon.sprite = statusEffect.GetSprite();
-		stackText.text = "";
-		if (statusEffect.IsStackable())
-		{
-			stackText.text = stackSize.ToString();
-		}
-	}
+    /// <summary>
+    /// Stackable effects show their stack size next to the icon; others show no number.
+    /// </summary>
+    public void SetPanel(CSStatusEffect statusEffect, int stackSize)
+    {
+        icon.sprite = statusEffect.GetSprite();
+        stackText.text = "";
+        if (statusEffect.IsStackable())
+        {
+            stackText.text = stackSize.ToString();
+        }
+    }
 }

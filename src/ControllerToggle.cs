@@ -6,5 +6,5 @@ using UnityEngine.UI;
 /// </summary>
 public class ControllerToggle : MonoBehaviour
 {
-	public Toggle toggle;
+    public Toggle toggle;
 }

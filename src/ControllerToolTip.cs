@@ -6,12 +6,12 @@ using UnityEngine;
 /// </summary>
 public class ControllerToolTip : MonoBehaviour
 {
-	public TextMeshProUGUI text;
+    public TextMeshProUGUI text;
 
-	public Vector3 offset;
+    public Vector3 offset;
 
-	public void UpdatePosition()
-	{
-		transform.position = Input.mousePosition + offset;
-	}
+    public void UpdatePosition()
+    {
+        transform.position = Input.mousePosition + offset;
+    }
 }

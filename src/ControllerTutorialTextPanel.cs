@@ -6,21 +6,21 @@ using UnityEngine;
 /// </summary>
 public class ControllerTutorialTextPanel : MonoBehaviour
 {
-	public GameObject panelObj;
+    public GameObject panelObj;
 
-	public TextMeshProUGUI text;
+    public TextMeshProUGUI text;
 
-	public void AddTutorialText(string tutorialLocID, MetaManagerBattleScene data)
-	{
-		string tip = data.managerLocalization.GetString(tutorialLocID);
-		if (!panelObj.activeSelf)
-		{
-			text.text = tip;
-		}
-		else
-		{
-			text.text = text.text + "\n\n" + tip;
-		}
-		panelObj.SetActive(true);
-	}
+    public void AddTutorialText(string tutorialLocID, MetaManagerBattleScene data)
+    {
+        string tip = data.managerLocalization.GetString(tutorialLocID);
+        if (!panelObj.activeSelf)
+        {
+            text.text = tip;
+        }
+        else
+        {
+            text.text = text.text + "\n\n" + tip;
+        }
+        panelObj.SetActive(true);
+    }
 }

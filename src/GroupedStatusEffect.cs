@@ -4,12 +4,12 @@
 /// </summary>
 public class GroupedStatusEffect
 {
-	public CSStatusEffect statusEffect;
-	public int stackSize;
+    public CSStatusEffect statusEffect;
+    public int stackSize;
 
-	public GroupedStatusEffect(CSStatusEffect _statusEffect, int _stackSize)
-	{
-		statusEffect = _statusEffect;
-		stackSize = _stackSize;
-	}
+    public GroupedStatusEffect(CSStatusEffect _statusEffect, int _stackSize)
+    {
+        statusEffect = _statusEffect;
+        stackSize = _stackSize;
+    }
 }

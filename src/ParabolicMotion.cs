@@ -6,23 +6,23 @@ using UnityEngine;
 /// </summary>
 public static class ParabolicMotion
 {
-	/// <summary>
-	/// One full sine wave: up by height at t = 0.25, down by height at t = 0.75.
-	/// </summary>
-	public static Vector3 Sin(Vector3 start, Vector3 end, float height, float t)
-	{
-		Vector3 position = start + (end - start) * t;
-		position.y += height * Mathf.Sin(t * 2f * (float)System.Math.PI);
-		return position;
-	}
+    /// <summary>
+    /// One full sine wave: up by height at t = 0.25, down by height at t = 0.75.
+    /// </summary>
+    public static Vector3 Sin(Vector3 start, Vector3 end, float height, float t)
+    {
+        Vector3 position = start + (end - start) * t;
+        position.y += height * Mathf.Sin(t * 2f * Mathf.PI);
+        return position;
+    }
 
-	/// <summary>
-	/// An arc that peaks height above the line at t = 0.5.
-	/// </summary>
-	public static Vector3 Parabola(Vector3 start, Vector3 end, float height, float t)
-	{
-		Vector3 position = start + (end - start) * t;
-		position.y += 4f * height * t * (1f - t);
-		return position;
-	}
+    /// <summary>
+    /// An arc that peaks height above the line at t = 0.5.
+    /// </summary>
+    public static Vector3 Parabola(Vector3 start, Vector3 end, float height, float t)
+    {
+        Vector3 position = start + (end - start) * t;
+        position.y += 4f * height * t * (1f - t);
+        return position;
+    }
 }

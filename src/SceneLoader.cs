@@ -2,8 +2,8 @@ using UnityEngine.SceneManagement;
 
 public static class SceneLoader
 {
-	public static void LoadSceneFromName(string sceneName)
-	{
-		SceneManager.LoadScene(sceneName);
-	}
+    public static void LoadSceneFromName(string sceneName)
+    {
+        SceneManager.LoadScene(sceneName);
+    }
 }

@@ -8,34 +8,34 @@ using UnityEngine;
 /// </summary>
 public class SelectTile : MonoBehaviour
 {
-	public ControllerTile controller;
+    public ControllerTile controller;
 
-	MetaManagerBattleScene data;
-	bool mouseIsOver;
+    MetaManagerBattleScene data;
+    bool mouseIsOver;
 
-	void Start()
-	{
-		data = FindObjectOfType<MetaManagerBattleScene>();
-	}
+    void Start()
+    {
+        data = FindObjectOfType<MetaManagerBattleScene>();
+    }
 
-	void Update()
-	{
-		int[] gridLocation = GridLocation.MousePositionToGridSpace(data);
+    void Update()
+    {
+        int[] gridLocation = GridLocation.MousePositionToGridSpace(data);
 
-		if (gridLocation[0] == controller.position[0] && gridLocation[1] == controller.position[1])
-		{
-			mouseIsOver = true;
-			data.managerUI.HoverBehaviour(controller);
-			return;
-		}
+        if (gridLocation[0] == controller.position[0] && gridLocation[1] == controller.position[1])
+        {
+            mouseIsOver = true;
+            data.managerUI.HoverBehaviour(controller);
+            return;
+        }
 
-		if (mouseIsOver)
-		{
-			mouseIsOver = false;
-			if (!GridLocation.ValidGridSpace(gridLocation, data))
-			{
-				data.managerUI.HoverBehaviour(null);
-			}
-		}
-	}
+        if (mouseIsOver)
+        {
+            mouseIsOver = false;
+            if (!GridLocation.ValidGridSpace(gridLocation, data))
+            {
+                data.managerUI.HoverBehaviour(null);
+            }
+        }
+    }
 }
