@@ -9,16 +9,13 @@ namespace TMPro
 	public enum FontStyles
 	{
 		Normal = 0,
-		Bold = 1,
-		Italic = 2,
 		Strikethrough = 64
 	}
 
 	public enum TextAlignmentOptions
 	{
 		Left = 513,
-		Center = 514,
-		Right = 516
+		Center = 514
 	}
 
 	public struct TMP_LinkInfo

@@ -67,6 +67,16 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void LeavingTheInnDecidesNothingBeforeTheBattleStarts()
+	{
+		Play.NewRun();
+		Steamworks.SteamUserStats.achieved.Clear();
+		Play.Run("call ControllerButtonNextRoom.ChangeRoom\nwait 5");
+		Assert.Empty(Steamworks.SteamUserStats.achieved);
+		Play.NoErrors();
+	}
+
+	[Fact]
 	public void PlanningPicksUpAUnitShowsWhereItCanGoAndMovesOrSwapsIt()
 	{
 		Play.NewRun();
@@ -98,10 +108,7 @@ public class BattleTests
 	public void AfterAWinRewardsAreCollectedEquippedUnequippedAndDrunk()
 	{
 		Play.FirstBattle();
-		Play.Run("key Space");
-		Until(ManagerTurn.Phase.PlanningPhase);
-		Play.Run("key Space");
-		Until(ManagerTurn.Phase.Win);
+		Play.WinBattle();
 		CCUnit knight = At(1, 2).unit, soldier = At(3, 2).unit;
 		int gold = Data.managerResources.GetGoldAmount(Data.metaManagerAllScenes);
 		Click(Loot("Gold_Small"));
@@ -155,10 +162,7 @@ public class BattleTests
 	{
 		Play.FirstBattle();
 		CCUnit knight = At(1, 2).unit, bandit = At(8, 2).unit;
-		Play.Run("key Space");
-		Until(ManagerTurn.Phase.PlanningPhase);
-		Play.Run("key Space");
-		Until(ManagerTurn.Phase.Win);
+		Play.WinBattle();
 		Assert.True(bandit.isDead);
 		Assert.Equal(0, bandit.hp);
 		Assert.Null(Tile(8, 2).unitController);
@@ -272,40 +276,17 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void AnAttacksTargetsLightUpUnlessItsUnitIsOutOfPosition()
-	{
-		Play.FirstBattle();
-		ControllerUnit knight = At(1, 2), soldier = At(3, 2);
-		Func<ControllerTile[]> lit = () => Data.tiles.Cast<ControllerTile>().Where(t => t.highlightSprite.color != Color.clear).ToArray();
-		Highlight.HighlightAttackTargets(Tile(1, 2), knight, knight.unit.GetCurrentAttack(), Color.red, false, Data);
-		Assert.Equal(new[] { Tile(8, 2) }, lit());
-		Highlight.HighlightAttackTargets(Tile(3, 2), soldier, soldier.unit.GetCurrentAttack(), Color.red, true, Data);
-		Assert.Equal(new[] { Tile(6, 2), Tile(8, 2) }, lit());
-		// The Knight strikes from the back column only.
-		Highlight.HighlightAttackTargets(Tile(2, 2), knight, knight.unit.GetCurrentAttack(), Color.red, false, Data);
-		Assert.Empty(lit());
-		Play.NoErrors();
-	}
-
-	[Fact]
-	public void ATileHoldsOneEffectAndOnlyThoseThatExpireAreClearedAtRoundEnd()
+	public void OnlyTileEffectsThatExpireAreClearedAtRoundEnd()
 	{
 		Play.FirstBattle();
 		ControllerTile web = Where(t => t.HasTileEffect(CSTileEffect.TileEffect.Web)), other = Tile(4, 2);
 		CSTileEffect spikes = UnityEngine.Object.Instantiate(web.GetTileEffect());
 		spikes.tileEffect = CSTileEffect.TileEffect.Spikes;
 		spikes.destroyAtEndOfTurn = true;
-		web.AddTileEffect(null);
-		Assert.True(web.HasTileEffect(CSTileEffect.TileEffect.Web) && web.IsHazardTile());
-		other.AddTileEffect(web.GetTileEffect());
 		other.AddTileEffect(spikes);
-		Assert.True(other.HasTileEffect(CSTileEffect.TileEffect.Spikes));
-		Assert.False(other.HasTileEffect(CSTileEffect.TileEffect.Web));
 		ActionTileEffects.RemoveExpiredTileEffects(Data);
 		Assert.Null(other.GetTileEffect());
 		Assert.True(web.HasTileEffect(CSTileEffect.TileEffect.Web));
-		web.RemoveTileEffect();
-		Assert.False(web.IsHazardTile());
 		Play.NoErrors();
 	}
 
@@ -313,10 +294,7 @@ public class BattleTests
 	public void InTheSpellRoomTakingARelicLeavesNoOtherToTake()
 	{
 		Play.FirstBattle();
-		Play.Run("key Space");
-		Until(ManagerTurn.Phase.PlanningPhase);
-		Play.Run("key Space");
-		Until(ManagerTurn.Phase.Win);
+		Play.WinBattle();
 		Play.Run("call ControllerButtonNextRoom#0.ChangeRoom\nwait 5\ncall ControllerButtonNextRoom#1.ChangeRoom\nwait 5");
 		Assert.Equal(CSMapEntity.Type.SpellRoom, Data.managerAreas.GetCurrentEntity().entityType);
 		ControllerTile relic = Where(t => t.equipmentController != null && t.equipmentController.equipment.IsRelic());

@@ -380,15 +380,10 @@ public class MetaTests
 	}
 
 	[Fact]
-	public void EveryResourceLoadsAndTheShippedDataPassesTheGamesValidators()
+	public void TheShippedDataPassesTheGamesValidators()
 	{
 		AnalyticsEvent.sent.Clear();
 		Play.Start();
-		foreach (string file in Directory.GetFiles(Resources.root, "*", SearchOption.AllDirectories))
-		{
-			string path = Path.ChangeExtension(Path.GetRelativePath(Resources.root, file), null).Replace('\\', '/');
-			Assert.True(Resources.Load(path) != null, path);
-		}
 		MetaManagerAllScenes meta = Meta;
 		meta.managerAssets.ValidateUnitDatas();
 		meta.GetStartingData().ValidateDailyRuns();

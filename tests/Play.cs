@@ -64,6 +64,40 @@ public static class Play
 		Run("call ControllerButtonNextRoom.ChangeRoom\nwait 5\nkey Space\nwait 3");
 	}
 
+	/// <summary>
+	/// From the inn, through its door into map room N, as if the rooms before it were done: the inn's door leads on from
+	/// the run's room count, into the entity behind the room's door DOOR.
+	/// </summary>
+	public static void Room(int n, int door = 0, float wait = 5)
+	{
+		RunData.roomsCompletedInCurrentArea = n - 1;
+		Room room = RunData.areaMap.rooms[n];
+		room.roomEntity = room.doorOptions[door].mapEntities[0];
+		Run("call ControllerButtonNextRoom.ChangeRoom\nwait " + wait);
+	}
+
+	private static ManagerTurn.Phase Phase => Battle.managerTurn.GetPhase();
+
+	/// <summary>Space, then frames until the round is over or the battle decided and its end played out.</summary>
+	public static void Round()
+	{
+		Run("key Space");
+		for (int i = 0; i < 30 && (Battle.managerActionQueue.ActionsAreRunning() || Phase != ManagerTurn.Phase.PlanningPhase && Phase != ManagerTurn.Phase.Win); i++)
+		{
+			Run("wait 1");
+		}
+	}
+
+	/// <summary>Rounds until the battle is won.</summary>
+	public static void WinBattle()
+	{
+		for (int i = 0; i < 6 && Phase != ManagerTurn.Phase.Win; i++)
+		{
+			Round();
+		}
+		Assert.Equal(ManagerTurn.Phase.Win, Phase);
+	}
+
 	/// <summary>The command that moves the mouse over the tile.</summary>
 	public static string Over(ControllerTile tile)
 	{

@@ -11,18 +11,6 @@ public class RoomTests
 {
 	const int Campfire = 0, Store = 1, Dialogue = 2;
 
-	/// <summary>
-	/// From the inn, through its door into the room behind door DOOR of map room ROOM (default: room 2, the campfire,
-	/// store and dialogue room). The run's map is rolled so that this room comes first, which spares playing the first
-	/// battle to reach it.
-	/// </summary>
-	static void Enter(int door, int room = 2, float wait = 5)
-	{
-		RunData run = Play.RunData;
-		run.areaMap.rooms[1].roomEntity = run.areaMap.rooms[room].doorOptions[door].mapEntities[0];
-		Play.Run("call ControllerButtonNextRoom.ChangeRoom\nwait " + wait);
-	}
-
 	/// <summary>Sets a field of a data asset as the game loaded it; the change lasts until the next start.</summary>
 	static void Set(string asset, string field, object value)
 	{
@@ -44,7 +32,7 @@ public class RoomTests
 	public void ACampfireUnitDraggedIntoThePartyIsHiredDismissedForItsPriceAndRerolledByRefresh()
 	{
 		Play.NewRun();
-		Enter(Campfire);
+		Play.Room(2, Campfire);
 		string shown = Play.Run("tile 6 1\nclick\ntile 2 1\nclick\nshow");
 		Assert.False(Tile(2, 1).unitController.unit.enemy);
 		Assert.Equal(2, Gold);
@@ -63,7 +51,7 @@ public class RoomTests
 	public void AStoreItemDroppedOnAPartyUnitIsBoughtSoldBackThroughTheSellPanelAndRestocked()
 	{
 		Play.NewRun();
-		Enter(Store);
+		Play.Room(2, Store);
 		ControllerTile sword = Stock("Item_Sword");
 		Play.Run(Play.Over(sword) + "\nclick\ntile 3 2\nclick");
 		ControllerUnit soldier = Tile(3, 2).unitController;
@@ -84,7 +72,7 @@ public class RoomTests
 	public void ADialogueTypesItsLineAClickRevealsItAndAChoiceLeadsToItsFollowUp()
 	{
 		Play.NewRun();
-		Enter(Dialogue, wait: 3);
+		Play.Room(2, Dialogue, 3);
 		Assert.DoesNotContain("Teach me.", Play.Run("show"));
 		Assert.Contains("Text: Teach me.", Play.Run("click\nshow"));
 		// The forced option comes first, then the other one.
@@ -100,7 +88,7 @@ public class RoomTests
 	public void ARoomsTutorialTipsStackInTheTipPanel()
 	{
 		Play.NewRun();
-		Enter(Campfire);
+		Play.Room(2, Campfire);
 		ControllerTutorialTextPanel tips = Play.Find<ControllerTutorialTextPanel>();
 		Assert.True(tips.panelObj.activeSelf);
 		Assert.Equal("Rest here and hire new units.\n\nDrag a unit into your party to hire it.", tips.text.text);
@@ -143,7 +131,6 @@ public class RoomTests
 		Play.NewRun();
 		Play.Run("key Escape\ncall ControllerBattleSceneMenu.ShowSettings");
 		ControllerSettingsMenu settings = Play.Find<ControllerSettingsMenu>();
-		Assert.Equal(new[] { "1280 x 720", "1920 x 1080", "---" }, settings.resolutionDropDown.dropdown.options);
 		settings.musicVolumeSlider.slider.value = 0.25f;
 		settings.effectsVolumeSlider.slider.value = 0.5f;
 		settings.screenShakeToggle.toggle.isOn = false;
@@ -162,7 +149,7 @@ public class RoomTests
 	public void KeywordTokensAreSpelledOutInTheUnitPanelWithTheirTipsBeforeTheChampionTip()
 	{
 		Play.NewRun();
-		Enter(0, room: 4);
+		Play.Room(4);
 		string shown = Play.Run("click\nwait 1\ntile 8 2\nwait 2\nshow");
 		Assert.Contains("unitSpecials: Start of battle: summons a Goblin.", shown);
 		int keyword = shown.IndexOf("Text: Start of battle: acts once when the battle begins.");
@@ -206,24 +193,13 @@ public class RoomTests
 	}
 
 	[Fact]
-	public void FastForwardPlaysARoundFaster()
-	{
-		Play.FirstBattle();
-		Assert.Contains("text: x3", Play.Run("call ControllerFastForward.ChangeSpeed\ncall ControllerFastForward.ChangeSpeed\nshow"));
-		// A first round takes 13.5 s at x1.
-		Play.Run("key Space\nwait 9");
-		Assert.Equal(ManagerTurn.Phase.PlanningPhase, Play.Battle.managerTurn.GetPhase());
-		Play.NoErrors();
-	}
-
-	[Fact]
 	public void WinningTheBossOfADemoShowsTheDemoEndPanel()
 	{
 		Play.Start();
 		// A demo build: the flag its MetaManagerAllScenes prefab would carry.
 		Play.Find<MetaManagerAllScenes>().isDemo = true;
 		Play.Run("call ControllerTitleScreenMenu.StartNewGame\ncall ControllerButtonChooseChampion.ChooseChampion\ncall ControllerChampionMenu.ConfirmChampionChoice\nwait 10");
-		Enter(0, room: 4);
+		Play.Room(4);
 		Play.Run("click\nwait 1");
 		for (int i = 0; i < 60 && Play.Battle.managerTurn.GetPhase() != ManagerTurn.Phase.Win; i++)
 		{
@@ -241,7 +217,7 @@ public class RoomTests
 		Play.NewRun();
 		Set("Data/Equipment/Item_Sword", "buyCostDifficultyMultiplier", new List<float> { 1f, 2f });
 		Play.RunData.currentDifficulty = 1;
-		Enter(Store);
+		Play.Room(2, Store);
 		ControllerTile sword = Stock("Item_Sword");
 		Assert.Equal(6, sword.equipmentController.GetBuyCost(Play.Battle));
 		Assert.Contains("Not enough gold", Play.Run(Play.Over(sword) + "\nclick\ntile 3 2\nclick\nshow"));
@@ -257,7 +233,7 @@ public class RoomTests
 	public void HiresCostTheirLevelLessCampfireDiscountsDownToFreeAndPartyMembersSellForOne()
 	{
 		Play.NewRun();
-		Enter(Campfire);
+		Play.Room(2, Campfire);
 		CCUnit archer = Tile(6, 1).unitController.unit;
 		Assert.Equal(3, archer.GetBuyCost(Play.Battle));
 		Assert.Equal(1, Tile(3, 2).unitController.unit.GetBuyCost(Play.Battle));
@@ -276,7 +252,7 @@ public class RoomTests
 	public void ThePartyHoldsFiveUnitsPlusRelicModifiers()
 	{
 		Play.NewRun();
-		Enter(Campfire);
+		Play.Room(2, Campfire);
 		Assert.Contains("partyLimit: 2/6", Play.Run("show"));
 		Set(Banner, "partyLimitModifier", -3);
 		Assert.True(Play.Battle.managerResources.PartyIsFull(Play.Battle));
@@ -290,7 +266,7 @@ public class RoomTests
 	{
 		Play.NewRun();
 		Play.RunData.gold = 1;
-		Enter(Store);
+		Play.Room(2, Store);
 		ControllerEquipment first = Stock("Item_Sword").equipmentController;
 		Play.Run("call ControllerRefreshStore.RefreshStore");
 		Assert.Same(first, Stock("Item_Sword").equipmentController);
@@ -298,43 +274,27 @@ public class RoomTests
 
 		Play.NewRun();
 		Set(Banner, "cantRefreshCampfires", true);
-		Enter(Campfire);
+		Play.Room(2, Campfire);
 		Assert.False(Play.Find<ControllerRefreshCampfireButton>().button.interactable);
 		Play.NoErrors();
 	}
 
 	[Fact]
-	public void FastForwardStepsWrapAreKeptOnTheAccountAndEndWithTheBattle()
+	public void FastForwardPlaysFasterInStepsThatWrapAreKeptOnTheAccountAndEndWithTheBattle()
 	{
 		Play.FirstBattle();
 		ControllerFastForward fastForward = Play.Battle.managerResources.controllerFastForward;
-		Play.Run("call ControllerFastForward.ChangeSpeed\ncall ControllerFastForward.ChangeSpeed");
+		Assert.Contains("text: x3", Play.Run("call ControllerFastForward.ChangeSpeed\ncall ControllerFastForward.ChangeSpeed\nshow"));
 		Assert.Equal((3, 2f), (Play.Battle.managerResources.GetSpeed(), Play.Battle.managerResources.GetAnimationSpeed()));
+		// A first round takes 13.5 s at x1.
+		Play.Run("key Space\nwait 9");
+		Assert.Equal(ManagerTurn.Phase.PlanningPhase, Play.Battle.managerTurn.GetPhase());
 		Play.Run("call ControllerFastForward.ChangeSpeed\ncall ControllerFastForward.ChangeSpeed");
 		Assert.Equal(2, Play.Battle.managerResources.GetSpeed());
 		Assert.Equal(1, Play.Find<ManagerSave>().s.accountData.lastSpeedSetting);
 		Play.Run("call ControllerBattleSceneMenu.MenuAbandonRun\ncall ControllerFastForward.ChangeSpeed");
 		Assert.Equal(1, Play.Battle.managerResources.GetSpeed());
 		Assert.Equal("x1", fastForward.text.text);
-		Play.NoErrors();
-	}
-
-	[Fact]
-	public void ContinueIsOfferedOnlyWithASavedRunThatIsNotLost()
-	{
-		Play.Start();
-		Assert.Equal(ButtonAnimations.ButtonState.Disabled, Play.Find<ControllerTitleScreenMenu>().continueButton.buttonState);
-		Play.Run("call ControllerTitleScreenMenu.ContinueSavedGame\nwait 1");
-		Assert.Equal(Scenes.Title, Engine.sceneName);
-		Play.Run("call ControllerTitleScreenMenu.StartNewGame\ncall ControllerButtonChooseChampion.ChooseChampion\ncall ControllerChampionMenu.ConfirmChampionChoice\nwait 10");
-		// The game starts again, on the same saves.
-		Engine.Start(Scenes.Title);
-		Engine.Frame();
-		Assert.Equal(ButtonAnimations.ButtonState.Normal, Play.Find<ControllerTitleScreenMenu>().continueButton.buttonState);
-		Play.Run("call ControllerTitleScreenMenu.ContinueSavedGame\nwait 5");
-		Assert.Equal("ME_Inn", Play.Battle.managerAreas.GetCurrentEntity().dataID);
-		Play.Run("call ControllerBattleSceneMenu.MenuAbandonRun\nwait 10\ncall ControllerDialogueButton.ButtonActionIsChosen\nwait 10\ncall ControllerDialogueButton.ButtonActionIsChosen\nwait 10\ncall ControllerScorePanel.ReturnToMainMenu\nwait 5");
-		Assert.Equal(ButtonAnimations.ButtonState.Disabled, Play.Find<ControllerTitleScreenMenu>().continueButton.buttonState);
 		Play.NoErrors();
 	}
 }

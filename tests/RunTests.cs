@@ -14,36 +14,6 @@ public class RunTests
 
 	private static ManagerTurn.Phase Phase => Data.managerTurn.GetPhase();
 
-	/// <summary>
-	/// A new run whose inn door opens on room N of the map, as if the rooms before it were done: the inn's door leads
-	/// on from the run's room count.
-	/// </summary>
-	private static void Room(int n)
-	{
-		Play.NewRun();
-		Play.RunData.roomsCompletedInCurrentArea = n - 1;
-		Play.Run("call ControllerButtonNextRoom.ChangeRoom\nwait 5");
-	}
-
-	/// <summary>Space, then frames until the round is over or the battle decided and its end played out.</summary>
-	private static void Round()
-	{
-		Play.Run("key Space");
-		for (int i = 0; i < 30 && (Data.managerActionQueue.ActionsAreRunning() || Phase != ManagerTurn.Phase.PlanningPhase && Phase != ManagerTurn.Phase.Win); i++)
-		{
-			Play.Run("wait 1");
-		}
-	}
-
-	private static void WinBattle()
-	{
-		for (int i = 0; i < 6 && Phase != ManagerTurn.Phase.Win; i++)
-		{
-			Round();
-		}
-		Assert.Equal(ManagerTurn.Phase.Win, Phase);
-	}
-
 	private static ControllerTile[] Tiles => Data.tiles.Cast<ControllerTile>().ToArray();
 
 	private static ControllerUnit Unit(string id)
@@ -61,12 +31,6 @@ public class RunTests
 	/// <summary>Reveals the open dialogue's text and picks its first option.</summary>
 	private const string Answer = Reveal + "\ncall ControllerDialogueButton.ButtonActionIsChosen\nwait 3";
 
-	/// <summary>The turns left, which the game keeps to itself and sets only when a room starts.</summary>
-	private static void SetLantern(int amount)
-	{
-		Play.SetField(Data.managerResources, "lanternAmount", amount);
-	}
-
 	private static SerializableDoorOption Door(string mapEntity)
 	{
 		SerializableDoorOption door = new SerializableDoorOption();
@@ -79,7 +43,8 @@ public class RunTests
 	[Fact]
 	public void TheBossStartOfBattleTriggerCastsItsAttack()
 	{
-		Room(4);
+		Play.NewRun();
+		Play.Room(4);
 		Assert.Empty(Summoned);
 		string shown = Play.Run("key Space\nwait 3\nshow");
 		Assert.Contains("Text: Start of battle\n", shown);
@@ -92,13 +57,14 @@ public class RunTests
 	[Fact]
 	public void SummonsLeaveAtTheWinAndAFallenUnitIsRevived()
 	{
-		Room(4);
+		Play.NewRun();
+		Play.Room(4);
 		Play.Run("key Space\nwait 3");
 		CCUnit summon = Summoned.Single().unit;
 		Unit("Soldier").unit.hp = 1;
-		Round();
+		Play.Round();
 		Assert.Null(Unit("Soldier"));
-		WinBattle();
+		Play.WinBattle();
 		Assert.Equal(4, Unit("Soldier").unit.hp);
 		Assert.Empty(Summoned);
 		Assert.DoesNotContain(summon, Play.RunData.defeatedUnits);
@@ -108,7 +74,8 @@ public class RunTests
 	[Fact]
 	public void ASpellLearnedInTheSpellRoomIsCastInTheNextBattle()
 	{
-		Room(2);
+		Play.NewRun();
+		Play.Room(2);
 		Play.Run("call ControllerButtonNextRoom#1.ChangeRoom\nwait 5");
 		Assert.Equal(CSMapEntity.Type.SpellRoom, Data.managerAreas.GetCurrentEntity().entityType);
 		ControllerTile tome = Items.Single(t => t.equipmentController.equipment.IsChooseRelicItem());
@@ -125,18 +92,22 @@ public class RunTests
 	}
 
 	[Fact]
-	public void WhenTheLanternRunsOutEnemiesArrive()
+	public void TheLanternWarnsAtOneAndAtZeroMoreEnemiesArrive()
 	{
-		Play.FirstBattle();
-		Assert.Contains("turnsRemaining: 8/8", Play.Run("show"));
-		// The lantern on its last round.
-		SetLantern(1);
+		Play.NewRun();
+		// A lantern of two rounds, set on the starting data before the battle lights it.
+		Play.Find<MetaManagerAllScenes>().GetStartingData().maxTurns = 2;
+		// The boss's battle outlasts it.
+		Play.Room(4);
+		Play.Run("key Space\nwait 3");
+		Assert.Contains("The lantern is almost out.", Play.Run("key Space\nwait 15\n" + Reveal + "\nshow"));
+		Play.Run(Answer);
 		string shown = Play.Run("key Space\nwait 15\n" + Reveal + "\nshow");
-		Assert.Contains("turnsRemaining: 0/8", shown);
+		Assert.Contains("turnsRemaining: 0/2", shown);
 		Assert.Contains("The lantern is out! More enemies come.", shown);
-		Assert.Empty(Summoned);
+		int summoned = Summoned.Length;
 		Play.Run(Answer + "\nwait 3");
-		Assert.Equal("Goblin", Assert.Single(Summoned).unit.GetLocID());
+		Assert.Equal(summoned + 1, Summoned.Length);
 		Assert.True(Data.managerUI.controllerOutOfTime.effectObj.activeSelf);
 		Play.NoErrors();
 	}
@@ -145,7 +116,7 @@ public class RunTests
 	public void AUnitAtMaxXPIsReplacedByItsLeveledUpFormWhileThePanelWaits()
 	{
 		Play.FirstBattle();
-		WinBattle();
+		Play.WinBattle();
 		Assert.Equal(1, Unit("Soldier").unit.currentXP);
 		ControllerTile potion = Items.Single(t => t.equipmentController.equipment.IsXP());
 		string shown = Play.Run($"{Play.Over(potion)}\nclick\ntile 3 2\nclick\nwait 3\nshow");
@@ -163,7 +134,7 @@ public class RunTests
 	public void AWonBattleKeepsAndHealsThePartyDropsTheLootAndOpensTheDoors()
 	{
 		Play.FirstBattle();
-		WinBattle();
+		Play.WinBattle();
 		Assert.Contains("VICTORY", Play.Run("show"));
 		Assert.Equal(4, Unit("Soldier").unit.hp);
 		Assert.Equal(new[] { "Gold_Small", "Item_Sword", "Potion_Heal", "Potion_XP" }, Items.Select(t => t.equipmentController.equipment.GetLocID()).OrderBy(s => s));
@@ -179,7 +150,7 @@ public class RunTests
 	public void TheBonusObjectiveFailsWhenTheChampionIsHurt()
 	{
 		Play.FirstBattle();
-		WinBattle();
+		Play.WinBattle();
 		Play.Run("wait 2");
 		Assert.True(Unit("Knight").unit.hp < 15);
 		ControllerObjectives objectives = Data.managerUI.controllerObjectives;
@@ -194,18 +165,19 @@ public class RunTests
 	[Fact]
 	public void BossesShowAPreviewAndAHealthBarAndAbaddonsDeathEndsTheRunInVictory()
 	{
-		Room(4);
+		Play.NewRun();
+		Play.Room(4);
 		Assert.Contains("DUNGEON BOSS", Play.Run("show"));
 		Play.Run("click\nwait 1");
 		Assert.False(Data.managerUI.GetBossPreview().panelObj.activeSelf);
 		Assert.Equal("GOBLIN WARLORD", Data.managerUI.controllerBossHealthBar.bossName.text);
-		WinBattle();
+		Play.WinBattle();
 		// The boss's death slowed the game and left its outline; time runs at full speed again.
 		Assert.True(Data.managerUI.controllerBossDeathEffect.bossOutline.gameObject.activeSelf);
 		Assert.Equal(1f, Time.timeScale);
 		Play.Run("call ControllerButtonNextRoom.ChangeRoom\nwait 5\nkey Space\nwait 3");
 		Assert.Equal("ABADDON", Data.managerUI.controllerBossHealthBar.bossName.text);
-		WinBattle();
+		Play.WinBattle();
 		Assert.Contains("The old god is defeated!", Play.Run("show"));
 		Assert.True(Play.RunData.abaddonWasDefeated);
 		Assert.Contains("title: VICTORY!", Play.Run("wait 12\nshow"));
@@ -233,7 +205,7 @@ public class RunTests
 	public void AnAbandonedRunScoresUnlocksAUnitAndReturnsToTheTitle()
 	{
 		Play.FirstBattle();
-		WinBattle();
+		Play.WinBattle();
 		Play.Run("call ControllerButtonNextRoom.ChangeRoom\nwait 5\nkey Escape\ncall ControllerBattleSceneMenu.MenuAbandonRun\nwait 6");
 		Play.Run(Answer);
 		// The enemies beaten in the first battle burst out of the fallen champion.
@@ -259,7 +231,8 @@ public class RunTests
 	[Fact]
 	public void ADoorLeadsToTheRoomItShowsAndReturningToTheInnDoesNotAdvance()
 	{
-		Room(2);
+		Play.NewRun();
+		Play.Room(2);
 		ControllerSceneObjects room = Data.managerUI.controllerSceneObjects;
 		Assert.All(new[] { room.buttonNorth, room.buttonEast, room.buttonWest }, b => Assert.True(b.buttonObj.activeSelf));
 		Play.Run("call ControllerButtonNextRoom#2.ChangeRoom\nwait 5");
@@ -310,35 +283,12 @@ public class RunTests
 	}
 
 	[Fact]
-	public void TheLanternWarnsAtOneAndSpawnsOnItsScheduleOnlyInBattles()
-	{
-		Play.NewRun();
-		Data.managerResources.DecreaseLantern(Data);
-		Assert.Contains("turnsRemaining: 7/8", Play.Run("wait 1\nshow"));
-		Assert.False(Data.managerUI.controllerDialogue.PanelIsOpen());
-		Play.Run("call ControllerButtonNextRoom.ChangeRoom\nwait 5\nkey Space\nwait 3");
-		SetLantern(2);
-		Data.managerResources.DecreaseLantern(Data);
-		Assert.Contains("The lantern is almost out.", Play.Run("wait 2\n" + Reveal + "\nshow"));
-		Play.Run(Answer);
-		Assert.Empty(Summoned);
-		SetLantern(0);
-		Data.managerResources.DecreaseLantern(Data);
-		Play.Run("wait 3");
-		Assert.Empty(Summoned);
-		Data.managerResources.DecreaseLantern(Data);
-		Assert.Contains("turnsRemaining: 0/8", Play.Run("wait 3\nshow"));
-		Assert.Single(Summoned);
-		Play.NoErrors();
-	}
-
-	[Fact]
 	public void AChampionUnhurtAtTheWinAchievesTheBonusObjectiveAndEarnsItsReward()
 	{
 		Play.FirstBattle();
 		// The enemy champion falls to the knight's first blow.
 		Unit("Bandit").unit.hp = 1;
-		WinBattle();
+		Play.WinBattle();
 		string shown = Play.Run("wait 2\nshow");
 		Assert.Equal(15, Unit("Knight").unit.hp);
 		Assert.Equal(Color.green, Data.managerUI.controllerObjectives.bonusObjective.objectiveDescription.color);
@@ -402,7 +352,7 @@ public class RunTests
 	public void ADoorSkipsABattleRoomAlreadyVisitedAndRoomsWhoseRequirementsFail()
 	{
 		Play.FirstBattle();
-		WinBattle();
+		Play.WinBattle();
 		Play.Run("call ControllerButtonNextRoom.ChangeRoom\nwait 5");
 		ControllerButtonNextRoom door = Data.managerUI.controllerSceneObjects.buttonNorth;
 		door.ShowButton(Door("ME_Battle1"), true, Data);

@@ -47,8 +47,6 @@ namespace UnityEngine
 
 		public static bool quit;
 
-		public static int frameCount;
-
 		public static float time;
 
 		public static string sceneName;
@@ -77,7 +75,6 @@ namespace UnityEngine
 			Resources.UnloadAll();
 			Time.timeScale = 1f;
 			quit = false;
-			frameCount = 0;
 			time = 0f;
 			Load(scene);
 		}
@@ -155,7 +152,6 @@ namespace UnityEngine
 				}
 			}
 			time += Time.deltaTime;
-			frameCount++;
 			foreach (Object o in toDestroy.ToList())
 			{
 				DestroyNow(o);

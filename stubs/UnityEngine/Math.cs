@@ -17,10 +17,6 @@ namespace UnityEngine
 			this.y = y;
 		}
 
-		public static Vector2 zero => new Vector2(0f, 0f);
-
-		public static Vector2 one => new Vector2(1f, 1f);
-
 		public float magnitude => (float)Math.Sqrt(x * x + y * y);
 
 		public static float Distance(Vector2 a, Vector2 b)
@@ -85,17 +81,6 @@ namespace UnityEngine
 		{
 			float m = magnitude;
 			this = m > 1E-05f ? this / m : zero;
-		}
-
-		public static float Distance(Vector3 a, Vector3 b)
-		{
-			return (a - b).magnitude;
-		}
-
-		public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			return a + (b - a) * t;
 		}
 
 		public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
@@ -170,8 +155,6 @@ namespace UnityEngine
 		public static Color red => new Color(1f, 0f, 0f, 1f);
 
 		public static Color green => new Color(0f, 1f, 0f, 1f);
-
-		public static Color blue => new Color(0f, 0f, 1f, 1f);
 
 		public static Color yellow => new Color(1f, 0.92156863f, 0.015686275f, 1f);
 

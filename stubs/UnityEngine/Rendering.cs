@@ -8,10 +8,6 @@ namespace UnityEngine
 	{
 	}
 
-	public class Texture2D : Object
-	{
-	}
-
 	public class AudioClip : Object
 	{
 		/// <summary>Seconds; a blank clip lasts one second.</summary>

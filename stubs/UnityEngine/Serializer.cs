@@ -17,7 +17,7 @@ namespace UnityEngine
 
 		private static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
 
-		private static readonly Type[] art = { typeof(Sprite), typeof(AudioClip), typeof(Material), typeof(Texture2D) };
+		private static readonly Type[] art = { typeof(Sprite), typeof(AudioClip), typeof(Material) };
 
 		/// <summary>Unity's rule: public fields and [SerializeField] ones, not static, const, readonly or [NonSerialized].</summary>
 		internal static FieldInfo[] Fields(Type type)
