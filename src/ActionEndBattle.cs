@@ -260,11 +260,14 @@ public class ActionEndBattle : MonoBehaviour
 
     public static bool OpenSpellUnlockPanel(CCActionSequence actionSequence, MetaManagerBattleScene data)
     {
-        // Substep 0 waits one frame, 1 waits until the unlock panel is inactive, and 2 finishes
-        // the step.
+        // Substep 0 adds the spell of the dialogue option that queued the sequence, if any, to the
+        // run and waits one frame, 1 waits until the unlock panel is inactive, and 2 finishes the
+        // step.
         switch (actionSequence.substep)
         {
             case 0:
+                if (actionSequence.unlockedSpell != null)
+                    data.managerSave.s.runData.spells.Add(new CCSpell(actionSequence.unlockedSpell));
                 actionSequence.substep = 1;
                 break;
             case 1:
