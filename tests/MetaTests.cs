@@ -115,6 +115,24 @@ public class MetaTests
 	}
 
 	[Fact]
+	public void AClosedTutorialTipStaysDismissedInTheNextBattleAfterARestart()
+	{
+		Play.FirstBattle();
+		ControllerTutorialTextPanel tips = Play.Find<ControllerTutorialTextPanel>();
+		Assert.StartsWith("Drag your units", tips.text.text);
+		Play.Run("call ControllerTutorialTextPanel.ClosePanel");
+		Assert.False(tips.panelObj.activeSelf);
+		Play.Run("key Space\nwait 15\nkey Space\nwait 15\nkey Space\nwait 15\nkey Space\nwait 15\ncall ControllerButtonNextRoom.ChangeRoom\nwait 5");
+		Restart();
+		// Continue in the campfire, then on through the item room to the boss battle.
+		string shown = Play.Run("call ControllerTitleScreenMenu.ContinueSavedGame\nwait 5\ncall ControllerButtonNextRoom.ChangeRoom\nwait 5\ncall ControllerButtonNextRoom.ChangeRoom\nwait 5\nkey Space\nwait 3\nshow");
+		Assert.Equal(CSMapEntity.Type.Battle, Play.Battle.managerAreas.GetCurrentEntity().entityType);
+		Assert.Contains("Hold A to see the attack order.", shown);
+		Assert.DoesNotContain("Drag your units", shown);
+		Play.NoErrors();
+	}
+
+	[Fact]
 	public void TheChampionSceneShowsOneOfItsQuotes()
 	{
 		Play.Start(Scenes.Champion);
