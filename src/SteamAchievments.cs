@@ -103,8 +103,8 @@ public static class SteamAchievments
         {
             Unlock("ACHIEVEMENT_SPEEDRUN");
         }
-        // A full party: as many members as the run's party limit.
-        if (data.managerResources.GetNumberOfPartyMembers(data) >= runData.unitLimit)
+        // A full party: as many members as the party limit, relics included.
+        if (data.managerResources.PartyIsFull(data))
         {
             Unlock("ACHIEVEMENT_ATRUELEADER");
         }
@@ -122,8 +122,8 @@ public static class SteamAchievments
         {
             Unlock("ACHIEVEMENT_CLOSECALL");
         }
-        // Won within the first round.
-        if (data.managerResources.GetRoundsTaken(data) <= 1)
+        // Won within the first round: the lantern goes down only after the round's win check.
+        if (data.managerResources.GetRoundsTaken(data) == 0)
         {
             Unlock("ACHIEVEMENT_SPEEDDEMON");
         }
