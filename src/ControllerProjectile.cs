@@ -9,9 +9,9 @@ using UnityEngine.Experimental.Rendering.Universal;
 public class ControllerProjectile : MonoBehaviour
 {
     /// <summary>
-    /// Directional keeps the sprite facing its flight; Spinning turns it as it flies.
+    /// Directional keeps the sprite facing its flight.
     /// </summary>
-    public enum SpriteType { Directional, Spinning }
+    public enum SpriteType { Directional }
 
     public SpriteRenderer spriteRenderer;
     public TrailRenderer trailRenderer;
@@ -20,14 +20,12 @@ public class ControllerProjectile : MonoBehaviour
 
     [Header("OPTIONS")]
     public float frameTime = 0.05f;
-    public float spinSpeed = 720f;
     /// <summary>
     /// Seconds the landed projectile is kept so its trail and particles can fade.
     /// </summary>
     public float destroyDelay = 1f;
 
     List<Sprite> sprites = new List<Sprite>();
-    SpriteType spriteType;
     int spriteNumber;
     float timer;
     bool landed;
@@ -38,7 +36,6 @@ public class ControllerProjectile : MonoBehaviour
     public void SetSprites(List<Sprite> _sprites, SpriteType _spriteType)
     {
         sprites = _sprites;
-        spriteType = _spriteType;
         spriteNumber = 0;
         timer = frameTime;
         spriteRenderer.sprite = sprites[0];
@@ -54,11 +51,6 @@ public class ControllerProjectile : MonoBehaviour
         if (landed)
         {
             return;
-        }
-
-        if (spriteType == SpriteType.Spinning)
-        {
-            transform.Rotate(new Vector3(0, 0, spinSpeed) * Time.deltaTime);
         }
 
         if (sprites.Count <= 1)
