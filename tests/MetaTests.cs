@@ -122,7 +122,8 @@ public class MetaTests
 		Assert.StartsWith("Drag your units", tips.text.text);
 		Play.Run("call ControllerTutorialTextPanel.ClosePanel");
 		Assert.False(tips.panelObj.activeSelf);
-		Play.Run("key Space\nwait 15\nkey Space\nwait 15\nkey Space\nwait 15\nkey Space\nwait 15\ncall ControllerButtonNextRoom.ChangeRoom\nwait 5");
+		Play.WinBattle();
+		Play.Run("call ControllerButtonNextRoom.ChangeRoom\nwait 5");
 		Restart();
 		// Continue in the campfire, then on through the item room to the boss battle.
 		string shown = Play.Run("call ControllerTitleScreenMenu.ContinueSavedGame\nwait 5\ncall ControllerButtonNextRoom.ChangeRoom\nwait 5\ncall ControllerButtonNextRoom.ChangeRoom\nwait 5\nkey Space\nwait 3\nshow");

@@ -88,11 +88,11 @@ public class RoomTests
 	public void TheHermitsTeachMeAddsItsSpellWhichTheNextBattleOffersWithItsCharges()
 	{
 		Play.NewRun();
-		Enter(Dialogue, wait: 3);
+		Play.Room(2, Dialogue, 3);
 		Play.Run("click\ncall ControllerDialogueButton#1.ButtonActionIsChosen\nwait 2\ncall ControllerDialogueButton.ButtonActionIsChosen\nwait 1");
 		Assert.Equal("Spell_Bolt", Assert.Single(Play.RunData.spells).dataID);
-		// On through the campfire and the item room to the boss battle.
-		string shown = Play.Run("call ControllerButtonNextRoom.ChangeRoom\nwait 5\ncall ControllerButtonNextRoom.ChangeRoom\nwait 5\ncall ControllerButtonNextRoom.ChangeRoom\nwait 5\nkey Space\nwait 3\nshow");
+		// On through the item room to the boss battle.
+		string shown = Play.Run("call ControllerButtonNextRoom.ChangeRoom\nwait 5\ncall ControllerButtonNextRoom.ChangeRoom\nwait 5\nkey Space\nwait 3\nshow");
 		Assert.Equal(CSMapEntity.Type.Battle, Play.Battle.managerAreas.GetCurrentEntity().entityType);
 		Assert.Contains("numberOfCasts: 1/1", shown);
 		Play.NoErrors();
