@@ -1,6 +1,7 @@
 // The game's scenes, which the engine would load from scene files, built in code: each makes the scene's root objects
 // with the game's components and points the fields a scene would wire at the right objects (its panels and buttons,
-// its data assets, its UnityEvent listeners). Engine widgets are left to the blank placeholders.
+// its data assets, its UnityEvent listeners) and lays out what a panel or a button holds. Other engine widgets are left
+// to the blank placeholders.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -35,7 +36,7 @@ public static class Scenes
 		title.championMenu.buttons = Enumerable.Range(0, 3).Select(i => Child<ControllerButtonChooseChampion>(title.championMenu.chooseChampionObj.transform, "button" + i)).ToList();
 		title.controllerDailyRunPanel = Child<ControllerDailyRunPanel>(title, "controllerDailyRunPanel");
 		title.controllerDailyRunPanel.controllerTitleScreenMenu = title.titleScreenMenu;
-		Root<ManagerDebugMenu>();
+		Wire(Root<ManagerDebugMenu>());
 		Wire(title);
 	}
 
@@ -69,13 +70,12 @@ public static class Scenes
 		// The room's own objects come with its prefab, which the game instantiates.
 		Wire(ui, "controllerSceneObjects");
 		// Panels the scene starts closed.
-		ui.controllerConfirmAbandonRun.panelObj = Hidden(ui.controllerConfirmAbandonRun, "panelObj");
+		ui.controllerConfirmAbandonRun.panelObj.SetActive(false);
 		ui.controllerSpellUnlockPanel.panelObj = Hidden(ui.controllerSpellUnlockPanel, "panelObj");
-		ui.controllerTutorialTextPanel.panelObj = Hidden(ui.controllerTutorialTextPanel, "panelObj");
-		ui.controllerLevelUpPanel.panelObj = Hidden(ui.controllerLevelUpPanel, "panelObj");
+		ui.controllerTutorialTextPanel.panelObj.SetActive(false);
+		ui.controllerLevelUpPanel.panelObj.SetActive(false);
 		// The spell panel's buttons, one a spell slot.
 		ControllerSpellPanel spells = ui.controllerSpellPanel;
-		spells.panel = Child<Transform>(spells, "panel").gameObject;
 		spells.spellButtons = Enumerable.Range(0, 3).Select(i => Child<ControllerSpellButton>(spells.panel.transform, "spellButton" + i)).ToList();
 		spells.spellButtons.ForEach(b => Wire(b));
 		loss.controllerLoseBattlePanel = ui.controllerLoseBattlePanel;
@@ -116,11 +116,6 @@ public static class Scenes
 		return go.GetComponent<T>() ?? go.AddComponent<T>();
 	}
 
-	private static void Set(object target, string field, object value)
-	{
-		Fields(target.GetType()).First(f => f.Name == field).SetValue(target, value);
-	}
-
 	/// <summary>The scene's serialized fields of a component: public ones and [SerializeField] ones.</summary>
 	private static IEnumerable<FieldInfo> Fields(Type type)
 	{
@@ -137,8 +132,28 @@ public static class Scenes
 	}
 
 	/// <summary>
+	/// Where a component shows and hides some of its objects as one: "TYPE.HOLDER" puts each object of a TYPE component
+	/// inside the object of its field HOLDER (a panel, a button with its label), "TYPE.HOLDER: FIELD..." only those (the
+	/// score panel's unlock panels open as it closes); the first entry that places a field counts.
+	/// </summary>
+	private static readonly string[] layout =
+	{
+		"ControllerUIInfoPanel.panelObject", "ControllerUnitUnlockPanel.panelObj", "ControllerLevelUpPanel.panelObj",
+		"ControllerEquipmentInfoPanel.costObject: costText", "ControllerEquipmentInfoPanel.panelObj", "ControllerSpellPanel.panel",
+		"ControllerTutorialTextPanel.panelObj", "ControllerBossPreview.panelObj", "ControllerPhaseInfo.panelObj",
+		"ControllerObjectives.panelObj", "ControllerDifficultyUnlocked.panelObj", "ControllerHazardRoom.panelObj",
+		"ControllerScorePanel.panelObj: scoreLineParent title finalScore bestScore bestScoreText playerLevelText giftText unlockPopup levelSlider sliderFill continueButton",
+		"ControllerRoundTitle.panelObj", "ControllerBossHealthBar.panelObj", "ControllerConfirmationPanel.panelObj",
+		"ControllerDefeatAbaddon.panelObj", "ControllerSellPanel.panelObj", "ControllerBestiary.windowObj", "ControllerLoseBattlePanel.panelObj",
+		"ControllerButtonResetBattle.buttonObj", "ControllerEndTurnButton.button", "ControllerRefreshCampfireButton.button",
+		"ControllerRefreshStore.button", "ControllerFastForward.button",
+		"ControllerChampionMenu.chooseChampionObj", "ControllerDailyRunPanel.panelObj", "ManagerDebugMenu.menuObj",
+	};
+
+	/// <summary>
 	/// Each panel, button or widget script that a component names and the scene has not set gets its own object, a
-	/// child named after the field, and so on down. Managers are found by the game itself and are not wired.
+	/// child named after the field, and so on down; so does each engine widget that the layout puts in a holder (the
+	/// others are left to the blank placeholders). Managers are found by the game itself and are not wired.
 	/// </summary>
 	private static void Wire(Component component, string skip = null)
 	{
@@ -146,12 +161,11 @@ public static class Scenes
 		{
 			Type type = f.FieldType;
 			object value = f.GetValue(component);
-			if (value == null && typeof(MonoBehaviour).IsAssignableFrom(type) && type.Assembly == typeof(ManagerUI).Assembly && !type.Name.Contains("Manager"))
+			bool engine = type.Assembly == typeof(GameObject).Assembly && (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type));
+			if (value == null && (typeof(MonoBehaviour).IsAssignableFrom(type) && type.Assembly == typeof(ManagerUI).Assembly && !type.Name.Contains("Manager")
+				|| engine && Parent(component, f.Name) != component.transform))
 			{
-				GameObject go = new GameObject(f.Name);
-				go.transform.SetParent(component.transform, false);
-				value = go.AddComponent(type);
-				f.SetValue(component, value);
+				value = Make(component, f);
 			}
 			foreach (Component part in (value as System.Collections.IEnumerable ?? new[] { value }).OfType<Component>())
 			{
@@ -161,6 +175,31 @@ public static class Scenes
 				}
 			}
 		}
+	}
+
+	/// <summary>The object of the component's field: the one set, else a new one named after the field.</summary>
+	private static object Make(Component component, FieldInfo f)
+	{
+		if (f.GetValue(component) == null)
+		{
+			GameObject go = new GameObject(f.Name);
+			go.transform.SetParent(Parent(component, f.Name), false);
+			f.SetValue(component, f.FieldType == typeof(GameObject) ? go : typeof(Transform).IsAssignableFrom(f.FieldType) ? go.transform : go.AddComponent(f.FieldType));
+		}
+		return f.GetValue(component);
+	}
+
+	/// <summary>The object that holds the component's FIELD in the layout, else the component's own.</summary>
+	private static Transform Parent(Component component, string field)
+	{
+		string[] entry = layout.Select(e => e.Split(':')).FirstOrDefault(e => e[0].StartsWith(component.GetType().Name + ".")
+			&& !e[0].EndsWith("." + field) && (e.Length == 1 || e[1].Split(' ').Contains(field)));
+		if (entry == null)
+		{
+			return component.transform;
+		}
+		object holder = Make(component, Fields(component.GetType()).First(f => f.Name == entry[0].Split('.')[1]));
+		return (holder as GameObject)?.transform ?? ((Component)holder).transform;
 	}
 
 	private static GameObject Hidden(Component parent, string name)

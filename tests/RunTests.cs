@@ -153,7 +153,8 @@ public class RunTests
 		Assert.Equal("Soldier_Veteran", Data.tiles[3, 2].unitController.unit.GetLocID());
 		Assert.False(Data.managerUI.controllerLevelUpPanel.PanelIsClosed());
 		Assert.True(Data.managerActionQueue.ActionsAreRunning());
-		Play.Run("call ControllerLevelUpPanel.ClosePanel\nwait 3");
+		// The closed panel's unit cards are gone from the screen.
+		Assert.DoesNotContain("unitName: SOLDIER\n", Play.Run("call ControllerLevelUpPanel.ClosePanel\nwait 3\nshow"));
 		Assert.True(Data.managerUI.controllerLevelUpPanel.PanelIsClosed());
 		Assert.False(Data.managerActionQueue.ActionsAreRunning());
 		Play.NoErrors();

@@ -154,20 +154,11 @@ namespace UnityEngine
 					{
 						continue;
 					}
-					// A panel's widgets go inside the panel, so that hiding the panel hides them.
-					GameObject parent = go;
-					FieldInfo panel = Fields(component.GetType()).FirstOrDefault(f => f.FieldType == typeof(GameObject) && f.GetValue(component) == null
-						&& new[] { "panel", "window", "menuobj" }.Any(f.Name.ToLowerInvariant().Contains));
-					if (panel != null)
-					{
-						parent = (GameObject)Blank(typeof(GameObject), panel.Name, go);
-						panel.SetValue(component, parent);
-					}
 					foreach (FieldInfo f in Fields(component.GetType()))
 					{
 						if (f.GetValue(component) == null && IsEngineType(f.FieldType))
 						{
-							f.SetValue(component, Blank(f.FieldType, f.Name, parent));
+							f.SetValue(component, Blank(f.FieldType, f.Name, go));
 						}
 					}
 				}
