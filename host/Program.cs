@@ -7,6 +7,8 @@ using System.Linq;
 using System.Reflection;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 public static class Program
 {
@@ -74,6 +76,14 @@ public static class Program
 				Call(words[1], words.Skip(2).ToArray());
 				Engine.Frame();
 				break;
+			case "set":
+				Set(Find(words[1]).GetComponent<Selectable>(), words[2]);
+				Engine.Frame();
+				break;
+			case "point":
+				Point(words.Length > 1 ? Find(words[1]).gameObject : null);
+				Engine.Frame();
+				break;
 			case "show":
 				Console.Write(Show());
 				break;
@@ -109,6 +119,16 @@ public static class Program
 			.FirstOrDefault(m => m.Name == name && m.GetParameters().Length == args.Length)
 			?? throw new ArgumentException(component.GetType().Name + " has no public " + name + " taking " + args.Length);
 		object[] values = method.GetParameters().Select((p, i) => Argument(args[i], p.ParameterType)).ToArray();
+		// A click does nothing on a button that is not interactable: a method that the scene's buttons call runs only
+		// through one that is active and interactable and passes these arguments.
+		Func<UnityEngine.Events.PersistentCall, bool> calls = c => c.method == name && (c.target == component || c.target == component.gameObject);
+		Button[] buttons = UnityEngine.Object.FindObjectsOfType<Button>(true).Where(b => b.onClick.calls.Any(calls)).ToArray();
+		if (buttons.Length > 0 && !buttons.Any(b => b.gameObject.activeInHierarchy && b.interactable
+			&& b.onClick.calls.Any(c => calls(c) && (c.argument == null || c.argument.Equals(values.FirstOrDefault())))))
+		{
+			Console.WriteLine("? the button of " + target + " is not interactable");
+			return;
+		}
 		Engine.Catch(() =>
 		{
 			object result = method.Invoke(component, values);
@@ -117,6 +137,47 @@ public static class Program
 				Console.WriteLine(result);
 			}
 		});
+	}
+
+	/// <summary>What a drag or a click on a slider, toggle or dropdown does: sets its value, which calls its listeners.</summary>
+	private static void Set(Selectable widget, string text)
+	{
+		if (!widget.interactable)
+		{
+			Console.WriteLine("? " + widget.name + " is not interactable");
+			return;
+		}
+		PropertyInfo property = widget.GetType().GetProperty(widget is Toggle ? "isOn" : "value");
+		Engine.Catch(() => property.SetValue(widget, Argument(text, property.PropertyType)));
+	}
+
+	private static GameObject pointed;
+
+	/// <summary>
+	/// What the event system does when the pointer moves onto a UI object (off every one, for null): OnPointerExit to
+	/// the handlers of the object it leaves and its parents, OnPointerEnter to those of the one it enters and its
+	/// parents, except the parents the two share.
+	/// </summary>
+	private static void Point(GameObject target)
+	{
+		List<MonoBehaviour> left = Handlers(pointed), entered = Handlers(target);
+		PointerEventData data = new PointerEventData();
+		pointed = target;
+		Engine.Catch(() =>
+		{
+			left.Except(entered).OfType<IPointerExitHandler>().ToList().ForEach(h => h.OnPointerExit(data));
+			entered.Except(left).OfType<IPointerEnterHandler>().ToList().ForEach(h => h.OnPointerEnter(data));
+		});
+	}
+
+	private static List<MonoBehaviour> Handlers(GameObject go)
+	{
+		List<Transform> chain = new List<Transform>();
+		for (Transform t = go != null ? go.transform : null; t != null; t = t.parent)
+		{
+			chain.Add(t);
+		}
+		return UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().Where(mb => chain.Contains(mb.transform)).ToList();
 	}
 
 	/// <summary>TYPE or TYPE#N: the N-th (from 0) active component of that type.</summary>

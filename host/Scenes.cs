@@ -5,8 +5,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.UI;
 
 public static class Scenes
 {
@@ -16,11 +18,14 @@ public static class Scenes
 
 	public const string Champion = "ChampionScene";
 
+	public const string Trailer = "TrailerScene";
+
 	public static void Register()
 	{
 		Engine.RegisterScene(Title, BuildTitle);
 		Engine.RegisterScene(Battle, BuildBattle);
 		Engine.RegisterScene(Champion, BuildChampion);
+		Engine.RegisterScene(Trailer, BuildTrailer);
 	}
 
 	private static void BuildTitle()
@@ -33,16 +38,37 @@ public static class Scenes
 		// The champion cards sit in the choice panel, which the menu shows and hides.
 		title.championMenu.chooseChampionObj = Child<Transform>(title.championMenu, "chooseChampionObj").gameObject;
 		title.championMenu.buttons = Enumerable.Range(0, 3).Select(i => Child<ControllerButtonChooseChampion>(title.championMenu.chooseChampionObj.transform, "button" + i)).ToList();
+		title.championMenu.buttons.ForEach(b => b.button = OnClick(Child<Button>(b, "button"), b, "ChooseChampion"));
 		title.controllerDailyRunPanel = Child<ControllerDailyRunPanel>(title, "controllerDailyRunPanel");
 		title.controllerDailyRunPanel.controllerTitleScreenMenu = title.titleScreenMenu;
 		Root<ManagerDebugMenu>();
 		Wire(title);
+		// The title menu's buttons, each on the object of its animations.
+		ControllerTitleScreenMenu menu = title.titleScreenMenu;
+		OnClick(menu.newGameButton.gameObject.AddComponent<Button>(), menu, "StartNewGame");
+		OnClick(menu.dailyRunButton.gameObject.AddComponent<Button>(), menu, "StartDailyRun");
+		OnClick(menu.continueButton.gameObject.AddComponent<Button>(), menu, "ContinueSavedGame");
 	}
 
 	private static void BuildChampion()
 	{
 		Root<MetaManagerChampionScreen>();
 		Wire(Root<ManagerChampionGameScreen>());
+	}
+
+	/// <summary>The trailer helpers: the showcase cycles three shots, the first one on; the cursor is hidden.</summary>
+	private static void BuildTrailer()
+	{
+		TrailerShowcase showcase = Root<TrailerShowcase>();
+		showcase.gameObject.AddComponent<TrailerHideCursor>();
+		showcase.gameObjects = new List<GameObject>();
+		for (int i = 0; i < 3; i++)
+		{
+			TextMeshProUGUI shot = Child<TextMeshProUGUI>(showcase, "shot" + i);
+			shot.text = "Shot " + (i + 1);
+			shot.gameObject.SetActive(i == 0);
+			showcase.gameObjects.Add(shot.gameObject);
+		}
 	}
 
 	private static void BuildBattle()
@@ -73,14 +99,25 @@ public static class Scenes
 		ui.controllerSpellUnlockPanel.panelObj = Hidden(ui.controllerSpellUnlockPanel, "panelObj");
 		ui.controllerTutorialTextPanel.panelObj = Hidden(ui.controllerTutorialTextPanel, "panelObj");
 		ui.controllerLevelUpPanel.panelObj = Hidden(ui.controllerLevelUpPanel, "panelObj");
+		OnClick(Child<Button>(ui.controllerLevelUpPanel.panelObj.transform, "closeButton"), ui.controllerLevelUpPanel, "ClosePanel");
+		// The choose-relic panel's slots: each a button that takes its relic, with the relic's image, name and description.
+		ControllerSpellUnlockPanel unlock = ui.controllerSpellUnlockPanel;
+		List<Button> choices = Enumerable.Range(0, 3).Select(i => OnClick(Child<Button>(unlock.panelObj.transform, "choice" + i), unlock, "ChooseRelic", i)).ToList();
+		unlock.choiceObjs = choices.Select(b => b.gameObject).ToList();
+		unlock.choiceImages = choices.Select(b => Child<Image>(b, "choiceImage")).ToList();
+		unlock.choiceNames = choices.Select(b => Child<TextMeshProUGUI>(b, "choiceName")).ToList();
+		unlock.choiceDescriptions = choices.Select(b => Child<TextMeshProUGUI>(b, "choiceDescription")).ToList();
 		// The spell panel's buttons, one a spell slot.
 		ControllerSpellPanel spells = ui.controllerSpellPanel;
 		spells.panel = Child<Transform>(spells, "panel").gameObject;
 		spells.spellButtons = Enumerable.Range(0, 3).Select(i => Child<ControllerSpellButton>(spells.panel.transform, "spellButton" + i)).ToList();
 		spells.spellButtons.ForEach(b => Wire(b));
+		spells.spellButtons.ForEach(b => b.button = OnClick(Child<Button>(b, "button"), b, "DeploySpell"));
 		loss.controllerLoseBattlePanel = ui.controllerLoseBattlePanel;
 		Wire(loss);
 		Wire(resources);
+		ControllerFastForward fastForward = resources.controllerFastForward;
+		fastForward.button = OnClick(Child<Button>(fastForward, "button"), fastForward, "ChangeSpeed");
 		// The resource widgets' tips are texts the game sets (ManagerResources.SetToolTips), not links.
 		foreach (FieldInfo f in Fields(typeof(ManagerResources)).Where(f => f.FieldType == typeof(ToolTipUIText)))
 		{
@@ -168,6 +205,13 @@ public static class Scenes
 		GameObject go = Child<Transform>(parent, name).gameObject;
 		go.SetActive(false);
 		return go;
+	}
+
+	/// <summary>The button, its onClick calling the target's METHOD (with the argument, if one), as a scene file saves it.</summary>
+	private static Button OnClick(Button button, Component target, string method, object argument = null)
+	{
+		button.onClick.calls.Add(new PersistentCall { target = target, method = method, argument = argument });
+		return button;
 	}
 
 	private static bool Below(Transform t, Transform ancestor)

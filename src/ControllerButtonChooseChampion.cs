@@ -34,8 +34,6 @@ public class ControllerButtonChooseChampion : MonoBehaviour
 
     private MetaManagerTitleScreen meta;
 
-    private bool disabled;
-
     public void SetButton(CSChampion _champion, CSEquipment _relic, ControllerChampionMenu _menu, MetaManagerTitleScreen _meta)
     {
         champion = _champion;
@@ -53,11 +51,11 @@ public class ControllerButtonChooseChampion : MonoBehaviour
 
     /// <summary>
     /// The card's click: selects this champion and relic in the menu, which then waits for its
-    /// confirm button. Does nothing on a card without a menu, or once the card is disabled.
+    /// confirm button. Does nothing on a card without a menu.
     /// </summary>
     public void ChooseChampion()
     {
-        if (menu == null || disabled)
+        if (menu == null)
         {
             return;
         }
@@ -69,7 +67,6 @@ public class ControllerButtonChooseChampion : MonoBehaviour
     /// </summary>
     public void DisableButton()
     {
-        disabled = true;
         button.interactable = false;
         animations.SetInteractable(false);
     }

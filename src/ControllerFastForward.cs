@@ -55,14 +55,10 @@ public class ControllerFastForward : MonoBehaviour
     }
 
     /// <summary>
-    /// The button's click. Does nothing while the button is disabled.
+    /// The button's click.
     /// </summary>
     public void ChangeSpeed()
     {
-        if (data == null || !button.interactable)
-        {
-            return;
-        }
         SetSpeed((speedSetting + 1) % speeds.Length);
         data.managerSave.s.accountData.lastSpeedSetting = speedSetting;
         data.managerSound.PlayFastFoward(bounceSpeeds[speedSetting]);
@@ -78,15 +74,8 @@ public class ControllerFastForward : MonoBehaviour
         return bounceSpeeds[speedSetting];
     }
 
-    /// <summary>
-    /// A saved step outside the list falls back to the first.
-    /// </summary>
     private void SetSpeed(int setting)
     {
-        if (setting < 0 || setting >= speeds.Length)
-        {
-            setting = 0;
-        }
         speedSetting = setting;
         text.text = string.Format("x{0}", GetSpeed());
     }

@@ -43,10 +43,6 @@ public class ControllerLevelUpPanel : MonoBehaviour
     /// </summary>
     public void ClosePanel()
     {
-        if (!panelObj.activeSelf)
-        {
-            return;
-        }
         data.managerSound.PlayClick();
         panelObj.SetActive(false);
     }

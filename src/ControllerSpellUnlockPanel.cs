@@ -55,10 +55,6 @@ public class ControllerSpellUnlockPanel : MonoBehaviour
     /// </summary>
     public void ChooseRelic(int index)
     {
-        if (!panelObj.activeSelf || index < 0 || index >= relicChoices.Count)
-        {
-            return;
-        }
         CSEquipment relic = relicChoices[index];
         data.managerResources.AddRelic(new CCEquipment(relic), data);
         if (relic.GetSpellLearned() != null)

@@ -46,15 +46,8 @@ public class ControllerTitleScreenMenu : MonoBehaviour
         dailyRunPanel.ShowMenu(meta);
     }
 
-    /// <summary>
-    /// Does nothing without a saved run.
-    /// </summary>
     public void ContinueSavedGame()
     {
-        if (!SavedRunExists())
-        {
-            return;
-        }
         meta.managerSound.PlayClick();
         continueButton.SetInteractable(false);
         SceneLoader.LoadSceneFromName("BattleScene");

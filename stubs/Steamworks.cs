@@ -1,5 +1,6 @@
 // Stand-in for Steam (Steamworks.NET and its SteamManager sample script): a platform service that is not rebuilt.
-// Steam is always "initialized" and achievements are kept in memory.
+// Steam is always "initialized"; achievements are kept in memory, and each unlock or clear is printed as Steam shows it.
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -12,12 +13,14 @@ namespace Steamworks
 		public static bool SetAchievement(string pchName)
 		{
 			achieved.Add(pchName);
+			Console.WriteLine("Achievement unlocked: " + pchName);
 			return true;
 		}
 
 		public static bool ClearAchievement(string pchName)
 		{
 			achieved.Remove(pchName);
+			Console.WriteLine("Achievement cleared: " + pchName);
 			return true;
 		}
 

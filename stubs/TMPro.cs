@@ -23,9 +23,9 @@ namespace TMPro
 
 	public struct TMP_LinkInfo
 	{
-		internal string id;
+		internal string id { get; }
 
-		internal string text;
+		internal string text { get; }
 
 		public string GetLinkID()
 		{
@@ -77,7 +77,26 @@ namespace TMPro
 	{
 		public List<string> options = new List<string>();
 
-		public int value;
+		private int current;
+
+		/// <summary>Set by a click on an option or by code: a change shows the option in captionText and calls onValueChanged.</summary>
+		public int value
+		{
+			get => current;
+			set
+			{
+				if (value != current && options.Count > 0)
+				{
+					current = Mathf.Clamp(value, 0, options.Count - 1);
+					RefreshShownValue();
+					onValueChanged.Invoke(current);
+				}
+			}
+		}
+
+		public TMP_Text captionText { get; set; }
+
+		public UnityEngine.Events.UnityEvent<int> onValueChanged { get; set; } = new UnityEngine.Events.UnityEvent<int>();
 
 		public void AddOptions(List<string> options)
 		{
@@ -91,6 +110,10 @@ namespace TMPro
 
 		public void RefreshShownValue()
 		{
+			if (captionText != null)
+			{
+				captionText.text = current < options.Count ? options[current] : "";
+			}
 		}
 	}
 }

@@ -160,13 +160,21 @@ public class MetaTests
 	{
 		Play.Start();
 		Meta.steamDebug = true;
-		Play.Run("key P");
-		Assert.Contains("ACHIEVEMENT_THARDORIC", SteamUserStats.achieved);
-		Play.Run("key O");
+		Assert.Contains("Achievement unlocked: ACHIEVEMENT_THARDORIC\n", Play.Run("key P"));
+		Assert.Contains("Achievement cleared: ACHIEVEMENT_THARDORIC\n", Play.Run("key O"));
 		Assert.Empty(SteamUserStats.achieved);
 		Play.FirstBattle();
-		Play.Run("key Space\nwait 15\nkey Space\nwait 15\nkey Space\nwait 15\nkey Space\nwait 15");
-		Assert.Contains("ACHIEVEMENT_FIRSTBATTLE", SteamUserStats.achieved);
+		Assert.Contains("Achievement unlocked: ACHIEVEMENT_FIRSTBATTLE\n", Play.Run("key Space\nwait 15\nkey Space\nwait 15\nkey Space\nwait 15\nkey Space\nwait 15"));
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void TheTrailerSceneHidesTheCursorAndSpaceCyclesItsShots()
+	{
+		Play.Start(Scenes.Trailer);
+		Assert.False(Cursor.visible);
+		Assert.Equal("shot0: Shot 1\n--\n", Play.Run("show"));
+		Assert.Equal("shot1: Shot 2\n--\n", Play.Run("key Space\nwait 0.5\nshow"));
 		Play.NoErrors();
 	}
 

@@ -144,10 +144,9 @@ public class RoomTests
 		Play.Run("key Escape\ncall ControllerBattleSceneMenu.ShowSettings");
 		ControllerSettingsMenu settings = Play.Find<ControllerSettingsMenu>();
 		Assert.Equal(new[] { "1280 x 720", "1920 x 1080", "---" }, settings.resolutionDropDown.dropdown.options);
-		settings.musicVolumeSlider.slider.value = 0.25f;
-		settings.effectsVolumeSlider.slider.value = 0.5f;
-		settings.screenShakeToggle.toggle.isOn = false;
-		Play.Run("call ControllerSettingsMenu.ChangeMusicVolume " + Ref(settings.musicVolumeSlider.slider) + "\ncall ControllerSettingsMenu.ChangeEffectsVolume " + Ref(settings.effectsVolumeSlider.slider) + "\ncall ControllerSettingsMenu.ChangeScreenShake\ncall ControllerSettingsMenu.SetFullScreen false\nkey Escape");
+		string shown = Play.Run("set ControllerSlider 0.25\nset ControllerSlider#1 0.5\nset ControllerToggle false\nset ControllerToggle#2 false\nset ControllerDropDown 1\nshow\nkey Escape");
+		Assert.Contains("Percent: 25%", shown);
+		Assert.Contains("Label: 1920 x 1080", shown);
 		Assert.False(settings.settingsMenuObj.activeSelf);
 		AccountData account = Play.Find<ManagerSave>().s.accountData;
 		Assert.Equal((0.25f, 0.5f, false), (account.musicVolume, account.sfxVolume, account.screenShake));
@@ -180,10 +179,10 @@ public class RoomTests
 		shown = Play.Run("hold D\nshow\nrelease D");
 		Assert.Contains("Text: 15\n", shown);
 		Assert.DoesNotContain("Text: 15\n", Play.Run("show"));
-		ToolTipUIText partyLimit = Object.FindObjectsOfType<ToolTipUIText>().First(t => t.name == "partyLimitToolTip");
-		partyLimit.OnPointerEnter(null);
-		Assert.Contains("Text: <b>PARTY SIZE</b> /  / How many units can join your party.", Play.Run("wait 0.5\nshow"));
-		partyLimit.OnPointerExit(null);
+		string Point(string widget) => "point " + Ref(Object.FindObjectsOfType<ToolTipUIText>().First(t => t.name == widget));
+		Assert.Contains("Text: <b>GOLD</b> /  / Spend gold on units and items.", Play.Run(Point("goldToolTip") + "\nwait 0.5\nshow"));
+		Assert.Contains("Text: <b>LANTERN</b> /  / Rounds left before more enemies arrive.", Play.Run(Point("turnsRemainingToolTip") + "\nwait 0.5\nshow"));
+		Play.Run("point");
 		Assert.False(Play.Find<MetaManagerAllScenes>().tooltip.gameObject.activeSelf);
 		Play.NoErrors();
 	}

@@ -106,21 +106,27 @@ public class RunTests
 	}
 
 	[Fact]
-	public void ASpellLearnedInTheSpellRoomIsCastInTheNextBattle()
+	public void TheTomeShowsItsRelicsAndItsSpellIsCastInTheNextBattleUntilItsCastsAreSpent()
 	{
 		Room(2);
 		Play.Run("call ControllerButtonNextRoom#1.ChangeRoom\nwait 5");
 		Assert.Equal(CSMapEntity.Type.SpellRoom, Data.managerAreas.GetCurrentEntity().entityType);
 		ControllerTile tome = Items.Single(t => t.equipmentController.equipment.IsChooseRelicItem());
-		Play.Run($"{Play.Over(tome)}\nclick\ncall ControllerSpellUnlockPanel.ChooseRelic 0");
+		string shown = Play.Run($"{Play.Over(tome)}\nclick\nshow");
+		Assert.Contains("choiceName: BOLT\n", shown);
+		Assert.Contains("choiceDescription: Spell: Deals 2 damage to an enemy unit.", shown);
+		Play.Run("call ControllerSpellUnlockPanel.ChooseRelic 0");
 		Assert.Equal("Spell_Bolt", Assert.Single(Play.RunData.spells).dataID);
 		Assert.Contains(Play.RunData.relics, r => r.GetEquipmentData().GetDataID() == "Relic_BoltTome");
 		Play.Run("call ControllerButtonNextRoom.ChangeRoom\nwait 5\nkey Space\nwait 3");
 		Assert.Contains("numberOfCasts: 1/1", Play.Run("show"));
-		string shown = Play.Run("call ControllerSpellButton.DeploySpell\ntile 6 2\nclick\nwait 3\nshow");
+		shown = Play.Run("call ControllerSpellButton.DeploySpell\ntile 6 2\nclick\nwait 3\nshow");
 		Assert.Equal(1, Data.tiles[6, 2].unitController.unit.hp);
 		Assert.Contains("numberOfCasts: 0/1", shown);
-		Assert.False(Data.managerUI.controllerSpellPanel.spellButtons[0].button.interactable);
+		// The spent spell's button refuses the click.
+		shown = Play.Run("call ControllerSpellButton.DeploySpell\ntile 6 2\nclick\nwait 3\nshow");
+		Assert.Contains("? the button of ControllerSpellButton.DeploySpell is not interactable", shown);
+		Assert.Equal(1, Data.tiles[6, 2].unitController.unit.hp);
 		Play.NoErrors();
 	}
 

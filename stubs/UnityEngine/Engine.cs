@@ -199,10 +199,10 @@ namespace UnityEngine
 			return behaviours.Where(mb => mb.enabled && mb.awoken && !mb.destroyed && mb.gameObject.activeInHierarchy).ToList();
 		}
 
-		internal static IEnumerable<Component> FindAll(Type type)
+		internal static IEnumerable<Component> FindAll(Type type, bool includeInactive = false)
 		{
 			IEnumerable<Component> candidates = typeof(MonoBehaviour).IsAssignableFrom(type) ? behaviours : objects.SelectMany(o => o.components);
-			return candidates.Where(c => type.IsInstanceOfType(c) && !c.destroyed && c.gameObject.activeInHierarchy).ToList();
+			return candidates.Where(c => type.IsInstanceOfType(c) && !c.destroyed && (includeInactive || c.gameObject.activeInHierarchy)).ToList();
 		}
 
 		internal static void Register(GameObject go)

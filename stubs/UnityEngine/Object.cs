@@ -82,9 +82,9 @@ namespace UnityEngine
 			return Engine.FindAll(typeof(T)).OfType<T>().FirstOrDefault();
 		}
 
-		public static T[] FindObjectsOfType<T>() where T : Object
+		public static T[] FindObjectsOfType<T>(bool includeInactive = false) where T : Object
 		{
-			return Engine.FindAll(typeof(T)).OfType<T>().ToArray();
+			return Engine.FindAll(typeof(T), includeInactive).OfType<T>().ToArray();
 		}
 
 		public static Object Instantiate(Object original)

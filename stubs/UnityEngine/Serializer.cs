@@ -28,7 +28,7 @@ namespace UnityEngine
 				for (Type t = type; t != null && t != typeof(object) && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
 				{
 					list.InsertRange(0, t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-						.Where(f => !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && IsSerializable(f.FieldType)));
+						.Where(f => !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && IsSerializable(f.FieldType)));
 				}
 				fields = list.ToArray();
 				fieldCache[type] = fields;
@@ -489,7 +489,7 @@ namespace UnityEngine
 				items.ForEach(i => list.Add(i));
 				return list;
 			}
-			if (typeof(Object).IsAssignableFrom(type))
+			if (typeof(Object).IsAssignableFrom(type) || type == typeof(object))
 			{
 				Object found;
 				if (json.ValueKind == JsonValueKind.Object)
