@@ -216,7 +216,7 @@ public static class Program
 	/// <summary>The text of every active text component (TextMesh Pro and UI), with its object's name.</summary>
 	public static string Show()
 	{
-		IEnumerable<(string name, string text)> texts = UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Graphic>().Where(g => g.enabled)
+		IEnumerable<(string name, string text)> texts = UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Graphic>().Where(g => g.enabled && g.color.a > 0)
 			.Select(g => (g.name, (g as TMP_Text)?.text ?? (g as UnityEngine.UI.Text)?.text)).Where(t => !string.IsNullOrWhiteSpace(t.Item2));
 		return string.Concat(texts.Select(t => t.name + ": " + t.text.Replace("\n", " / ") + "\n")) + "--\n";
 	}

@@ -116,8 +116,7 @@ public static class Scenes
 		loss.controllerLoseBattlePanel = ui.controllerLoseBattlePanel;
 		Wire(loss);
 		Wire(resources);
-		ControllerFastForward fastForward = resources.controllerFastForward;
-		fastForward.button = OnClick(Child<Button>(fastForward, "button"), fastForward, "ChangeSpeed");
+		OnClick(resources.controllerFastForward.button, resources.controllerFastForward, "ChangeSpeed");
 		// The resource widgets' tips are texts the game sets (ManagerResources.SetToolTips), not links.
 		foreach (FieldInfo f in Fields(typeof(ManagerResources)).Where(f => f.FieldType == typeof(ToolTipUIText)))
 		{

@@ -185,9 +185,9 @@ public class RunTests
 		Play.Run("call ControllerButtonNextRoom.ChangeRoom\nwait 5\nkey Space\nwait 3");
 		Assert.Equal("ABADDON", Data.managerUI.controllerBossHealthBar.bossName.text);
 		Play.WinBattle();
-		Assert.Contains("The old god is defeated!", Play.Run("show"));
+		Assert.Contains("The old god is defeated!", Play.Run("wait 5\nshow"));
 		Assert.True(Play.RunData.abaddonWasDefeated);
-		Assert.Contains("title: VICTORY!", Play.Run("wait 12\nshow"));
+		Assert.Contains("title: VICTORY!", Play.Run("wait 7\nshow"));
 		Play.NoErrors();
 	}
 
