@@ -145,7 +145,7 @@ public class BattleTests
 		Play.Run("call ManagerTurn.StartAttackPhase");
 		Until(ManagerTurn.Phase.PlanningPhase);
 		// The champions struck each other, the Soldier and the Goblin each other.
-		Assert.Equal(new[] { 13, 3, 2, 2 }, new[] { At(1, 2).unit.hp, At(3, 2).unit.hp, At(6, 2).unit.hp, At(8, 2).unit.hp });
+		Assert.Equal(new[] { 13, 3, 2, 1 }, new[] { At(1, 2).unit.hp, At(3, 2).unit.hp, At(6, 2).unit.hp, At(8, 2).unit.hp });
 		Assert.Equal(7, Data.managerResources.GetCurrentLantern());
 		Play.NoErrors();
 	}

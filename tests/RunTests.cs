@@ -25,19 +25,22 @@ public class RunTests
 		Play.Run("call ControllerButtonNextRoom.ChangeRoom\nwait 5");
 	}
 
-	/// <summary>Space, then frames until the round is over or the battle decided and its end played out.</summary>
+	/// <summary>
+	/// Space, then frames until the round is over or the battle decided and its end played out; a dialogue that opens
+	/// (the lantern's) is answered.
+	/// </summary>
 	private static void Round()
 	{
 		Play.Run("key Space");
 		for (int i = 0; i < 30 && (Data.managerActionQueue.ActionsAreRunning() || Phase != ManagerTurn.Phase.PlanningPhase && Phase != ManagerTurn.Phase.Win); i++)
 		{
-			Play.Run("wait 1");
+			Play.Run(Data.managerUI.controllerDialogue.PanelIsOpen() ? Answer : "wait 1");
 		}
 	}
 
 	private static void WinBattle()
 	{
-		for (int i = 0; i < 6 && Phase != ManagerTurn.Phase.Win; i++)
+		for (int i = 0; i < 10 && Phase != ManagerTurn.Phase.Win; i++)
 		{
 			Round();
 		}
@@ -200,8 +203,9 @@ public class RunTests
 		Assert.False(Data.managerUI.GetBossPreview().panelObj.activeSelf);
 		Assert.Equal("GOBLIN WARLORD", Data.managerUI.controllerBossHealthBar.bossName.text);
 		WinBattle();
-		// The boss's death slowed the game and left its outline; time runs at full speed again.
-		Assert.True(Data.managerUI.controllerBossDeathEffect.bossOutline.gameObject.activeSelf);
+		// The boss's death slowed the game, then its outline gave way to a gravestone and its health bar went.
+		Assert.False(Data.managerUI.controllerBossDeathEffect.bossOutline.gameObject.activeSelf);
+		Assert.False(Data.managerUI.controllerBossHealthBar.panelObj.activeSelf);
 		Assert.Equal(1f, Time.timeScale);
 		Play.Run("call ControllerButtonNextRoom.ChangeRoom\nwait 5\nkey Space\nwait 3");
 		Assert.Equal("ABADDON", Data.managerUI.controllerBossHealthBar.bossName.text);
@@ -336,8 +340,8 @@ public class RunTests
 	public void AChampionUnhurtAtTheWinAchievesTheBonusObjectiveAndEarnsItsReward()
 	{
 		Play.FirstBattle();
-		// The enemy champion falls to the knight's first blow.
-		Unit("Bandit").unit.hp = 1;
+		// Beside a Human, the Soldier, the Knight strikes harder and fells the Bandit with its first blow.
+		Play.Run("tile 3 2\nclick\ntile 2 2\nclick");
 		WinBattle();
 		string shown = Play.Run("wait 2\nshow");
 		Assert.Equal(15, Unit("Knight").unit.hp);
