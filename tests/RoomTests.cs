@@ -40,6 +40,9 @@ public class RoomTests
 	/// <summary>How a typed call names this component: TYPE#N.</summary>
 	static string Ref(Component c) => c.GetType().Name + "#" + Object.FindObjectsOfType<Component>().Where(c.GetType().IsInstanceOfType).ToList().IndexOf(c);
 
+	/// <summary>How a typed call names the dialogue's choice that reads TEXT.</summary>
+	static string Choice(string text) => Ref(Object.FindObjectsOfType<ControllerDialogueButton>().First(b => b.text.text == text));
+
 	[Fact]
 	public void ACampfireUnitDraggedIntoThePartyIsHiredDismissedForItsPriceAndRerolledByRefresh()
 	{
@@ -87,11 +90,24 @@ public class RoomTests
 		Enter(Dialogue, wait: 3);
 		Assert.DoesNotContain("Teach me.", Play.Run("show"));
 		Assert.Contains("Text: Teach me.", Play.Run("click\nshow"));
-		// The forced option comes first, then the other one.
-		string shown = Play.Run("call ControllerDialogueButton#1.ButtonActionIsChosen\nwait 2\nshow");
+		// The forced option comes first, then the others in any order.
+		Assert.Equal("No thanks.", Play.Find<ControllerDialogueButton>().text.text);
+		string shown = Play.Run($"call {Choice("Teach me.")}.ButtonActionIsChosen\nwait 2\nshow");
 		Assert.Contains("Use it well.", shown);
 		Assert.Contains("Text: Farewell.", shown);
 		Play.Run("call ControllerDialogueButton.ButtonActionIsChosen\nwait 1");
+		Assert.False(Play.Find<ManagerUI>().controllerDialogue.PanelIsOpen());
+		// In a new run, the last option sends the speaker to the room's shrine, which awakens, and back.
+		Play.NewRun();
+		Enter(Dialogue, wait: 3);
+		ControllerUnit speaker = Tile(3, 2).unitController;
+		ControllerObjectOfInterest shrine = Play.Find<ControllerObjectOfInterest>();
+		Play.Run("click");
+		Play.Run($"call {Choice("Touch the shrine.")}.ButtonActionIsChosen\nwait 0.1");
+		Assert.NotEqual(Tile(3, 2).transform.position, speaker.transform.position);
+		Play.Run("wait 3");
+		Assert.True(shrine.triggeredObject.activeSelf);
+		Assert.Equal(Tile(3, 2).transform.position, speaker.transform.position);
 		Assert.False(Play.Find<ManagerUI>().controllerDialogue.PanelIsOpen());
 		Play.NoErrors();
 	}
