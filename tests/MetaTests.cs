@@ -34,7 +34,7 @@ public class MetaTests
 	{
 		Play.Start();
 		MetaManagerAllScenes meta = Meta;
-		Assert.Equal(new[] { "Knight", "Soldier", "Archer" }, meta.managerSave.s.accountData.unlockedUnits.Where(u => u.isUnlocked).Select(u => u.idString));
+		Assert.Equal(new[] { "Knight", "Soldier", "Archer", "Squire", "Militia", "Hunter", "Scout" }, meta.managerSave.s.accountData.unlockedUnits.Where(u => u.isUnlocked).Select(u => u.idString));
 		Assert.Equal("Counter", meta.managerLocalization.GetString("Counter"));
 		SceneLoader.LoadSceneFromName(Scenes.Title);
 		Engine.Frame();
@@ -140,7 +140,7 @@ public class MetaTests
 	public void DInTheEditorTogglesTheDebugMenuWhoseButtonsUnlockAndDeleteTheSave()
 	{
 		Play.Start(editor: true);
-		Assert.Contains("unlockedUnitsText: 3:  / Knight / Soldier / Archer / \n", Play.Run("key D\nshow"));
+		Assert.Contains("unlockedUnitsText: 7:  / Knight / Soldier / Archer / Squire / Militia / Hunter / Scout / \n", Play.Run("key D\nshow"));
 		Assert.DoesNotContain("unlockedUnitsText", Play.Run("key D\nshow"));
 		string save = SaveGameSystem.GetSavePath(Meta.GetSaveFileName());
 		int account = Meta.managerSave.s.accountData.accountNumber;
@@ -191,7 +191,7 @@ public class MetaTests
 		string[] lines = File.ReadAllLines(Path.Combine(Application.dataPath, "unitData.csv"));
 		Assert.Equal("ID,NAME,CLASS,TYPE,MAXHP,SPEED,DAMAGE,ATTACKSFROM,SPECIAL,INNLEVEL,HP0,HP1,HP2,HP3,HP4,HP5,", lines[0]);
 		Assert.Contains("Archer,ARCHER,Archer,Human,3,1,1,Middle,Stuns its target.,1,3,3,3,3,3,3,", lines);
-		Assert.Equal(11, lines.Length);
+		Assert.Equal(15, lines.Length);
 		Play.NoErrors();
 	}
 

@@ -213,8 +213,8 @@ public class RoomTests
 		Assert.True(bestiary.PanelIsOpen());
 		Assert.Equal(new[] { "???" }, Object.FindObjectsOfType<ControllerBestiaryUnitPreview>().Select(p => p.unitName.text));
 		Play.Run("call ControllerBestiary.IncreasePage");
-		Assert.Equal(new[] { "Archer", "Soldier" }, Object.FindObjectsOfType<ControllerBestiaryUnitPreview>().Select(p => p.unitName.text));
-		Play.Run("call ControllerBestiaryUnitPreview#1.DisplayUnit\ncall ControllerBestiary.ShowLevel 3");
+		Assert.Equal(new[] { "Archer", "Hunter", "Militia", "Scout", "Soldier", "Squire" }, Object.FindObjectsOfType<ControllerBestiaryUnitPreview>().Select(p => p.unitName.text));
+		Play.Run("call ControllerBestiaryUnitPreview#4.DisplayUnit\ncall ControllerBestiary.ShowLevel 3");
 		Assert.Equal("VETERAN SOLDIER", bestiary.unitDisplay.unitName.text);
 		Play.Run("call ControllerBestiary.CloseWindow true");
 		Assert.False(bestiary.PanelIsOpen());
