@@ -78,20 +78,23 @@ public static class Play
 
 	private static ManagerTurn.Phase Phase => Battle.managerTurn.GetPhase();
 
-	/// <summary>Space, then frames until the round is over or the battle decided and its end played out.</summary>
+	/// <summary>
+	/// Space, then frames until the round is over or the battle decided and its end played out; a dialogue that opens
+	/// (the lantern's) is answered.
+	/// </summary>
 	public static void Round()
 	{
 		Run("key Space");
 		for (int i = 0; i < 30 && (Battle.managerActionQueue.ActionsAreRunning() || Phase != ManagerTurn.Phase.PlanningPhase && Phase != ManagerTurn.Phase.Win); i++)
 		{
-			Run("wait 1");
+			Run(Battle.managerUI.controllerDialogue.PanelIsOpen() ? "click\nwait 1\ncall ControllerDialogueButton.ButtonActionIsChosen\nwait 3" : "wait 1");
 		}
 	}
 
 	/// <summary>Rounds until the battle is won.</summary>
 	public static void WinBattle()
 	{
-		for (int i = 0; i < 6 && Phase != ManagerTurn.Phase.Win; i++)
+		for (int i = 0; i < 10 && Phase != ManagerTurn.Phase.Win; i++)
 		{
 			Round();
 		}

@@ -28,6 +28,9 @@ public class RoomTests
 	/// <summary>How a typed call names this component: TYPE#N.</summary>
 	static string Ref(Component c) => c.GetType().Name + "#" + Object.FindObjectsOfType<Component>().Where(c.GetType().IsInstanceOfType).ToList().IndexOf(c);
 
+	/// <summary>How a typed call names the dialogue's choice that reads TEXT.</summary>
+	static string Choice(string text) => Ref(Object.FindObjectsOfType<ControllerDialogueButton>().First(b => b.text.text == text));
+
 	[Fact]
 	public void ACampfireUnitDraggedIntoThePartyIsHiredDismissedForItsPriceAndRerolledByRefresh()
 	{
@@ -75,11 +78,24 @@ public class RoomTests
 		Play.Room(2, Dialogue, 3);
 		Assert.DoesNotContain("Teach me.", Play.Run("show"));
 		Assert.Contains("Text: Teach me.", Play.Run("click\nshow"));
-		// The forced option comes first, then the other one.
-		string shown = Play.Run("call ControllerDialogueButton#1.ButtonActionIsChosen\nwait 2\nshow");
+		// The forced option comes first, then the others in any order.
+		Assert.Equal("No thanks.", Play.Find<ControllerDialogueButton>().text.text);
+		string shown = Play.Run($"call {Choice("Teach me.")}.ButtonActionIsChosen\nwait 2\nshow");
 		Assert.Contains("Use it well.", shown);
 		Assert.Contains("Text: Farewell.", shown);
 		Play.Run("call ControllerDialogueButton.ButtonActionIsChosen\nwait 1");
+		Assert.False(Play.Find<ManagerUI>().controllerDialogue.PanelIsOpen());
+		// In a new run, the last option sends the speaker to the room's shrine, which awakens, and back.
+		Play.NewRun();
+		Play.Room(2, Dialogue, 3);
+		ControllerUnit speaker = Tile(3, 2).unitController;
+		ControllerObjectOfInterest shrine = Play.Find<ControllerObjectOfInterest>();
+		Play.Run("click");
+		Play.Run($"call {Choice("Touch the shrine.")}.ButtonActionIsChosen\nwait 0.1");
+		Assert.NotEqual(Tile(3, 2).transform.position, speaker.transform.position);
+		Play.Run("wait 3");
+		Assert.True(shrine.triggeredObject.activeSelf);
+		Assert.Equal(Tile(3, 2).transform.position, speaker.transform.position);
 		Assert.False(Play.Find<ManagerUI>().controllerDialogue.PanelIsOpen());
 		Play.NoErrors();
 	}
@@ -89,7 +105,8 @@ public class RoomTests
 	{
 		Play.NewRun();
 		Play.Room(2, Dialogue, 3);
-		Play.Run("click\ncall ControllerDialogueButton#1.ButtonActionIsChosen\nwait 2\ncall ControllerDialogueButton.ButtonActionIsChosen\nwait 1");
+		Play.Run("click");
+		Play.Run($"call {Choice("Teach me.")}.ButtonActionIsChosen\nwait 2\ncall ControllerDialogueButton.ButtonActionIsChosen\nwait 1");
 		Assert.Equal("Spell_Bolt", Assert.Single(Play.RunData.spells).dataID);
 		// On through the item room to the boss battle.
 		string shown = Play.Run("call ControllerButtonNextRoom.ChangeRoom\nwait 5\ncall ControllerButtonNextRoom.ChangeRoom\nwait 5\nkey Space\nwait 3\nshow");
@@ -197,8 +214,8 @@ public class RoomTests
 		Assert.True(bestiary.PanelIsOpen());
 		Assert.Equal(new[] { "???" }, Object.FindObjectsOfType<ControllerBestiaryUnitPreview>().Select(p => p.unitName.text));
 		Play.Run("call ControllerBestiary.IncreasePage");
-		Assert.Equal(new[] { "Archer", "Soldier" }, Object.FindObjectsOfType<ControllerBestiaryUnitPreview>().Select(p => p.unitName.text));
-		Play.Run("call ControllerBestiaryUnitPreview#1.DisplayUnit\ncall ControllerBestiary.ShowLevel 3");
+		Assert.Equal(new[] { "Archer", "Hunter", "Militia", "Scout", "Soldier", "Squire" }, Object.FindObjectsOfType<ControllerBestiaryUnitPreview>().Select(p => p.unitName.text));
+		Play.Run("call ControllerBestiaryUnitPreview#4.DisplayUnit\ncall ControllerBestiary.ShowLevel 3");
 		Assert.Equal("VETERAN SOLDIER", bestiary.unitDisplay.unitName.text);
 		Play.Run("call ControllerBestiary.CloseWindow true");
 		Assert.False(bestiary.PanelIsOpen());

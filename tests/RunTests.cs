@@ -179,8 +179,9 @@ public class RunTests
 		Assert.False(Data.managerUI.GetBossPreview().panelObj.activeSelf);
 		Assert.Equal("GOBLIN WARLORD", Data.managerUI.controllerBossHealthBar.bossName.text);
 		Play.WinBattle();
-		// The boss's death slowed the game and left its outline; time runs at full speed again.
-		Assert.True(Data.managerUI.controllerBossDeathEffect.bossOutline.gameObject.activeSelf);
+		// The boss's death slowed the game, then its outline gave way to a gravestone and its health bar went.
+		Assert.False(Data.managerUI.controllerBossDeathEffect.bossOutline.gameObject.activeSelf);
+		Assert.False(Data.managerUI.controllerBossHealthBar.panelObj.activeSelf);
 		Assert.Equal(1f, Time.timeScale);
 		Play.Run("call ControllerButtonNextRoom.ChangeRoom\nwait 5\nkey Space\nwait 3");
 		Assert.Equal("ABADDON", Data.managerUI.controllerBossHealthBar.bossName.text);
@@ -293,8 +294,8 @@ public class RunTests
 	public void AChampionUnhurtAtTheWinAchievesTheBonusObjectiveAndEarnsItsReward()
 	{
 		Play.FirstBattle();
-		// The enemy champion falls to the knight's first blow.
-		Unit("Bandit").unit.hp = 1;
+		// Beside a Human, the Soldier, the Knight strikes harder and fells the Bandit with its first blow.
+		Play.Run("tile 3 2\nclick\ntile 2 2\nclick");
 		Play.WinBattle();
 		string shown = Play.Run("wait 2\nshow");
 		Assert.Equal(15, Unit("Knight").unit.hp);
