@@ -103,8 +103,8 @@ public class RunTests
 		Play.NewRun();
 		// A lantern of two rounds, set on the starting data before the battle lights it.
 		Play.Find<MetaManagerAllScenes>().GetStartingData().maxTurns = 2;
-		// The boss's battle outlasts it.
-		Play.Room(4);
+		// The last boss's battle outlasts it.
+		Play.Room(5);
 		Play.Run("key Space\nwait 3");
 		Assert.Contains("The lantern is almost out.", Play.Run("key Space\nwait 15\n" + Reveal + "\nshow"));
 		Play.Run(Answer);
