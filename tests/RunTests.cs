@@ -106,9 +106,9 @@ public class RunTests
 		// The last boss's battle outlasts it.
 		Play.Room(5);
 		Play.Run("key Space\nwait 3");
-		Assert.Contains("The lantern is almost out.", Play.Run("key Space\nwait 15\n" + Reveal + "\nshow"));
+		Assert.Contains("The lantern is almost out.", Play.Run("key Space\nwait 25\n" + Reveal + "\nshow"));
 		Play.Run(Answer);
-		string shown = Play.Run("key Space\nwait 15\n" + Reveal + "\nshow");
+		string shown = Play.Run("key Space\nwait 25\n" + Reveal + "\nshow");
 		Assert.Contains("turnsRemaining: 0/2", shown);
 		Assert.Contains("The lantern is out! More enemies come.", shown);
 		int summoned = Summoned.Length;
