@@ -191,7 +191,7 @@ public class MetaTests
 		string[] lines = File.ReadAllLines(Path.Combine(Application.dataPath, "unitData.csv"));
 		Assert.Equal("ID,NAME,CLASS,TYPE,MAXHP,SPEED,DAMAGE,ATTACKSFROM,SPECIAL,INNLEVEL,HP0,HP1,HP2,HP3,HP4,HP5,", lines[0]);
 		Assert.Contains("Archer,ARCHER,Archer,Human,3,1,1,Middle,Stuns its target.,1,3,3,3,3,3,3,", lines);
-		Assert.Equal(11, lines.Length);
+		Assert.Equal(13, lines.Length);
 		Play.NoErrors();
 	}
 

@@ -14,7 +14,10 @@ public static class Play
 {
 	private static bool registered;
 
-	/// <summary>Starts SCENE in a fresh save folder and runs its first frame.</summary>
+	/// <summary>
+	/// Starts SCENE in a fresh save folder and runs its first frame. The engine's random generator starts from the same
+	/// seed each time, so a run plays the same way: the first champion card is the Knight with the Banner.
+	/// </summary>
 	public static void Start(string scene = Scenes.Title, bool editor = false)
 	{
 		if (!registered)
@@ -26,6 +29,7 @@ public static class Play
 		Environment.SetEnvironmentVariable("GAME_SAVE_PATH", saves);
 		Environment.SetEnvironmentVariable("GAME_DATA_PATH", saves);
 		Engine.editor = editor;
+		UnityEngine.Random.InitState(6);
 		Engine.Start(scene);
 		Engine.Frame();
 	}
