@@ -216,9 +216,8 @@ public class BattleTests
 	{
 		Play.FirstBattle();
 		ControllerUnit soldier = At(3, 2), goblin = At(6, 2);
-		CCAttack guard = new CCAttack(Load<CSAttack>("Data/Attacks/Attack_EndHeal"));
-		guard.OverrideAmorGain(2);
-		Queue(guard, soldier, Tile(3, 2));
+		// The Warden's follow-up, which gives 2 armor.
+		Queue(new CCAttack(Load<CSAttack>("Data/Attacks/Attack_Fortify")), soldier, Tile(3, 2));
 		Assert.Equal(2, soldier.unit.armor);
 		ActionDamage.ChangeHealth(soldier, goblin, 3, false, Data);
 		Assert.Equal((3, 0), (soldier.unit.hp, soldier.unit.armor));

@@ -66,6 +66,11 @@ public class MetaTests
 		string shown = Play.Run("call ControllerTitleScreenMenu.StartNewGame\ncall ControllerChampionMenu.DecrementDifficulty\nshow\ncall ControllerButtonChooseChampion.ChooseChampion\ncall ControllerChampionMenu.ConfirmChampionChoice\nwait 3");
 		Assert.Contains("newGameText: EASY", shown);
 		Assert.Contains("championName: THE KNIGHT", shown);
+		// Three champions, each on a card with one of three starting relics.
+		Assert.Contains("championName: THE RANGER", shown);
+		Assert.Contains("championName: THE WARDEN", shown);
+		Assert.Contains("relicName: AEGIS", shown);
+		Assert.Contains("relicName: WAR HORN", shown);
 		Assert.Equal(Scenes.Battle, Engine.sceneName);
 		Assert.Equal("Champ_Knight", Play.RunData.champion.dataID);
 		Assert.Equal(0, Play.RunData.currentDifficulty);

@@ -77,7 +77,7 @@ public class RunTests
 	// ---- Jobs ----
 
 	[Fact]
-	public void TheBossStartOfBattleTriggerCastsItsAttack()
+	public void TheBossStartOfBattleTriggerAndTheHazardsEnvironmentTriggerCastTheirAttacks()
 	{
 		Room(4);
 		Assert.Empty(Summoned);
@@ -86,6 +86,18 @@ public class RunTests
 		ControllerUnit goblin = Assert.Single(Summoned);
 		Assert.Equal("Goblin", goblin.unit.GetLocID());
 		Assert.True(goblin.unit.enemy);
+		// The Soldier stands on the room's spikes, which strike it once every unit has had its turn.
+		ControllerUnit soldier = Unit("Soldier");
+		ControllerTile spikes = Tiles.First(t => t.HasTileEffect(CSTileEffect.TileEffect.Spikes) && t.IsFriendlyDeployArea() && (t.unitController == null || t.unitController == soldier));
+		Play.Run($"tile 3 2\nclick\n{Play.Over(spikes)}\nclick\nkey Space");
+		int hp = soldier.unit.hp, hurt = 0;
+		for (int i = 0; i < 3000 && (Phase != ManagerTurn.Phase.PlanningPhase || Data.managerActionQueue.ActionsAreRunning()); i++)
+		{
+			Play.Run("wait 0.02");
+			hurt += Phase == ManagerTurn.Phase.EnvironmentAttack ? hp - soldier.unit.hp : 0;
+			hp = soldier.unit.hp;
+		}
+		Assert.Equal(1, hurt);
 		Play.NoErrors();
 	}
 
