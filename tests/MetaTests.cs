@@ -66,6 +66,11 @@ public class MetaTests
 		string shown = Play.Run("call ControllerTitleScreenMenu.StartNewGame\ncall ControllerChampionMenu.DecrementDifficulty\nshow\ncall ControllerButtonChooseChampion.ChooseChampion\ncall ControllerChampionMenu.ConfirmChampionChoice\nwait 3");
 		Assert.Contains("newGameText: EASY", shown);
 		Assert.Contains("championName: THE KNIGHT", shown);
+		// Three champions, each on a card with one of three starting relics.
+		Assert.Contains("championName: THE RANGER", shown);
+		Assert.Contains("championName: THE WARDEN", shown);
+		Assert.Contains("relicName: AEGIS", shown);
+		Assert.Contains("relicName: WAR HORN", shown);
 		Assert.Equal(Scenes.Battle, Engine.sceneName);
 		Assert.Equal("Champ_Knight", Play.RunData.champion.dataID);
 		Assert.Equal(0, Play.RunData.currentDifficulty);
@@ -218,7 +223,7 @@ public class MetaTests
 		string[] lines = File.ReadAllLines(Path.Combine(Application.dataPath, "unitData.csv"));
 		Assert.Equal("ID,NAME,CLASS,TYPE,MAXHP,SPEED,DAMAGE,ATTACKSFROM,SPECIAL,INNLEVEL,HP0,HP1,HP2,HP3,HP4,HP5,", lines[0]);
 		Assert.Contains("Archer,ARCHER,Archer,Human,3,1,1,Middle,Stuns its target.,1,3,3,3,3,3,3,", lines);
-		Assert.Equal(15, lines.Length);
+		Assert.Equal(17, lines.Length);
 		Play.NoErrors();
 	}
 
