@@ -111,8 +111,11 @@ public static class Scenes
 		// The spell panel's buttons, one a spell slot.
 		ControllerSpellPanel spells = ui.controllerSpellPanel;
 		spells.spellButtons = Enumerable.Range(0, 3).Select(i => Child<ControllerSpellButton>(spells.panel.transform, "spellButton" + i)).ToList();
-		spells.spellButtons.ForEach(b => Wire(b));
-		spells.spellButtons.ForEach(b => b.button = OnClick(Child<Button>(b, "button"), b, "DeploySpell"));
+		spells.spellButtons.ForEach(b =>
+		{
+			Wire(b);
+			OnClick(b.button, b, "DeploySpell");
+		});
 		loss.controllerLoseBattlePanel = ui.controllerLoseBattlePanel;
 		Wire(loss);
 		Wire(resources);
@@ -182,7 +185,7 @@ public static class Scenes
 		"ControllerRoundTitle.panelObj", "ControllerBossHealthBar.panelObj", "ControllerConfirmationPanel.panelObj",
 		"ControllerDefeatAbaddon.panelObj", "ControllerSellPanel.panelObj", "ControllerBestiary.windowObj", "ControllerLoseBattlePanel.panelObj",
 		"ControllerButtonResetBattle.buttonObj", "ControllerEndTurnButton.button", "ControllerRefreshCampfireButton.button",
-		"ControllerRefreshStore.button", "ControllerFastForward.button",
+		"ControllerRefreshStore.button", "ControllerFastForward.button", "ControllerSpellButton.button",
 		"ControllerChampionMenu.chooseChampionObj", "ControllerDailyRunPanel.panelObj", "ManagerDebugMenu.menuObj",
 	};
 
