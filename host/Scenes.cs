@@ -38,17 +38,39 @@ public static class Scenes
 		title.championMenu.controllerTitleScreenMenu = title.titleScreenMenu;
 		// The champion cards sit in the choice panel, which the menu shows and hides.
 		title.championMenu.chooseChampionObj = Child<Transform>(title.championMenu, "chooseChampionObj").gameObject;
-		title.championMenu.buttons = Enumerable.Range(0, 3).Select(i => Child<ControllerButtonChooseChampion>(title.championMenu.chooseChampionObj.transform, "button" + i)).ToList();
-		title.championMenu.buttons.ForEach(b => b.button = OnClick(Child<Button>(b, "button"), b, "ChooseChampion"));
-		title.controllerDailyRunPanel = Child<ControllerDailyRunPanel>(title, "controllerDailyRunPanel");
-		title.controllerDailyRunPanel.controllerTitleScreenMenu = title.titleScreenMenu;
-		Wire(Root<ManagerDebugMenu>());
+		title.championMenu.buttons = Enumerable.Range(0, 3).Select(i => Card(title.championMenu.chooseChampionObj.transform, "button" + i)).ToList();
+		title.championMenu.buttons.ForEach(b => OnClick(b.button, b, "ChooseChampion"));
+		ControllerDailyRunPanel daily = title.controllerDailyRunPanel = Child<ControllerDailyRunPanel>(title, "controllerDailyRunPanel");
+		daily.controllerTitleScreenMenu = title.titleScreenMenu;
+		daily.championButton = Card(Parent(daily, "championButton"), "championButton");
+		ManagerDebugMenu debug = Root<ManagerDebugMenu>();
+		Wire(debug);
 		Wire(title);
 		// The title menu's buttons, each on the object of its animations.
 		ControllerTitleScreenMenu menu = title.titleScreenMenu;
 		OnClick(menu.newGameButton.gameObject.AddComponent<Button>(), menu, "StartNewGame");
 		OnClick(menu.dailyRunButton.gameObject.AddComponent<Button>(), menu, "StartDailyRun");
 		OnClick(menu.continueButton.gameObject.AddComponent<Button>(), menu, "ContinueSavedGame");
+		ControllerChampionMenu champions = title.championMenu;
+		OnClick(champions.confirmChoice, champions, "ConfirmChampionChoice");
+		OnClick(champions.increaseDifficulty, champions, "IncrementDifficulty");
+		OnClick(champions.decreaseDifficulty, champions, "DecrementDifficulty");
+		AddButton(champions, "chooseChampionObj", champions, "HideMenu");
+		AddButton(daily, "panelObj", daily, "StartDailyRun");
+		AddButton(daily, "panelObj", daily, "HideMenu");
+		AddButton(title, "betaPopupObj", title, "ShowBetaPopUp", false);
+		AddButton(title, "demoPopupObj", title, "ShowDemoPopUp", false);
+		new[] { "OpenSteamStorePage", "OpenTwitter", "OpenFeedbackSurvey" }.ToList().ForEach(m => AddButton(title, "links", title, m));
+		new[] { "DeleteAccountData", "UnlockAllUnits", "UseTestingData", "UseDebugEnemyGroup" }.ToList().ForEach(m => AddButton(debug, "menuObj", debug, m));
+	}
+
+	/// <summary>A champion card: one object with its button and the button's animations, which look for it there.</summary>
+	private static ControllerButtonChooseChampion Card(Transform parent, string name)
+	{
+		ControllerButtonChooseChampion card = Child<ControllerButtonChooseChampion>(parent, name);
+		card.button = card.gameObject.AddComponent<Button>();
+		card.animations = card.gameObject.AddComponent<ButtonAnimations>();
+		return card;
 	}
 
 	private static void BuildChampion()
@@ -78,7 +100,7 @@ public static class Scenes
 		Root<ManagerGameScene>();
 		ManagerUI ui = Root<ManagerUI>();
 		Root<ManagerActionQueue>();
-		Root<ManagerTurn>();
+		ManagerTurn turn = Root<ManagerTurn>();
 		Root<ManagerBoardInfo>();
 		Root<ManagerDeploy>();
 		Root<ManagerStatusEffects>();
@@ -95,12 +117,48 @@ public static class Scenes
 		Root<ShowDamage>();
 		// The room's own objects come with its prefab, which the game instantiates.
 		Wire(ui, "controllerSceneObjects");
-		// Panels the scene starts closed.
-		ui.controllerConfirmAbandonRun.panelObj.SetActive(false);
 		ui.controllerSpellUnlockPanel.panelObj = Hidden(ui.controllerSpellUnlockPanel, "panelObj");
-		ui.controllerTutorialTextPanel.panelObj.SetActive(false);
-		ui.controllerLevelUpPanel.panelObj.SetActive(false);
-		OnClick(Child<Button>(ui.controllerLevelUpPanel.panelObj.transform, "closeButton"), ui.controllerLevelUpPanel, "ClosePanel");
+		AddButton(ui.controllerLevelUpPanel, "panelObj", ui.controllerLevelUpPanel, "ClosePanel");
+		AddButton(ui.controllerTutorialTextPanel, "panelObj", ui.controllerTutorialTextPanel, "ClosePanel");
+		// The reset and abandon panels: their texts, and their buttons.
+		foreach ((ControllerConfirmationPanel panel, string id) in new[] { (ui.controllerConfirmResetBattle, "ConfirmReset"), (ui.controllerConfirmAbandonRun, "ConfirmAbandon") })
+		{
+			(panel.textLocID, panel.descriptionLocID, panel.confirmLocID, panel.cancelLocID) = (id + "_Title", id + "_Description", "Confirm", "Cancel");
+			OnClick(panel.buttonCancel, panel, "CancelPanel");
+		}
+		OnClick(ui.controllerButtonResetBattle.button, ui.controllerConfirmResetBattle, "ShowPanel");
+		OnClick(ui.controllerConfirmResetBattle.buttonConfirm, ui.controllerConfirmResetBattle, "ResetBattle");
+		OnClick(ui.controllerConfirmAbandonRun.buttonConfirm, ui.controllerBattleSceneMenu, "MenuAbandonRun");
+		// The pause menu's buttons, each with its label.
+		ControllerBattleSceneMenu menu = ui.controllerBattleSceneMenu;
+		menu.menuOpenButton = OnClick(Child<Button>(menu, "menuOpenButton"), menu, "ToggleMenu");
+		foreach ((Component target, string method, string label) in new (Component, string, string)[] { (menu, "ShowSettings", "SETTINGS"), (ui.controllerConfirmAbandonRun, "ShowPanel", "ABANDON RUN"), (menu, "MenuQuitGame", "QUIT") })
+		{
+			Child<TextMeshProUGUI>(AddButton(menu, "menuObj", target, method), "label").text = label;
+		}
+		ControllerBestiary bestiary = ui.controllerBestiary;
+		OnClick(bestiary.increasePage, bestiary, "IncreasePage");
+		OnClick(bestiary.decreasePage, bestiary, "DecreasePage");
+		foreach ((Button button, int level) in new[] { (bestiary.showLevel1, 1), (bestiary.showLevel2, 2), (bestiary.showLevel3, 3) })
+		{
+			OnClick(button, bestiary, "ShowLevel", level);
+		}
+		AddButton(bestiary, "windowObj", bestiary, "CloseWindow", true);
+		new[] { "OpenSteamStorePage", "OpenTwitter", "OpenFeedbackSurvey" }.ToList().ForEach(m => AddButton(ui.controllerDemoEnd, "panelObj", ui.controllerDemoEnd, m));
+		// The score panel goes on through its unlock panels: the unit's back to it, the difficulty's to the main menu.
+		ControllerScorePanel score = ui.controllrScorePanel;
+		OnClick(score.continueButton, score, "ContinueScorePanel");
+		AddButton(score.unitUnlockPanel, "panelObj", score, "ContinueScorePanel");
+		AddButton(score.newDifficultyUnlocked, "panelObj", score, "ReturnToMainMenu");
+		OnClick(ui.controllerSellPanel.button, ui.controllerSellPanel, "SellUnitOrItem");
+		OnClick(ui.refreshStoreButton.button, ui.refreshStoreButton, "RefreshStore");
+		OnClick(ui.refreshCampfireButton.button, ui.refreshCampfireButton, "RefreshCampfire");
+		OnClick(ui.returnToInnButton.button, ui.returnToInnButton, "ReturnToInn");
+		OnClick(ui.endTurnButton.button, turn, "StartAttackPhase");
+		// The preview cards show their unit at full health.
+		bestiary.unitDisplay.alwaysShowAtMaxHealth = true;
+		score.unitUnlockPanel.uIInfoPanel.alwaysShowAtMaxHealth = true;
+		ui.controllerBossDeathEffect.gravestonePrefab = Resources.Load("Prefabs/Animations/Gravestone") as GameObject;
 		// The choose-relic panel's slots: each a button that takes its relic, with the relic's image, name and description.
 		ControllerSpellUnlockPanel unlock = ui.controllerSpellUnlockPanel;
 		List<Button> choices = Enumerable.Range(0, 3).Select(i => OnClick(Child<Button>(unlock.panelObj.transform, "choice" + i), unlock, "ChooseRelic", i)).ToList();
@@ -118,6 +176,13 @@ public static class Scenes
 		});
 		loss.controllerLoseBattlePanel = ui.controllerLoseBattlePanel;
 		Wire(loss);
+		// What the game switches on, the scene holds off.
+		foreach ((Component owner, string field) in new (Component, string)[] { (ui.controllerConfirmAbandonRun, "panelObj"), (ui.controllerTutorialTextPanel, "panelObj"),
+			(ui.controllerLevelUpPanel, "panelObj"), (ui.controllerLoseBattlePanel, "panelObj"), (ui.controllerBossDeathEffect, "bossOutline"),
+			(ui.controllerBossDeathEffect, "rocksContainer"), (loss.controllerLossEffect, "effectObj"), (ui, "returnToInnButton") })
+		{
+			Holder(owner, field).gameObject.SetActive(false);
+		}
 		Wire(resources);
 		OnClick(resources.controllerFastForward.button, resources.controllerFastForward, "ChangeSpeed");
 		// The resource widgets' tips are texts the game sets (ManagerResources.SetToolTips), not links.
@@ -185,7 +250,7 @@ public static class Scenes
 		"ControllerRoundTitle.panelObj", "ControllerBossHealthBar.panelObj", "ControllerConfirmationPanel.panelObj",
 		"ControllerDefeatAbaddon.panelObj", "ControllerSellPanel.panelObj", "ControllerBestiary.windowObj", "ControllerLoseBattlePanel.panelObj",
 		"ControllerButtonResetBattle.buttonObj", "ControllerEndTurnButton.button", "ControllerRefreshCampfireButton.button",
-		"ControllerRefreshStore.button", "ControllerFastForward.button", "ControllerSpellButton.button",
+		"ControllerRefreshStore.button", "ControllerButtonReturnToInn.button", "ControllerFastForward.button", "ControllerSpellButton.button",
 		"ControllerChampionMenu.chooseChampionObj", "ControllerDailyRunPanel.panelObj", "ManagerDebugMenu.menuObj",
 	};
 
@@ -233,11 +298,13 @@ public static class Scenes
 	{
 		string[] entry = layout.Select(e => e.Split(':')).FirstOrDefault(e => e[0].StartsWith(component.GetType().Name + ".")
 			&& !e[0].EndsWith("." + field) && (e.Length == 1 || e[1].Split(' ').Contains(field)));
-		if (entry == null)
-		{
-			return component.transform;
-		}
-		object holder = Make(component, Fields(component.GetType()).First(f => f.Name == entry[0].Split('.')[1]));
+		return entry == null ? component.transform : Holder(component, entry[0].Split('.')[1]);
+	}
+
+	/// <summary>The object of the component's FIELD, made if none.</summary>
+	private static Transform Holder(Component component, string field)
+	{
+		object holder = Make(component, Fields(component.GetType()).First(f => f.Name == field));
 		return (holder as GameObject)?.transform ?? ((Component)holder).transform;
 	}
 
@@ -246,6 +313,12 @@ public static class Scenes
 		GameObject go = Child<Transform>(parent, name).gameObject;
 		go.SetActive(false);
 		return go;
+	}
+
+	/// <summary>A new button inside the object of the owner's field HOLDER, named after its method, its onClick calling the target's METHOD.</summary>
+	private static Button AddButton(Component owner, string holder, Component target, string method, object argument = null)
+	{
+		return OnClick(Child<Button>(Holder(owner, holder), method), target, method, argument);
 	}
 
 	/// <summary>The button, its onClick calling the target's METHOD (with the argument, if one), as a scene file saves it.</summary>

@@ -52,10 +52,14 @@ public class MetaTests
 		Assert.Equal(ButtonAnimations.ButtonState.Normal, menu.dailyRunButton.buttonState);
 		Assert.Equal(ButtonAnimations.ButtonState.Disabled, menu.continueButton.buttonState);
 		Assert.False(Play.Find<ManagerTitleScreen>().links.activeSelf);
+		// A beta or a demo build shows the links.
+		Meta.isBeta = true;
+		SceneLoader.LoadSceneFromName(Scenes.Title);
+		Engine.Frame();
 		string shown = Play.Run("call ManagerTitleScreen.OpenSteamStorePage\ncall ManagerTitleScreen.OpenTwitter\ncall ManagerTitleScreen.OpenFeedbackSurvey");
 		Assert.Contains("Open URL: https://store.steampowered.com/", shown);
 		Assert.Contains("Open URL: https://twitter.com/", shown);
-		Assert.Contains("viewform?usp=pp_url&entry.YOUR_ENTRY_ID=" + Application.version + "+-+", shown);
+		Assert.Contains("viewform?usp=pp_url&entry.YOUR_ENTRY_ID=BETA_" + Application.version + "+-+", shown);
 		Play.NoErrors();
 	}
 
@@ -168,7 +172,7 @@ public class MetaTests
 		Assert.DoesNotContain("unlockedUnitsText", Play.Run("key D\nshow"));
 		string save = SaveGameSystem.GetSavePath(Meta.GetSaveFileName());
 		int account = Meta.managerSave.s.accountData.accountNumber;
-		Play.Run("call ManagerDebugMenu.UnlockAllUnits");
+		Play.Run("key D\ncall ManagerDebugMenu.UnlockAllUnits");
 		Assert.True(File.Exists(save));
 		Play.Run("call ManagerDebugMenu.DeleteAccountData\nwait 0.1");
 		Assert.False(File.Exists(save));

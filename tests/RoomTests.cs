@@ -144,15 +144,17 @@ public class RoomTests
 	public void EscapeOpensThePauseMenuWhichHoldsDeploymentAbandonsTheRunAndQuits()
 	{
 		Play.FirstBattle();
-		Play.Run("key Escape\ntile 3 2\nclick");
+		Assert.Contains("label: ABANDON RUN", Play.Run("key Escape\ntile 3 2\nclick\nshow"));
 		Assert.True(Play.Find<ControllerBattleSceneMenu>().MenuIsOpen());
 		Assert.False(Play.Find<ManagerDeploy>().SomethingIsBeingDeployed());
+		// Abandon asks first.
+		Assert.Contains("text: Abandon run?\ndescription: Your run ends here.\nconfirm: Confirm\ncancel: Cancel", Play.Run("call ControllerConfirmationPanel#1.ShowPanel\nshow"));
+		Play.Run("call ControllerBattleSceneMenu.MenuQuitGame");
+		Assert.True(Engine.quit);
 		Play.Run("call ControllerBattleSceneMenu.MenuAbandonRun\nwait 1");
 		Assert.Equal(ManagerTurn.Phase.Loss, Play.Battle.managerTurn.GetPhase());
 		Assert.False(Play.Find<ControllerBattleSceneMenu>().MenuIsOpen());
 		Assert.True(Play.RunData.runWasLost);
-		Play.Run("call ControllerBattleSceneMenu.MenuQuitGame");
-		Assert.True(Engine.quit);
 		Play.NoErrors();
 	}
 
@@ -170,7 +172,7 @@ public class RoomTests
 		Assert.Equal((0.25f, 0.5f, false), (account.musicVolume, account.sfxVolume, account.screenShake));
 		Assert.Equal(0.5f, Play.Find<ManagerSound>().GetMaxSFXVolume());
 		Assert.False(Screen.fullScreen);
-		Assert.Contains("Percent: 25%", Play.Run("call ControllerBattleSceneMenu.ShowSettings\nshow"));
+		Assert.Contains("Percent: 25%", Play.Run("key Escape\ncall ControllerBattleSceneMenu.ShowSettings\nshow"));
 		Play.NoErrors();
 	}
 
@@ -215,7 +217,8 @@ public class RoomTests
 		Assert.Equal(new[] { "???" }, Object.FindObjectsOfType<ControllerBestiaryUnitPreview>().Select(p => p.unitName.text));
 		Play.Run("call ControllerBestiary.IncreasePage");
 		Assert.Equal(new[] { "Archer", "Hunter", "Militia", "Scout", "Soldier", "Squire" }, Object.FindObjectsOfType<ControllerBestiaryUnitPreview>().Select(p => p.unitName.text));
-		Play.Run("call ControllerBestiaryUnitPreview#4.DisplayUnit\ncall ControllerBestiary.ShowLevel 3");
+		Assert.Contains("unitHP: 4/4", Play.Run("call ControllerBestiaryUnitPreview#4.DisplayUnit\nshow"));
+		Play.Run("call ControllerBestiary.ShowLevel 3");
 		Assert.Equal("VETERAN SOLDIER", bestiary.unitDisplay.unitName.text);
 		Play.Run("call ControllerBestiary.CloseWindow true");
 		Assert.False(bestiary.PanelIsOpen());
@@ -322,7 +325,7 @@ public class RoomTests
 		Play.Run("call ControllerFastForward.ChangeSpeed\ncall ControllerFastForward.ChangeSpeed");
 		Assert.Equal(2, Play.Battle.managerResources.GetSpeed());
 		Assert.Equal(1, Play.Find<ManagerSave>().s.accountData.lastSpeedSetting);
-		Play.Run("call ControllerBattleSceneMenu.MenuAbandonRun\ncall ControllerFastForward.ChangeSpeed");
+		Play.Run("key Escape\ncall ControllerConfirmationPanel#1.ShowPanel\ncall ControllerBattleSceneMenu.MenuAbandonRun\ncall ControllerFastForward.ChangeSpeed");
 		Assert.Equal(1, Play.Battle.managerResources.GetSpeed());
 		Assert.Equal("x1", fastForward.text.text);
 		Play.NoErrors();

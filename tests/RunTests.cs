@@ -193,6 +193,7 @@ public class RunTests
 		Play.WinBattle();
 		// The boss's death slowed the game, then its outline gave way to a gravestone and its health bar went.
 		Assert.False(Data.managerUI.controllerBossDeathEffect.bossOutline.gameObject.activeSelf);
+		Assert.Contains(Object.FindObjectsOfType<SpriteRenderer>(), r => r.name == "Gravestone(Clone)");
 		Assert.False(Data.managerUI.controllerBossHealthBar.panelObj.activeSelf);
 		Assert.Equal(1f, Time.timeScale);
 		Play.Run("call ControllerButtonNextRoom.ChangeRoom\nwait 5\nkey Space\nwait 3");
@@ -210,6 +211,7 @@ public class RunTests
 		Play.FirstBattle();
 		// A champion on its last hit point.
 		Unit("Knight").unit.hp = 1;
+		Assert.False(Data.managerUI.controllerLoseBattlePanel.panelObj.activeSelf);
 		string shown = Play.Run("key Space\nwait 15\n" + Reveal + "\nshow");
 		Assert.Equal(ManagerTurn.Phase.Loss, Phase);
 		Assert.True(Play.RunData.runWasLost);
@@ -226,7 +228,7 @@ public class RunTests
 	{
 		Play.FirstBattle();
 		Play.WinBattle();
-		Play.Run("call ControllerButtonNextRoom.ChangeRoom\nwait 5\nkey Escape\ncall ControllerBattleSceneMenu.MenuAbandonRun\nwait 6");
+		Play.Run("call ControllerButtonNextRoom.ChangeRoom\nwait 5\nkey Escape\ncall ControllerConfirmationPanel#1.ShowPanel\ncall ControllerBattleSceneMenu.MenuAbandonRun\nwait 6");
 		Play.Run(Answer);
 		// The enemies beaten in the first battle burst out of the fallen champion.
 		Assert.NotEmpty(Play.RunData.defeatedUnits);
@@ -239,7 +241,7 @@ public class RunTests
 		Play.Run("call ControllerScorePanel.ContinueScorePanel");
 		Assert.True(Play.Find<ManagerSave>().s.GetUnitAccountData("Goblin").isUnlocked);
 		Assert.True(Data.managerUI.controllrScorePanel.unitUnlockPanel.panelObj.activeSelf);
-		Play.Run("call ControllerScorePanel.CheckForNewDifficultyUnlock\nwait 6");
+		Play.Run("call ControllerScorePanel.ContinueScorePanel\nwait 6");
 		Assert.NotNull(Play.Find<ManagerTitleScreen>());
 		Play.NoErrors();
 	}
