@@ -56,7 +56,7 @@ public static class SteamAchievments
     }
 
     /// <summary>
-    /// The equipment's own data names its achievement (the wand, the crossbow, the shield).
+    /// The equipment's own data names its achievement (the sword).
     /// </summary>
     public static void AcquireEquipment(CSEquipment equipment, MetaManagerBattleScene data)
     {

@@ -87,9 +87,9 @@ public class RunTests
 	public void TheTomeShowsItsRelicsAndItsSpellIsCastInTheNextBattleUntilItsCastsAreSpent()
 	{
 		Play.NewRun();
-		Play.Room(2);
-		Play.Run("call ControllerButtonNextRoom#1.ChangeRoom\nwait 5");
-		Assert.Equal(CSMapEntity.Type.SpellRoom, Data.managerAreas.GetCurrentEntity().entityType);
+		// The Tome is in the Warlord's loot.
+		Play.Room(4);
+		Play.WinBattle();
 		ControllerTile tome = Items.Single(t => t.equipmentController.equipment.IsChooseRelicItem());
 		string shown = Play.Run($"{Play.Over(tome)}\nclick\nshow");
 		Assert.Contains("choiceName: BOLT\n", shown);
@@ -297,7 +297,7 @@ public class RunTests
 		Play.FirstBattle();
 		ActionEndBattle.SpawnRewardsFromLootTable(Resources.Load("Data/LootTables/LT_Relics") as CSLootTable, null, true, Data);
 		ControllerTile drop = Assert.Single(Items);
-		Assert.Contains(drop.equipmentController.equipment.GetLocID(), new[] { "Relic_Whetstone", "Relic_Amulet", "Item_SpellChoice" });
+		Assert.Contains(drop.equipmentController.equipment.GetLocID(), new[] { "Relic_Whetstone", "Relic_Amulet" });
 		Assert.True(drop.IsEnemyDeployArea());
 		Play.NoErrors();
 	}
