@@ -117,6 +117,7 @@ public class BattleTests
 		Click(sword);
 		Click(Tile(3, 2));
 		Assert.Equal("Item_Sword", soldier.equipments.Single().GetEquipmentData().GetLocID());
+		Assert.Contains("ACHIEVEMENT_EQUIPMENT_CROSSBOW", Steamworks.SteamUserStats.achieved);
 		Assert.Null(sword.equipmentController);
 		Click(Tile(3, 2), "rclick");
 		Click(Tile(2, 1));

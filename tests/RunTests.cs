@@ -199,6 +199,8 @@ public class RunTests
 		Play.Run("call ControllerButtonNextRoom.ChangeRoom\nwait 5\nkey Space\nwait 3");
 		Assert.Equal("ABADDON", Data.managerUI.controllerBossHealthBar.bossName.text);
 		Play.WinBattle();
+		// Each boss's own achievement, and the champion's for being brought to Abaddon.
+		Assert.Superset(new HashSet<string> { "ACHIEVEMENT_KINGFETTERBITE", "ACHIEVEMENT_THEHANDOFABADDON", "ACHIEVEMENT_ELOA" }, Steamworks.SteamUserStats.achieved);
 		Assert.Contains("The old god is defeated!", Play.Run("wait 5\nshow"));
 		Assert.True(Play.RunData.abaddonWasDefeated);
 		Assert.Contains("title: VICTORY!", Play.Run("wait 7\nshow"));
@@ -238,7 +240,7 @@ public class RunTests
 		AccountData account = Play.Find<ManagerSave>().s.accountData;
 		Assert.Contains($"finalScore: {account.highScore}\n", shown);
 		Assert.Contains($"bestScore: {account.highScore}\n", shown);
-		Play.Run("call ControllerScorePanel.ContinueScorePanel");
+		Assert.Contains("unitName: GOBLIN\nunitType: Goblin Fighter\nunitHP: 3/3", Play.Run("call ControllerScorePanel.ContinueScorePanel\nshow"));
 		Assert.True(Play.Find<ManagerSave>().s.GetUnitAccountData("Goblin").isUnlocked);
 		Assert.True(Data.managerUI.controllrScorePanel.unitUnlockPanel.panelObj.activeSelf);
 		Play.Run("call ControllerScorePanel.ContinueScorePanel\nwait 6");
