@@ -117,7 +117,6 @@ public static class Scenes
 		Root<ShowDamage>();
 		// The room's own objects come with its prefab, which the game instantiates.
 		Wire(ui, "controllerSceneObjects");
-		ui.controllerSpellUnlockPanel.panelObj = Hidden(ui.controllerSpellUnlockPanel, "panelObj");
 		AddButton(ui.controllerLevelUpPanel, "panelObj", ui.controllerLevelUpPanel, "ClosePanel");
 		AddButton(ui.controllerTutorialTextPanel, "panelObj", ui.controllerTutorialTextPanel, "ClosePanel");
 		// The reset and abandon panels: their texts, and their buttons.
@@ -158,10 +157,11 @@ public static class Scenes
 		// The preview cards show their unit at full health.
 		bestiary.unitDisplay.alwaysShowAtMaxHealth = true;
 		score.unitUnlockPanel.uIInfoPanel.alwaysShowAtMaxHealth = true;
+		// A boss's death leaves a gravestone.
 		ui.controllerBossDeathEffect.gravestonePrefab = Resources.Load("Prefabs/Animations/Gravestone") as GameObject;
 		// The choose-relic panel's slots: each a button that takes its relic, with the relic's image, name and description.
 		ControllerSpellUnlockPanel unlock = ui.controllerSpellUnlockPanel;
-		List<Button> choices = Enumerable.Range(0, 3).Select(i => OnClick(Child<Button>(unlock.panelObj.transform, "choice" + i), unlock, "ChooseRelic", i)).ToList();
+		List<Button> choices = Enumerable.Range(0, 3).Select(i => OnClick(Child<Button>(Holder(unlock, "panelObj"), "choice" + i), unlock, "ChooseRelic", i)).ToList();
 		unlock.choiceObjs = choices.Select(b => b.gameObject).ToList();
 		unlock.choiceImages = choices.Select(b => Child<Image>(b, "choiceImage")).ToList();
 		unlock.choiceNames = choices.Select(b => Child<TextMeshProUGUI>(b, "choiceName")).ToList();
@@ -177,7 +177,7 @@ public static class Scenes
 		loss.controllerLoseBattlePanel = ui.controllerLoseBattlePanel;
 		Wire(loss);
 		// What the game switches on, the scene holds off.
-		foreach ((Component owner, string field) in new (Component, string)[] { (ui.controllerConfirmAbandonRun, "panelObj"), (ui.controllerTutorialTextPanel, "panelObj"),
+		foreach ((Component owner, string field) in new (Component, string)[] { (ui.controllerConfirmAbandonRun, "panelObj"), (ui.controllerSpellUnlockPanel, "panelObj"), (ui.controllerTutorialTextPanel, "panelObj"),
 			(ui.controllerLevelUpPanel, "panelObj"), (ui.controllerLoseBattlePanel, "panelObj"), (ui.controllerBossDeathEffect, "bossOutline"),
 			(ui.controllerBossDeathEffect, "rocksContainer"), (loss.controllerLossEffect, "effectObj"), (ui, "returnToInnButton") })
 		{
@@ -306,13 +306,6 @@ public static class Scenes
 	{
 		object holder = Make(component, Fields(component.GetType()).First(f => f.Name == field));
 		return (holder as GameObject)?.transform ?? ((Component)holder).transform;
-	}
-
-	private static GameObject Hidden(Component parent, string name)
-	{
-		GameObject go = Child<Transform>(parent, name).gameObject;
-		go.SetActive(false);
-		return go;
 	}
 
 	/// <summary>A new button inside the object of the owner's field HOLDER, named after its method, its onClick calling the target's METHOD.</summary>
