@@ -21,6 +21,9 @@ public static class Scenes
 
 	public const string Trailer = "TrailerScene";
 
+	/// <summary>The methods of the link buttons, on the title screen and on the demo's end panel.</summary>
+	private static readonly string[] links = { "OpenSteamStorePage", "OpenTwitter", "OpenFeedbackSurvey" };
+
 	public static void Register()
 	{
 		Engine.RegisterScene(Title, BuildTitle);
@@ -60,7 +63,7 @@ public static class Scenes
 		AddButton(daily, "panelObj", daily, "HideMenu");
 		AddButton(title, "betaPopupObj", title, "ShowBetaPopUp", false);
 		AddButton(title, "demoPopupObj", title, "ShowDemoPopUp", false);
-		new[] { "OpenSteamStorePage", "OpenTwitter", "OpenFeedbackSurvey" }.ToList().ForEach(m => AddButton(title, "links", title, m));
+		links.ToList().ForEach(m => AddButton(title, "links", title, m));
 		new[] { "DeleteAccountData", "UnlockAllUnits", "UseTestingData", "UseDebugEnemyGroup" }.ToList().ForEach(m => AddButton(debug, "menuObj", debug, m));
 	}
 
@@ -143,7 +146,7 @@ public static class Scenes
 			OnClick(button, bestiary, "ShowLevel", level);
 		}
 		AddButton(bestiary, "windowObj", bestiary, "CloseWindow", true);
-		new[] { "OpenSteamStorePage", "OpenTwitter", "OpenFeedbackSurvey" }.ToList().ForEach(m => AddButton(ui.controllerDemoEnd, "panelObj", ui.controllerDemoEnd, m));
+		links.ToList().ForEach(m => AddButton(ui.controllerDemoEnd, "panelObj", ui.controllerDemoEnd, m));
 		// The score panel goes on through its unlock panels: the unit's back to it, the difficulty's to the main menu.
 		ControllerScorePanel score = ui.controllrScorePanel;
 		OnClick(score.continueButton, score, "ContinueScorePanel");
