@@ -65,6 +65,8 @@ public static class Scenes
 		AddButton(title, "demoPopupObj", title, "ShowDemoPopUp", false);
 		links.ToList().ForEach(m => AddButton(title, "links", title, m));
 		new[] { "DeleteAccountData", "UnlockAllUnits", "UseTestingData", "UseDebugEnemyGroup" }.ToList().ForEach(m => AddButton(debug, "menuObj", debug, m));
+		// What the game switches on, the scene holds off.
+		daily.panelObj.SetActive(false);
 	}
 
 	/// <summary>A champion card: one object with its button and the button's animations, which look for it there.</summary>
@@ -79,7 +81,10 @@ public static class Scenes
 	private static void BuildChampion()
 	{
 		Root<MetaManagerChampionScreen>();
-		Wire(Root<ManagerChampionGameScreen>());
+		ManagerChampionGameScreen screen = Root<ManagerChampionGameScreen>();
+		Wire(screen);
+		// The champion menu's choice panel, which only ShowMenu switches on, is held off.
+		screen.championMenu.chooseChampionObj.SetActive(false);
 	}
 
 	/// <summary>The trailer helpers: the showcase cycles three shots, the first one on; the cursor is hidden.</summary>
@@ -179,10 +184,13 @@ public static class Scenes
 		});
 		loss.controllerLoseBattlePanel = ui.controllerLoseBattlePanel;
 		Wire(loss);
-		// What the game switches on, the scene holds off.
+		// What the game switches on, the scene holds off: the boss previews too.
 		foreach ((Component owner, string field) in new (Component, string)[] { (ui.controllerConfirmAbandonRun, "panelObj"), (ui.controllerSpellUnlockPanel, "panelObj"), (ui.controllerTutorialTextPanel, "panelObj"),
 			(ui.controllerLevelUpPanel, "panelObj"), (ui.controllerLoseBattlePanel, "panelObj"), (ui.controllerBossDeathEffect, "bossOutline"),
-			(ui.controllerBossDeathEffect, "rocksContainer"), (loss.controllerLossEffect, "effectObj"), (ui, "returnToInnButton") })
+			(ui.controllerBossDeathEffect, "rocksContainer"), (loss.controllerLossEffect, "effectObj"), (ui, "returnToInnButton"), (score, "panelObj"),
+			(score.unitUnlockPanel, "panelObj"), (score.newDifficultyUnlocked, "panelObj"), (ui.controllerUnitUnlockPanel, "panelObj"),
+			(ui.controllerOutOfTime, "effectObj"), (ui.controllerDefeatAbaddon, "panelObj") }
+			.Concat(Fields(typeof(ManagerUI)).Where(f => f.FieldType == typeof(ControllerBossPreview)).Select(f => ((Component)f.GetValue(ui), "panelObj"))))
 		{
 			Holder(owner, field).gameObject.SetActive(false);
 		}

@@ -87,6 +87,7 @@ public class MetaTests
 	public void TheDailyRunShowsTheDaysChallengeCountsDownAndStartsIt()
 	{
 		Play.Start();
+		Assert.Contains("? the button of ControllerDailyRunPanel.StartDailyRun is not interactable", Play.Run("call ControllerDailyRunPanel.StartDailyRun"));
 		Play.Run("call ControllerTitleScreenMenu.StartDailyRun");
 		ControllerDailyRunPanel panel = Play.Find<ControllerDailyRunPanel>();
 		string clock = panel.timeLeft.text;

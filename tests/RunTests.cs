@@ -90,6 +90,17 @@ public class RunTests
 		// The Tome is in the Warlord's loot.
 		Play.Room(4);
 		Play.WinBattle();
+		// Beside it, the potion of versatility, for archers only, and the mystery box, which gives an item to keep.
+		ControllerTile knight = Tiles.First(t => t.unitController == Unit("Knight")), archer = Tiles.First(t => t.unitController == null && t.position[0] < 4);
+		ActionSummon.SummonUnitOnTile(archer, Resources.Load("Data/Units/Archer") as CSUnitData, false, false, null, Data);
+		string Drop(string item, ControllerTile on) => Play.Run($"{Play.Over(Items.First(t => t.equipmentController.equipment.GetLocID() == item))}\nclick\n{Play.Over(on)}\nclick\nwait 1\nshow");
+		Assert.Contains("Text: Archers only", Drop("Potion_Multiclass", knight));
+		Drop("Potion_Multiclass", archer);
+		Assert.Equal(CSUnitData.ClassType.Any, archer.unitController.unit.GetClassType());
+		Drop("Item_MysteryBox", knight);
+		Assert.Equal("Item_Sword", Assert.Single(knight.unitController.unit.GetEquipment()).GetEquipmentData().GetDataID());
+		Play.Run($"{Play.Over(knight)}\nrclick\n{Play.Over(archer)}\nclick");
+		Assert.Equal("Item_Sword", Assert.Single(archer.unitController.unit.GetEquipment()).GetEquipmentData().GetDataID());
 		ControllerTile tome = Items.Single(t => t.equipmentController.equipment.IsChooseRelicItem());
 		string shown = Play.Run($"{Play.Over(tome)}\nclick\nshow");
 		Assert.Contains("choiceName: BOLT\n", shown);
@@ -119,6 +130,7 @@ public class RunTests
 		Play.Room(5);
 		Play.Run("key Space\nwait 3");
 		Assert.Contains("The lantern is almost out.", Play.Run("key Space\nwait 25\n" + Reveal + "\nshow"));
+		Assert.False(Data.managerUI.controllerOutOfTime.effectObj.activeSelf);
 		Play.Run(Answer);
 		string shown = Play.Run("key Space\nwait 25\n" + Reveal + "\nshow");
 		Assert.Contains("turnsRemaining: 0/2", shown);
@@ -229,6 +241,7 @@ public class RunTests
 	public void AnAbandonedRunScoresUnlocksAUnitAndReturnsToTheTitle()
 	{
 		Play.FirstBattle();
+		Assert.Contains("? the button of ControllerScorePanel.ContinueScorePanel is not interactable", Play.Run("call ControllerScorePanel.ContinueScorePanel"));
 		Play.WinBattle();
 		Play.Run("call ControllerButtonNextRoom.ChangeRoom\nwait 5\nkey Escape\ncall ControllerConfirmationPanel#1.ShowPanel\ncall ControllerBattleSceneMenu.MenuAbandonRun\nwait 6");
 		Play.Run(Answer);
