@@ -65,8 +65,7 @@ public static class Scenes
 		AddButton(title, "demoPopupObj", title, "ShowDemoPopUp", false);
 		links.ToList().ForEach(m => AddButton(title, "links", title, m));
 		new[] { "DeleteAccountData", "UnlockAllUnits", "UseTestingData", "UseDebugEnemyGroup" }.ToList().ForEach(m => AddButton(debug, "menuObj", debug, m));
-		// What the game switches on, the scene holds off.
-		daily.panelObj.SetActive(false);
+		HoldOff((daily, "panelObj"));
 	}
 
 	/// <summary>A champion card: one object with its button and the button's animations, which look for it there.</summary>
@@ -83,8 +82,7 @@ public static class Scenes
 		Root<MetaManagerChampionScreen>();
 		ManagerChampionGameScreen screen = Root<ManagerChampionGameScreen>();
 		Wire(screen);
-		// The champion menu's choice panel, which only ShowMenu switches on, is held off.
-		screen.championMenu.chooseChampionObj.SetActive(false);
+		HoldOff((screen.championMenu, "chooseChampionObj"));
 	}
 
 	/// <summary>The trailer helpers: the showcase cycles three shots, the first one on; the cursor is hidden.</summary>
@@ -184,16 +182,13 @@ public static class Scenes
 		});
 		loss.controllerLoseBattlePanel = ui.controllerLoseBattlePanel;
 		Wire(loss);
-		// What the game switches on, the scene holds off: the boss previews too.
-		foreach ((Component owner, string field) in new (Component, string)[] { (ui.controllerConfirmAbandonRun, "panelObj"), (ui.controllerSpellUnlockPanel, "panelObj"), (ui.controllerTutorialTextPanel, "panelObj"),
+		// The panels, effects and buttons that the game shows in play, the boss previews among them.
+		HoldOff(new (Component, string)[] { (ui.controllerConfirmAbandonRun, "panelObj"), (ui.controllerSpellUnlockPanel, "panelObj"), (ui.controllerTutorialTextPanel, "panelObj"),
 			(ui.controllerLevelUpPanel, "panelObj"), (ui.controllerLoseBattlePanel, "panelObj"), (ui.controllerBossDeathEffect, "bossOutline"),
 			(ui.controllerBossDeathEffect, "rocksContainer"), (loss.controllerLossEffect, "effectObj"), (ui, "returnToInnButton"), (score, "panelObj"),
 			(score.unitUnlockPanel, "panelObj"), (score.newDifficultyUnlocked, "panelObj"), (ui.controllerUnitUnlockPanel, "panelObj"),
 			(ui.controllerOutOfTime, "effectObj"), (ui.controllerDefeatAbaddon, "panelObj") }
-			.Concat(Fields(typeof(ManagerUI)).Where(f => f.FieldType == typeof(ControllerBossPreview)).Select(f => ((Component)f.GetValue(ui), "panelObj"))))
-		{
-			Holder(owner, field).gameObject.SetActive(false);
-		}
+			.Concat(Fields(typeof(ManagerUI)).Where(f => f.FieldType == typeof(ControllerBossPreview)).Select(f => ((Component)f.GetValue(ui), "panelObj"))).ToArray());
 		Wire(resources);
 		OnClick(resources.controllerFastForward.button, resources.controllerFastForward, "ChangeSpeed");
 		// The resource widgets' tips are texts the game sets (ManagerResources.SetToolTips), not links.
@@ -317,6 +312,15 @@ public static class Scenes
 	{
 		object holder = Make(component, Fields(component.GetType()).First(f => f.Name == field));
 		return (holder as GameObject)?.transform ?? ((Component)holder).transform;
+	}
+
+	/// <summary>What the game switches on, the scene holds off: the object of each owner's FIELD.</summary>
+	private static void HoldOff(params (Component owner, string field)[] objects)
+	{
+		foreach ((Component owner, string field) in objects)
+		{
+			Holder(owner, field).gameObject.SetActive(false);
+		}
 	}
 
 	/// <summary>A new button inside the object of the owner's field HOLDER, named after its method, its onClick calling the target's METHOD.</summary>
