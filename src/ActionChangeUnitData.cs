@@ -28,7 +28,8 @@ public class ActionChangeUnitData : MonoBehaviour
         actionSequence.actingTile.ShowHazardWarning();
         actionSequence.targetTile.ShowHazardWarning();
 
-        ChangeHomeTile(actionSequence.actingTile, actionSequence.targetTile, actionSequence.actingUnit);
+        if (!ChangeHomeTile(actionSequence.actingTile, actionSequence.targetTile, actionSequence.actingUnit))
+            return true;
 
         //Virtually updates the data.
         actionSequence.actingTile = actionSequence.targetTile;
@@ -43,7 +44,7 @@ public class ActionChangeUnitData : MonoBehaviour
         if (targetTile.unitController != null)
         {
             ManagerDebug.RecordError(string.Format("Target is not empty (ChangeHomeTile)!"));
-            return true;
+            return false;
         }
 
         // The target tile is filled before the old tile is cleared, then the unit's position

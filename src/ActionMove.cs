@@ -143,10 +143,8 @@ public class ActionMove : MonoBehaviour {
     /// <returns></returns>
     public static bool MoveActorToHomeTile(CCActionSequence actionSequence, float speed, MetaManagerBattleScene data)
     {
-        // This reads actingUnit before the null check in the next line, so it needs an acting
-        // unit.
-        Vector3 targetPosition  = actionSequence.actingUnit.GetLastTileOccupied(data).gameObject.transform.position;
-        // Equipment on the acting tile is moved only when actingUnit is null.
+        // Equipment on the acting tile is moved, back onto that tile, only when actingUnit is null.
+        Vector3 targetPosition  = actionSequence.actingUnit == null ? actionSequence.actingTile.transform.position : actionSequence.actingUnit.GetLastTileOccupied(data).gameObject.transform.position;
         return ActionMove.MoveActor(actionSequence.actingUnit == null ? actionSequence.actingTile.equipmentController.gameObject : actionSequence.actingUnit.gameObject, targetPosition, speed);
     }
 
@@ -172,7 +170,8 @@ public class ActionMove : MonoBehaviour {
 
         // Called once per frame; it moves at most speed × deltaTime and returns true within 0.01
         // units, measured on x and y only.
-        actorObj.transform.position = Vector2.MoveTowards(actorObj.transform.position, target, speed * Time.deltaTime);
+        Vector3 position = Vector2.MoveTowards(actorObj.transform.position, target, speed * Time.deltaTime);
+        actorObj.transform.position = new Vector3(position.x, position.y, actorObj.transform.position.z);
 
         if (Vector2.Distance(actorObj.transform.position, target) < .01f)
         {

@@ -11,9 +11,8 @@ public class ActionProjectile : MonoBehaviour
     /// </summary>
     public static bool ShootProjectileToTarget(CCActionSequence actionSequence, CSAction currentAction, MetaManagerBattleScene data, float speed, bool reverse, MovementType movementType)
     {
-        // Only the acting tile is checked here, although targetTile is read just below. Returning
-        // true ends the step rather than stalling the sequence.
-        if (actionSequence.actingTile == null)
+        // Returning true ends the step rather than stalling the sequence.
+        if (actionSequence.actingTile == null || actionSequence.targetTile == null)
         {
             ManagerDebug.RecordError($"Missing an actor or target (MoveActorToTarget)!");
             return true;

@@ -78,11 +78,15 @@ public class ActionSummon : MonoBehaviour
                     enemy = actionSequence.actingUnit.unit.enemy;
                 }
 
+                if (data.tiles[position[0], position[1]].unitController != null) {
+                    continue;
+                }
+
                 SummonUnitOnTile(data.tiles[position[0], position[1]], damageInfo.unitSummoned, enemy, true, overrideHP, newHP, inheritedStatusEffects, unitToInheritStats, data);
 
                 // Runs once per summon, so summoning three units fires the ally trigger three
-                // times.
-                AlliedUnitWasSummonedTrigger(enemy, data);
+                // times, on the side the unit was summoned to.
+                AlliedUnitWasSummonedTrigger(data.tiles[position[0], position[1]].unitController.unit.enemy, data);
             }
         }
 
@@ -322,7 +326,7 @@ public class ActionSummon : MonoBehaviour
 
         // The new unit comes from damageGrid's unitSummoned. With no summon set, the target is
         // removed and nothing replaces it.
-        SummonUnit(actionSequence, data, true, hp, inheritedStatusEffects);
+        SummonUnit(actionSequence, data, maintainHP, hp, inheritedStatusEffects);
         
         return true;
     }

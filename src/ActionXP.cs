@@ -110,8 +110,8 @@ public class ActionXP : MonoBehaviour
 
         var oldController = actionSequence.targetUnit;
         var position = actionSequence.targetTile.position;
-        // Carry-over assumes a threshold of 3. For example, 5 XP leaves 2 for the new form.
-        var leftoverXP = oldController.unit.currentXP - 3;
+        // Carry-over is what passes the unit's threshold. For example, 5 XP over 3 leaves 2 for the new form.
+        var leftoverXP = oldController.unit.currentXP - oldController.unit.maxXP;
         
         // Remove
         ActionDamage.KillUnit(position, oldController, false, data);

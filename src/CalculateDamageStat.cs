@@ -140,6 +140,11 @@ public class CalculateDamageStat
             return stat;
         }
 
+        if(unit.GetTile(data.tiles) == null)
+        {
+            return stat;
+        }
+
         // Adjacency is counted around the given tile, which may differ from the unit's own tile
         // when a tile was passed in.
         int num = ManagerBoardInfo.GetNumberOfAdjacentUnitsWithType(CSUnitData.UnitType.Goblin, unit.GetTile(data.tiles).unitController, tile, data);
@@ -164,8 +169,8 @@ public class CalculateDamageStat
             return stat;
         }
 
-        // This helper, unlike the goblin one, returns early when the unit is not on the board,
-        // because the next line reads the unit's tile controller.
+        // Returns early when the unit is not on the board, because the next line reads the unit's
+        // tile controller.
         if(unit.GetTile(data.tiles) == null)
         {
             return stat;

@@ -70,7 +70,7 @@ public class ManagerActionQueue : MonoBehaviour
         // Only the first sequence in an empty queue sets the debug display here; later ones are
         // shown by NextAction once they reach the front. actionIndex is 0 at this point because
         // the queue was empty.
-        if (actionSequences.Count == 1)
+        if (actionSequences.Count == 1 && actionSequence.sequenceData?.actions.Length > 0)
         {
             data.managerDebug.SetAction(actionSequences[0].sequenceData.actions[actionIndex].type.ToString(), actionSequence.debugName);
         }
@@ -93,8 +93,8 @@ public class ManagerActionQueue : MonoBehaviour
             return;
         }
 
-        // A broken sequence is skipped through NextAction. With no actions, the index goes to 1,
-        // which is past the end, so NextSequence removes the sequence.
+        // A broken sequence is skipped through NextAction. With no data, or no actions (the index
+        // goes to 1, which is past the end), NextSequence removes the sequence.
         if(ActionSequenceHasError())
         {
             NextAction();
@@ -421,14 +421,14 @@ public class ManagerActionQueue : MonoBehaviour
 
         // When this was the last action, NextSequence resets actionIndex to 0 and drops the
         // sequence, so the read below uses the next queued sequence, if any.
-        if (actionIndex >= actionSequences[0].sequenceData.actions.Length)
+        if (actionSequences[0].sequenceData == null || actionIndex >= actionSequences[0].sequenceData.actions.Length)
         {
             NextSequence();
         }
 
         // A null action at the new index is only shown as "no action". RunActions skips it on the
         // next frame.
-        if (actionSequences.Count != 0 && actionSequences[0].sequenceData.actions[actionIndex] != null)
+        if (actionSequences.Count != 0 && actionSequences[0].sequenceData?.actions.Length > actionIndex && actionSequences[0].sequenceData.actions[actionIndex] != null)
         {
             data.managerDebug.SetAction(actionSequences[0].sequenceData.actions[actionIndex].type.ToString() + " " + actionSequences[0].substep, actionSequences[0].debugName);
         }

@@ -107,9 +107,8 @@ public class ManagerBattleSceneActions : MonoBehaviour
                         // Negated excess over the kept cap, so a loss is zero or negative: armour
                         // 7 with cap 3 gives -4. Armour at or below the cap gives zero or more.
                         int amountToRemove = (tile.unitController.unit.armor - tile.unitController.unit.GetMaxArmorKeptBetweenRounds().value) * -1;
-                        // Zero still queues an armour-loss attack (with a wait), so a unit sitting
-                        // exactly at the cap gets one too; only a unit below the cap is skipped.
-                        if (amountToRemove <= 0)
+                        // Only a unit above the cap gets an armour-loss attack (with a wait).
+                        if (amountToRemove < 0)
                         {
                             CCAttack attack = new CCAttack(endOfRoundArmorLoss);
                             // The value goes through the armour-gain override, so a negative

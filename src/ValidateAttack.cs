@@ -1040,7 +1040,7 @@ public class ValidateAttack : MonoBehaviour
 			foreach(ControllerTile compareTile in tilesContainingUnitsWithCorrectTypeAndAlliance)
 			{
 				// unit can never hit itself no matter what
-				if(targetTile == attackerTile)
+				if(compareTile == attackerTile)
 				{
 					continue;
 				}

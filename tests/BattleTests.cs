@@ -155,6 +155,8 @@ public class BattleTests
 		// The champions struck each other, the Soldier and the Goblin each other.
 		Assert.Equal(new[] { 13, 3, 2, 1 }, new[] { At(1, 2).unit.hp, At(3, 2).unit.hp, At(6, 2).unit.hp, At(8, 2).unit.hp });
 		Assert.Equal(7, Data.managerResources.GetCurrentLantern());
+		// The Soldier leapt at the Goblin and back, and keeps its row's depth.
+		Assert.Equal(0.02f, At(3, 2).transform.position.z, 4);
 		Play.NoErrors();
 	}
 
@@ -217,6 +219,20 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void TheQueueSkipsASequenceWithNoDataOrNoActionsAndRunsTheNext()
+	{
+		Play.FirstBattle();
+		CSActionSequence empty = UnityEngine.Object.Instantiate(Load<CSActionSequence>("Data/Sequences/Seq_Move"));
+		empty.actions = new CSAction[0];
+		Data.managerActionQueue.AddActionSequence(new CCActionSequence((CSActionSequence)null, "no data"), false);
+		Data.managerActionQueue.AddActionSequence(new CCActionSequence(empty, "no actions"), false);
+		Queue(new CCAttack(Load<CSAttack>("Data/Attacks/Attack_Fortify")), At(3, 2), Tile(3, 2));
+		Assert.Equal(2, At(3, 2).unit.armor);
+		Assert.False(Data.managerActionQueue.ActionsAreRunning());
+		Play.NoErrors();
+	}
+
+	[Fact]
 	public void ArmorAbsorbsDamageHealingStopsAtMaxHpAndAUnitDiesAtZero()
 	{
 		Play.FirstBattle();
@@ -250,6 +266,10 @@ public class BattleTests
 		// A unit never strikes the player's champion.
 		Assert.Equal(new[] { Tile(3, 2) }, Targets(At(6, 2)));
 		Assert.Empty(Targets(At(6, 1)));
+		// With either side's units to choose from, the Soldier's own tile is no rival to the nearest.
+		CSAttack any = UnityEngine.Object.Instantiate(Load<CSAttack>("Data/Attacks/Attack_Slash"));
+		any.attackPreferenceAlliance = CSAttack.AttackPreferenceAlliance.Any;
+		Assert.NotEmpty(UnitAI.GetAllPossibleAttacks(At(3, 2), new CCAttack(any), Data));
 		UnitAI.AddAttackIntoActionQueue(new CCUnitAICall(At(6, 1), true, null), Data);
 		Assert.Contains("No targets", Play.Run("show"));
 		Play.NoErrors();

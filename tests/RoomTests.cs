@@ -95,7 +95,8 @@ public class RoomTests
 		Assert.NotEqual(Tile(3, 2).transform.position, speaker.transform.position);
 		Play.Run("wait 3");
 		Assert.True(shrine.triggeredObject.activeSelf);
-		Assert.Equal(Tile(3, 2).transform.position, speaker.transform.position);
+		// Back where the unit stood, at its row's depth.
+		Assert.Equal(GridLocation.GridSpaceToWorldSpace(3, 2, 2, Play.Battle), speaker.transform.position);
 		Assert.False(Play.Find<ManagerUI>().controllerDialogue.PanelIsOpen());
 		Play.NoErrors();
 	}
