@@ -97,9 +97,6 @@ IPointerClickHandler
       if(highlight != null)
         LeanTween.alpha(highlight.rectTransform, 0f, 0.2f);
  
-      if(button != null)
-        button.interactable = true;
- 
       SetTextColor(startingColor);
     }
  
@@ -178,6 +175,8 @@ IPointerClickHandler
 
       if(interactable)
       {
+        if(button != null)
+          button.interactable = true;
         SetNormalState();
       }
       else

@@ -112,7 +112,7 @@ public class ControllerDailyRunPanel : MonoBehaviour
             secondTimer -= Time.deltaTime;
             return;
         }
-        secondTimer = 1;
+        secondTimer += 1 - Time.deltaTime;
         totalSeconds -= 1;
         UpdateClock();
     }

@@ -24,14 +24,13 @@ public class ControllerRefreshCampfireButton : MonoBehaviour
                 hasNoRefresh=true;
             }
         }
-        // Gold is checked before permanentlyDisabled, so running short greys the button and also
-        // clears a permanent disable, since DisableButton(false) resets the flag.
+        // Running short of gold greys the button; a permanent disable stays as it was.
         if(
             data.managerResources.GetGoldAmount(data.metaManagerAllScenes) <
             data.metaManagerAllScenes.GetStartingData().refreshCampfireCost || hasNoRefresh
         )
         {
-            DisableButton(false, data);
+            DisableButton(permanentlyDisabled, data);
             return;
         }
 

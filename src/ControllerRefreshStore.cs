@@ -15,11 +15,11 @@ public class ControllerRefreshStore : MonoBehaviour
     public void EnableButton(MetaManagerBattleScene _data)
     {
         data = _data;
-        // As with the campfire button, a gold shortfall clears a permanent disable because
-        // DisableButton(false) resets the flag.
+        // As with the campfire button, a gold shortfall greys the button; a permanent disable
+        // stays as it was.
         if (data.managerResources.GetGoldAmount(data.metaManagerAllScenes) < data.metaManagerAllScenes.GetStartingData().refreshStoreCost)
         {
-            DisableButton(false, data);
+            DisableButton(permanentlyDisabled, data);
             return;
         }
         if (permanentlyDisabled)

@@ -196,13 +196,14 @@ public class ControllerScorePanel : MonoBehaviour
 			nextUnlockName = data.managerLocalization.GetString(progressionLevel.unlockedUnits[0].GetNameID());
 
 			displayedXPLimit = progressionLevel.xpToComplete;
+			var startXP = displayedCurrentXP;
 
 			LeanTween.delayedCall(gameObject, .25f, () =>
 				{
 					// The fill runs from the old XP fraction up to a full bar. Only this tween
 					// fires the unlock effect, which advances the queue.
-					LeanTween.value(gameObject, UpdateScoreBarScore, 1f * displayedCurrentXP / progressionLevel.xpToComplete, 1f, 1.5f).setEase(LeanTweenType.easeInOutCubic).setOnComplete(UnitUnlockedEffect);
-					LeanTween.value(gameObject, UpdateScoreBarScoreText, displayedCurrentXP, progressionLevel.xpToComplete, 1.5f).setEase(LeanTweenType.easeInOutCubic);
+					LeanTween.value(gameObject, UpdateScoreBarScore, 1f * startXP / progressionLevel.xpToComplete, 1f, 1.5f).setEase(LeanTweenType.easeInOutCubic).setOnComplete(UnitUnlockedEffect);
+					LeanTween.value(gameObject, UpdateScoreBarScoreText, startXP, progressionLevel.xpToComplete, 1.5f).setEase(LeanTweenType.easeInOutCubic);
 				});
 
 			shownProgressionLevels.RemoveAt(0);

@@ -25,6 +25,7 @@ public class ControllerSellPanel : MonoBehaviour
         {
             sellPrice = 1;
             buttonLabelText.text = "SELL EQUIPMENT";
+            EnableButton();
         }
         else
         {

@@ -194,7 +194,7 @@ public class ControllerUIInfoPanel : MonoBehaviour {
         if(otherUnit == null || displayUnit == null) { return; }
 
         //Unit Type
-        CompareToUnitChangeStringColor(1.ToString(), 2.ToString(), unitType);
+        CompareToUnitChangeStringColor(otherUnit.GetUnitType().ToString(), displayUnit.GetUnitType().ToString(), unitType);
 
         //speed
         CCStat otherecl = otherUnit.GetPriority();
@@ -306,11 +306,10 @@ public class ControllerUIInfoPanel : MonoBehaviour {
     }
 
     void ShowAttacksInfo() {
-        // attackIsActive stays true: the result of AttackIsActive is not stored, so the attack
-        // always renders in the active color.
+        // Without a tile the attack renders in the active color.
         bool attackIsActive = true;
         if(deployNewTile != null) {
-            displayUnit.AttackIsActive(deployNewTile);
+            attackIsActive = displayUnit.AttackIsActive(deployNewTile);
         }
 
         ShowAttack(displayUnit.GetCurrentAttack(), attackIsActive, displayUnit.GetAttackLocation(), displayUnit, attackUIInfo, deployNewTile);

@@ -49,8 +49,7 @@ public class ManagerLoss : MonoBehaviour
 
     /// <summary>
     /// Runs one step past the last unit, where ShowDefeatedUnit returns early, before the
-    /// follow-up. It stops after at most 100 steps. Each step waits a fixed 0.05 s, not the
-    /// computed delay.
+    /// follow-up. It stops after at most 100 steps. Each step waits the computed delay.
     /// </summary>
     void ShowNextDefeatedUnit()
     {
@@ -62,7 +61,7 @@ public class ManagerLoss : MonoBehaviour
         }
         else
         {
-            LeanTween.delayedCall(gameObject, 0.05f, () => { ShowNextDefeatedUnit(); });
+            LeanTween.delayedCall(gameObject, delay, () => { ShowNextDefeatedUnit(); });
         }
     }
 

@@ -24,7 +24,7 @@ public class ManagerToolTip : MonoBehaviour
 			text = FormatToolTipLink(toolTipData);
 			break;
 		default:
-			ManagerDebug.RecordError(string.Format("Invalid tool tip format: {0}", toolTipData.toolTipType));
+			ManagerDebug.RecordError(string.Format("Invalid tool tip format: {0}", toolTipData.toolTipFormat));
 			break;
 		}
 		tooltip.text.text = text;

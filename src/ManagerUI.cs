@@ -154,13 +154,14 @@ public class ManagerUI : MonoBehaviour
         // repeatedly.
         if (tile == null)
         {
+            cachedDisplayTile = null;
             ClearInfoPanels();
             return;
         }
 
         // Skips redundant refreshes while the pointer stays on the same tile pair. The cache is
-        // only reset by a different tile, so state changed under the same hover is not redrawn
-        // until the pointer moves.
+        // only reset by a different tile or a null one, so state changed under the same hover is
+        // not redrawn until the pointer moves.
         if (tile == cachedDisplayTile && deployNewTile == cachedDeployNewTile)
         {
             return;

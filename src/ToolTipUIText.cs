@@ -24,6 +24,7 @@ public class ToolTipUIText : MonoBehaviour, IPointerEnterHandler, IPointerExitHa
     [SerializeField] private string ttTitle = "";
     [SerializeField] private string ttText = "";
     private bool toolTipTimerOn;
+    private bool toolTipShown;
     private CCToolTipData toolTipData;
 
     private void Awake()
@@ -51,7 +52,7 @@ public class ToolTipUIText : MonoBehaviour, IPointerEnterHandler, IPointerExitHa
         }
         else if (toolTipTimerOn && toolTipTimer <= 0)
         {
-            // Runs every frame once the delay ends; disableTooltip, set by EnableToolTip, stops
+            // Runs every frame once the delay ends; toolTipShown, set by EnableToolTip, stops
             // repeat updates until the pointer leaves.
             EnableToolTip();
         }
@@ -78,17 +79,17 @@ public class ToolTipUIText : MonoBehaviour, IPointerEnterHandler, IPointerExitHa
     }
     private void EnableToolTip()
     {
-        // Also serves as a shown latch: set after the first update and cleared by HideToolTip.
-        if (disableTooltip) { return; }
+        // toolTipShown is a latch: set after the first update and cleared by HideToolTip.
+        if (disableTooltip || toolTipShown) { return; }
         FindObjectOfType<MetaManagerAllScenes>().managerToolTip.UpdateToolTip(toolTipData);
-        disableTooltip = true;
+        toolTipShown = true;
     }
     private void HideToolTip()
     {
         // Resetting all three fields lets the next hover wait the full delay again.
         toolTipTimer = toolTipTimerMax;
         toolTipTimerOn = false;
-        disableTooltip = false;
+        toolTipShown = false;
         FindObjectOfType<MetaManagerAllScenes>().managerToolTip.DisableToolTip();
     }
 

@@ -90,6 +90,10 @@ public class BattleTests
 		Assert.Equal(ManagerUI.GetColor(CSAttack.AttackType.Move, ManagerUI.ColorBrightness.dim), Tile(3, 3).outlineSprite.color);
 		Assert.Equal(new Color(1, 1, 0, 0.25f), Tile(2, 3).outlineSprite.color);
 		Assert.Equal(Color.clear, Tile(6, 1).outlineSprite.color);
+		// Held over the middle column, its panel shows the attack out of position.
+		ControllerUIInfoPanel panel = Data.managerUI.contollerUIInfoPanel;
+		Play.Run("tile 2 3\nwait 0.5");
+		Assert.Equal(panel.inactiveColor, panel.attackUIInfo.attackDamage.color);
 		Play.Run("rclick");
 		Assert.Null(Data.managerDeploy.deployEntity);
 		ControllerTile free = Free();

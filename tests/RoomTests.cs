@@ -61,6 +61,9 @@ public class RoomTests
 		Assert.Equal("Item_Sword", soldier.unit.equipments.Single().GetEquipmentData().name);
 		Assert.Null(sword.equipmentController);
 		Assert.Equal(2, Gold);
+		// A relic that forbids dismissing characters still lets the soldier's equipment be sold.
+		Set(Banner, "cantSellCharacters", true);
+		Play.Run("click\nrclick");
 		Assert.Contains("SELL EQUIPMENT", Play.Run("rclick\nshow"));
 		Play.Run("call ControllerSellPanel.SellUnitOrItem");
 		Assert.Empty(soldier.unit.equipments);
