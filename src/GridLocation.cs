@@ -32,13 +32,13 @@ public class GridLocation : MonoBehaviour
 
         int[] gridSpaceSpace = new int[2];
         // Uses half the full size, not (size-1)/2, so a tile's world center lands mid-cell: with
-        // width 5, world -2 plus 2.5 gives 0.5, truncated to 0. Results are not range-checked;
+        // width 5, world -2 plus 2.5 gives 0.5, rounded down to 0. Results are not range-checked;
         // pass them through ValidGridSpace.
         float offsetX = gridSize[0] / 2f;
         float offsetY = gridSize[1] / 2f;
 
-        gridSpaceSpace[0] = (int)(position.x + offsetX);
-        gridSpaceSpace[1] = (int)(position.y + offsetY);
+        gridSpaceSpace[0] = Mathf.FloorToInt(position.x + offsetX);
+        gridSpaceSpace[1] = Mathf.FloorToInt(position.y + offsetY);
 
         return gridSpaceSpace;
     }

@@ -12,10 +12,8 @@ public class LoadLocalization : MonoBehaviour
     public static Dictionary<string, string> LoadLoc(string pathToFile, string locID)
     {
         Dictionary<string, string> dictionary = new Dictionary<string, string>();
-        // Lines are split only on '\n', so files with Windows line endings keep a trailing '\r' on
-        // the last column of each row. A quoted value containing a comma would also be split
-        // across columns.
-        string[] lines = (Resources.Load(pathToFile) as TextAsset).text.Split('\n');
+        // A quoted value containing a comma would be split across columns.
+        string[] lines = (Resources.Load(pathToFile) as TextAsset).text.Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
         string[] headers = lines[0].Split(',');
         int blankCounter = 0;
 

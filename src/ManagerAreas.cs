@@ -246,9 +246,8 @@ public class ManagerAreas : MonoBehaviour
     {
         CCAreaMap currentAreaMap = meta.managerSave.s.runData.GetCurrentAreaMap();
         int nextRoomNumber = meta.managerSave.s.runData.roomsCompletedInCurrentArea + 1;
-        // Returns null after the last room; unlike GetCurrentDungeonRoom, this has no null check
-        // on the area map.
-        if (nextRoomNumber >= currentAreaMap.rooms.Count)
+        // Returns null after the last room or before any map exists.
+        if (currentAreaMap == null || nextRoomNumber >= currentAreaMap.rooms.Count)
         {
             return null;
         }

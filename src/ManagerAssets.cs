@@ -75,6 +75,8 @@ public class ManagerAssets : MonoBehaviour
 
         foreach (CSUnitData data2 in units)
         {
+            if (data2 == null)
+                continue;
             bool isUnlocked = this.data.managerSave.s.GetUnitAccountData(data2.GetLocID()).isUnlocked;
             bool isHighEnough = data2.GetInnLevel() == level;
 
@@ -99,7 +101,7 @@ public class ManagerAssets : MonoBehaviour
         
         foreach (CSUnitData data2 in units)
         {
-            if (data2.ShowInBestiary())
+            if (data2 != null && data2.ShowInBestiary())
             {
                 bestiaryUnitDatas.Add(data2);
             }

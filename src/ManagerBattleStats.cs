@@ -151,10 +151,9 @@ public class ManagerBattleStats : MonoBehaviour
         int equipment = 0;
         foreach (CCUnit unit in units)
         {
-            // Counts units whose equipment list is non-null, not the number of items.
             if (enemy == unit.enemy && unit.GetEquipment() != null)
             {
-                equipment += 1;
+                equipment += unit.GetEquipment().Count;
             }
         }
         return equipment.ToString();

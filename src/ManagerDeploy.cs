@@ -346,6 +346,10 @@ public class ManagerDeploy : MonoBehaviour
                     equipmentIndex++;
                     equipmentIndex %= tile.unitController.unit.equipments.Count;
                 }
+                else
+                {
+                    equipmentIndex = 0;
+                }
                 equipment = tile.unitController.unit.equipments[equipmentIndex].GetEquipmentData();
                 deploySubType = DeployEntity.DeploySubType.EquipmentFromUnit;
                 cost = 0;

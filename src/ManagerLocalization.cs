@@ -261,6 +261,14 @@ public class ManagerLocalization : MonoBehaviour {
                 return "OnHealthRecovered_TT";
             case CCBattleTrigger.Trigger.LosesShield:
                 return "LosesShield_TT";
+            case CCBattleTrigger.Trigger.EndOfRound:
+            case CCBattleTrigger.Trigger.EndOfFirstRound:
+            case CCBattleTrigger.Trigger.EndOfSecondRound:
+                return "EndOfRound_TT";
+            case CCBattleTrigger.Trigger.OtherFriendlyUnitLosesCharge:
+            case CCBattleTrigger.Trigger.ThisUnitGainsCharge:
+            case CCBattleTrigger.Trigger.OtherUnitGainsCharge:
+                return "TempDamage_TT";
             // These don't need a TT loc ID. We don't need additional dialogue for these:
             case CCBattleTrigger.Trigger.AllyIsSummoned:
             case CCBattleTrigger.Trigger.OnDeathAnyUnit:

@@ -76,7 +76,7 @@ public class ManagerSetUpUnits : MonoBehaviour
             x = roomDeployZone[0];
         }
 
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < 3 && i < row.Length; i++)
         {
             // Rows fill y upward from the zone corner, so slot 0 of "1e2" sits at corner y.
             int y = i + roomDeployZone[1];

@@ -119,6 +119,11 @@ public class BattleTests
 		Assert.Equal("Item_Sword", soldier.equipments.Single().GetEquipmentData().GetLocID());
 		Assert.Contains("ACHIEVEMENT_EQUIPMENT_CROSSBOW", Steamworks.SteamUserStats.achieved);
 		Assert.Null(sword.equipmentController);
+		// With the Knight's second item held, a right click on the Soldier takes his only one.
+		At(1, 2).AddEquipment(Load<CSEquipment>("Data/Equipment/Item_Sword"), Data);
+		At(1, 2).AddEquipment(Load<CSEquipment>("Data/Equipment/Item_Sword"), Data);
+		Click(Tile(1, 2), "rclick");
+		Click(Tile(1, 2), "rclick");
 		Click(Tile(3, 2), "rclick");
 		Click(Tile(2, 1));
 		Assert.Empty(soldier.equipments);

@@ -350,6 +350,7 @@ public class MetaTests
 		ManagerLocalization loc = Play.Find<ManagerLocalization>();
 		Assert.Equal("Start of battle: summons a Goblin.", loc.GetString("Warlord_Special"));
 		Assert.Equal(new[] { "StartOfBattle_TT" }, loc.GetToolTipLocIDsFromString("Warlord_Special"));
+		Assert.Equal(new[] { loc.GetBattleTriggerToolTipLocID(CCBattleTrigger.Trigger.EndOfRound) }, loc.GetToolTipLocIDsFromString("Warlord_Smash"));
 		Assert.Equal("Arrange your party, then press Attack.", loc.GetString("Planning_Description"));
 		loc.loc["Two_Lines"] = @"One\nTwo";
 		Assert.Equal("One\nTwo", loc.GetString("Two_Lines"));

@@ -267,6 +267,8 @@ namespace UnityEngine
 		/// <summary>Halves round to the even number, as in the engine.</summary>
 		public static int RoundToInt(float f) => (int)Math.Round(f);
 
+		public static int FloorToInt(float f) => (int)Math.Floor(f);
+
 		public static float Sqrt(float f) => (float)Math.Sqrt(f);
 
 		public static float Sin(float f) => (float)Math.Sin(f);
