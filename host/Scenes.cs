@@ -123,6 +123,8 @@ public static class Scenes
 		Root<ShowDamage>();
 		// The room's own objects come with its prefab, which the game instantiates.
 		Wire(ui, "controllerSceneObjects");
+		// The unit panel writes a usable attack in white and one out of position in grey.
+		(ui.contollerUIInfoPanel.activeColor, ui.contollerUIInfoPanel.inactiveColor) = (Color.white, Color.gray);
 		AddButton(ui.controllerLevelUpPanel, "panelObj", ui.controllerLevelUpPanel, "ClosePanel");
 		AddButton(ui.controllerTutorialTextPanel, "panelObj", ui.controllerTutorialTextPanel, "ClosePanel");
 		// The reset and abandon panels: their texts, and their buttons.
