@@ -78,15 +78,13 @@ public class ActionSummon : MonoBehaviour
                     enemy = actionSequence.actingUnit.unit.enemy;
                 }
 
-                if (data.tiles[position[0], position[1]].unitController != null) {
-                    continue;
-                }
-
-                SummonUnitOnTile(data.tiles[position[0], position[1]], damageInfo.unitSummoned, enemy, true, overrideHP, newHP, inheritedStatusEffects, unitToInheritStats, data);
+                ControllerUnit summoned = SummonUnitOnTile(data.tiles[position[0], position[1]], damageInfo.unitSummoned, enemy, true, overrideHP, newHP, inheritedStatusEffects, unitToInheritStats, data);
 
                 // Runs once per summon, so summoning three units fires the ally trigger three
                 // times, on the side the unit was summoned to.
-                AlliedUnitWasSummonedTrigger(data.tiles[position[0], position[1]].unitController.unit.enemy, data);
+                if (summoned != null) {
+                    AlliedUnitWasSummonedTrigger(summoned.unit.enemy, data);
+                }
             }
         }
 
@@ -128,17 +126,17 @@ public class ActionSummon : MonoBehaviour
     /// <summary>
     /// Overload without HP or status carry-over.
     /// </summary>
-    public static void SummonUnitOnTile(ControllerTile targetTile, CSUnitData unit, bool isEnemy, bool isSummoned, CCUnit summonedFrom, MetaManagerBattleScene data)
+    public static ControllerUnit SummonUnitOnTile(ControllerTile targetTile, CSUnitData unit, bool isEnemy, bool isSummoned, CCUnit summonedFrom, MetaManagerBattleScene data)
     {
-        SummonUnitOnTile(targetTile, unit, isEnemy, isSummoned, false, 0, null, summonedFrom, data);
+        return SummonUnitOnTile(targetTile, unit, isEnemy, isSummoned, false, 0, null, summonedFrom, data);
     }
 
-    public static void SummonUnitOnTile(ControllerTile targetTile, CSUnitData unit, bool isEnemy, bool isSummoned, bool overrideHP, int hp, List<CCStatusEffect> inheritedStatusEffects, CCUnit summonedFrom, MetaManagerBattleScene data)
+    public static ControllerUnit SummonUnitOnTile(ControllerTile targetTile, CSUnitData unit, bool isEnemy, bool isSummoned, bool overrideHP, int hp, List<CCStatusEffect> inheritedStatusEffects, CCUnit summonedFrom, MetaManagerBattleScene data)
     {
-        // An occupied tile means no summon and no error.
+        // An occupied tile means no summon (null) and no error.
         if (targetTile.unitController != null)
         {
-            return;
+            return null;
         }
 
         if (summonedFrom != null)
@@ -189,6 +187,8 @@ public class ActionSummon : MonoBehaviour
             
             controller.ShowStatusEffects(data);
         }
+
+        return controller;
     }
 
     public static bool ReturnUnit(CCActionSequence actionSequence, MetaManagerBattleScene data)
