@@ -27,13 +27,13 @@ public class CCAttacking
     /// <summary>
     /// A null candidate sorts below any non-null one; otherwise lower weight sorts first.
     /// </summary>
-    public int CompareTo(CCAttacking compareCCEnemyAttack)
+    public int CompareTo(CCAttacking compareAttacking)
     {
-        if (compareCCEnemyAttack == null)
+        if (compareAttacking == null)
         {
             return 1;
         }
 
-        return weight.CompareTo(compareCCEnemyAttack.weight);
+        return weight.CompareTo(compareAttacking.weight);
     }
 }

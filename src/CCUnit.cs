@@ -527,11 +527,11 @@ public class CCUnit
             }
         }
 
-        foreach (CCBattleTrigger unitBattleTrinity in GetUnitData().GetBattleTriggers())
+        foreach (CCBattleTrigger unitBattleTrigger in GetUnitData().GetBattleTriggers())
         {
-            if (unitBattleTrinity.GetTrigger() == trigger)
+            if (unitBattleTrigger.GetTrigger() == trigger)
             {
-                battleTriggers.Add(unitBattleTrinity);
+                battleTriggers.Add(unitBattleTrigger);
             }
         }
 
@@ -695,9 +695,9 @@ public class CCUnit
 
     public bool CantBeExhausted()
     {
-        foreach (CCEquipment cc in GetEquipmentAndRelics())
+        foreach (CCEquipment equip in GetEquipmentAndRelics())
         {
-            if (cc.GetEquipmentData().CantBeExhausted())
+            if (equip.GetEquipmentData().CantBeExhausted())
             {
                 return true;
             }

@@ -380,18 +380,18 @@ public class ControllerUnit : MonoBehaviour
     /// </summary>
     public void ShowStatusEffectText(CCStatusEffect statusEffect, MetaManagerBattleScene meta, string triggerLocID, bool isAdded)
     {
-        string boozeNegativeSign = isAdded ? "" : "-";
+        string negativeSign = isAdded ? "" : "-";
         string textString = "";
-        CSStatusEffect eData = statusEffect.GetData();
+        CSStatusEffect effectData = statusEffect.GetData();
 
         //Sometimes we give a string that doesn't exsist because we didn't need it. So we just move on without it.
         if (meta.managerLocalization.StringExists(triggerLocID)) {
-            textString = string.Format("<color=#B4B400>{2}</color>: {0}{1}", boozeNegativeSign, meta.managerLocalization.GetString(eData.GetLocID()), meta.managerLocalization.GetString(triggerLocID));
+            textString = string.Format("<color=#B4B400>{2}</color>: {0}{1}", negativeSign, meta.managerLocalization.GetString(effectData.GetLocID()), meta.managerLocalization.GetString(triggerLocID));
         } else {
-            textString = string.Format("{0}{1}", boozeNegativeSign, meta.managerLocalization.GetString(eData.GetLocID()));
+            textString = string.Format("{0}{1}", negativeSign, meta.managerLocalization.GetString(effectData.GetLocID()));
         }
 
-        meta.managerBattleSceneActions.SpawnRisingTextString(unitObj.transform.position, textString, eData.GetColor());
+        meta.managerBattleSceneActions.SpawnRisingTextString(unitObj.transform.position, textString, effectData.GetColor());
     }
 
     public void DamageEffect(bool on, MetaManagerBattleScene meta)
