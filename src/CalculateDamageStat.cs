@@ -147,11 +147,11 @@ public class CalculateDamageStat
 
         // Adjacency is counted around the given tile, which may differ from the unit's own tile
         // when a tile was passed in.
-        int num = ManagerBoardInfo.GetNumberOfAdjacentUnitsWithType(CSUnitData.UnitType.Goblin, unit.GetTile(data.tiles).unitController, tile, data);
-        if (num != 0)
+        int adjacentGoblins = ManagerBoardInfo.GetNumberOfAdjacentUnitsWithType(CSUnitData.UnitType.Goblin, unit.GetTile(data.tiles).unitController, tile, data);
+        if (adjacentGoblins != 0)
         {
-            stat.value += num;
-            stat.AddReason(num, "Special_ExtraDamageFromAdjacentGoblins_Explanation", num > 0, num < 0);
+            stat.value += adjacentGoblins;
+            stat.AddReason(adjacentGoblins, "Special_ExtraDamageFromAdjacentGoblins_Explanation", adjacentGoblins > 0, adjacentGoblins < 0);
         }
 
         return stat;
@@ -176,11 +176,11 @@ public class CalculateDamageStat
             return stat;
         }
 
-        int num = ManagerBoardInfo.GetNumberOfAdjacentUnitsWithType(CSUnitData.UnitType.Human, unit.GetTile(data.tiles).unitController, tile, data);
-        if (num != 0)
+        int adjacentHumans = ManagerBoardInfo.GetNumberOfAdjacentUnitsWithType(CSUnitData.UnitType.Human, unit.GetTile(data.tiles).unitController, tile, data);
+        if (adjacentHumans != 0)
         {
-            stat.value += num;
-            stat.AddReason(num, "Special_ExtraDamageFromAdjacentHumans_Explanation", num > 0, num < 0);
+            stat.value += adjacentHumans;
+            stat.AddReason(adjacentHumans, "Special_ExtraDamageFromAdjacentHumans_Explanation", adjacentHumans > 0, adjacentHumans < 0);
         }
 
         return stat;
@@ -193,11 +193,11 @@ public class CalculateDamageStat
             return stat;
         }
 
-        int num = unit.armor;
-        if (num != 0)
+        int armor = unit.armor;
+        if (armor != 0)
         {
-            stat.value += num;
-            stat.AddReason(num, "Armor", num > 0, num < 0);
+            stat.value += armor;
+            stat.AddReason(armor, "Armor", armor > 0, armor < 0);
         }
 
         return stat;
@@ -216,11 +216,10 @@ public class CalculateDamageStat
             return stat;
         }
 
-        int num = amount;
-        if (num != 0)
+        if (amount != 0)
         {
-            stat.value += num;
-            stat.AddReason(num, "MaxHP", num > 0, num < 0);
+            stat.value += amount;
+            stat.AddReason(amount, "MaxHP", amount > 0, amount < 0);
         }
 
         return stat;
@@ -232,7 +231,7 @@ public class CalculateDamageStat
     /// </summary>
     static CCStat GainsDamagerPerUnitType(CSUnitData.UnitType unitType, CCStat stat, CCUnit attackingUnit, bool ally, MetaManagerBattleScene data)
     {
-        int num = 0;
+        int count = 0;
         for (int i = 0; i < data.tiles.GetLength(0); i++)
         {
             for (int j = 0; j < data.tiles.GetLength(1); j++)
@@ -249,16 +248,16 @@ public class CalculateDamageStat
                     // every remaining ally, but only opposite-side units when ally is false.
                     if(currentTile.unitController.unit.enemy != attackingUnit.enemy || ally)
                     {
-                        num++;
+                        count++;
                     }
                 }
             }
         }
 
-        if (num != 0)
+        if (count != 0)
         {
-            stat.value += num;
-            stat.AddReason(num, attackingUnit.GetNameID(), num > 0, num < 0);
+            stat.value += count;
+            stat.AddReason(count, attackingUnit.GetNameID(), count > 0, count < 0);
         }
 
         return stat;
@@ -271,11 +270,10 @@ public class CalculateDamageStat
             return stat;
         }
             
-        int num = amount;
-        if (num != 0)
+        if (amount != 0)
         {
-            stat.value += num;
-            stat.AddReason(num, "PartyNotFull", num > 0, num < 0);
+            stat.value += amount;
+            stat.AddReason(amount, "PartyNotFull", amount > 0, amount < 0);
         }
 
         return stat;
@@ -287,7 +285,7 @@ public class CalculateDamageStat
     /// </summary>
     static CCStat GainsDamagePerSpecificUnit(CSUnitData unit, CCStat stat, MetaManagerBattleScene data)
     {
-        int num = 0;
+        int count = 0;
         for (int i = 0; i < data.tiles.GetLength(0); i++)
         {
             for (int j = 0; j < data.tiles.GetLength(1); j++)
@@ -300,15 +298,15 @@ public class CalculateDamageStat
                         continue;
                     }
 
-                    num++;
+                    count++;
                 }
             }
         }
 
-        if (num != 0)
+        if (count != 0)
         {
-            stat.value += num;
-            stat.AddReason(num, unit.GetNameID(), num > 0, num < 0);
+            stat.value += count;
+            stat.AddReason(count, unit.GetNameID(), count > 0, count < 0);
         }
 
         return stat;
@@ -321,7 +319,7 @@ public class CalculateDamageStat
     /// </summary>
     static CCStat GainsDamagePerAlly(CCUnit attackingUnit, CCStat stat, bool ally, MetaManagerBattleScene data)
     {
-        int num = 0;
+        int count = 0;
         for (int i = 0; i < data.tiles.GetLength(0); i++)
         {
             for (int j = 0; j < data.tiles.GetLength(1); j++)
@@ -341,16 +339,16 @@ public class CalculateDamageStat
 
                     if (currentTile.unitController.unit.enemy != attackingUnit.enemy || ally)
                     {
-                        num++;
+                        count++;
                     }
                 }
             }
         }
 
-        if (num != 0)
+        if (count != 0)
         {
-            stat.value += num;
-            stat.AddReason(num, attackingUnit.GetNameID(), num > 0, num < 0);
+            stat.value += count;
+            stat.AddReason(count, attackingUnit.GetNameID(), count > 0, count < 0);
         }
 
         return stat;
@@ -427,11 +425,10 @@ public class CalculateDamageStat
             return stat;
         }
 
-        int num = damage;
-        if (num != 0)
+        if (damage != 0)
         {
-            stat.value += num;
-            stat.AddReason(num, auraTile.unitController.unit.GetNameID(), num > 0, num < 0);
+            stat.value += damage;
+            stat.AddReason(damage, auraTile.unitController.unit.GetNameID(), damage > 0, damage < 0);
         }
 
         return stat;
@@ -461,11 +458,10 @@ public class CalculateDamageStat
             return stat;
         }
 
-        int num = damage;
-        if (num != 0)
+        if (damage != 0)
         {
-            stat.value += num;
-            stat.AddReason(num, auraTile.unitController.unit.GetNameID(), num > 0, num < 0);
+            stat.value += damage;
+            stat.AddReason(damage, auraTile.unitController.unit.GetNameID(), damage > 0, damage < 0);
         }
 
         return stat;
@@ -499,11 +495,10 @@ public class CalculateDamageStat
             return stat;
         }
 
-        int num = damage;
-        if (num != 0)
+        if (damage != 0)
         {
-            stat.value += num;
-            stat.AddReason(num, auraTile.unitController.unit.GetNameID(), num > 0, num < 0);
+            stat.value += damage;
+            stat.AddReason(damage, auraTile.unitController.unit.GetNameID(), damage > 0, damage < 0);
         }
 
         return stat;
@@ -533,11 +528,11 @@ public class CalculateDamageStat
             return stat;
         }
 
-        int num = 1;
-        if (num != 0)
+        int damage = 1;
+        if (damage != 0)
         {
-            stat.value += num;
-            stat.AddReason(num, auraTile.unitController.unit.GetNameID(), num > 0, num < 0);
+            stat.value += damage;
+            stat.AddReason(damage, auraTile.unitController.unit.GetNameID(), damage > 0, damage < 0);
         }
 
         return stat;
@@ -553,9 +548,9 @@ public class CalculateDamageStat
     {
         if(statusEffect.GetData().GetEffect() == CSStatusEffect.Effect.Damage || statusEffect.GetData().GetEffect() == CSStatusEffect.Effect.Charge)
         {
-            int num = statusEffect.GetData().GetStackSize();
-            stat.value += num; 
-            stat.AddReason(num, statusEffect.reason, true, false);
+            int stackSize = statusEffect.GetData().GetStackSize();
+            stat.value += stackSize; 
+            stat.AddReason(stackSize, statusEffect.reason, true, false);
         }
 
         return stat;
