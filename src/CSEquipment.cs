@@ -284,9 +284,9 @@ public class CSEquipment : ScriptableObject
 
         if (difficultyLevel > buyCostDifficultyMultiplier.Count - 1)
         {
-            return (int)((float)buyCost * buyCostDifficultyMultiplier[buyCostDifficultyMultiplier.Count - 1]);
+            return (int)(buyCost * buyCostDifficultyMultiplier[buyCostDifficultyMultiplier.Count - 1]);
         }
-        return (int)((float)buyCost * buyCostDifficultyMultiplier[difficultyLevel]);
+        return (int)(buyCost * buyCostDifficultyMultiplier[difficultyLevel]);
     }
 
     public CSStatusEffect.Effect GetImmunity()

@@ -215,9 +215,7 @@ public static CCDamage GetDamagePerTile(ControllerTile targetTile, CCDamage dama
 
     if (targetTile.unitController != null)
     {
-      int afterShieldDamageAmount = scaledDamageAmount;
-
-      damage.damageAmount = afterShieldDamageAmount;
+      damage.damageAmount = scaledDamageAmount;
       damage.healingAmount = scaledHealingAmount;
       damage.armorGainAmount = scaledArmorAmount;
     }

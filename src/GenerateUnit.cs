@@ -47,7 +47,7 @@ public class GenerateUnit : MonoBehaviour
         meta.managerDebug.AddMissingLoc(errors.GetMissingStringsList());
         if (!errors.isValid) { ManagerDebug.RecordError(string.Format("Unit {1} has invalid data:\n{0}", errors.GetReasons(), unit.GetLocID())); return null; }
 
-        Vector3 pos = GridLocation.GridSpaceToWorldSpace(i, j, (float)j, mapSize);
+        Vector3 pos = GridLocation.GridSpaceToWorldSpace(i, j, j, mapSize);
         GameObject objClone = GameObject.Instantiate(Resources.Load("Prefabs/Unit")) as GameObject;
         objClone.transform.position = pos;
         objClone.transform.rotation = Quaternion.identity;
