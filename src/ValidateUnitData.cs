@@ -90,7 +90,7 @@ public class ValidateUnitData : MonoBehaviour
 			result.AddReason(String.Format("<color=red> - </color> Only heroes should attack from back ({0})!", unitData.GetLocID()));
 		}
 
-		// The main attack and every attack cast through a CastAttackOfNeighbour trigger share the
+		// The main attack and every attack cast through a CastSpecialAttack trigger share the
 		// checks below. A null main attack is reported inside the loop.
 		List<CSAttack> attacks = new List<CSAttack>();
 
