@@ -90,9 +90,9 @@ public class CCAttack
         this.attackType = attackData.attackType;
         this.dontShowDamageAmount = attackData.dontShowDamageAmount;
 
-        var specialUnit = attackData.GetSpecificUnit();
+        var specificUnit = attackData.GetSpecificUnit();
         // An empty string marks the absence of a special unit.
-        this.specialUnit = specialUnit == null ? "" : specialUnit.GetLocID();
+        this.specialUnit = specificUnit == null ? "" : specificUnit.GetLocID();
 
         this.skipAttack = attackData.skipAttack;
         this.setTargetHealthToOne = attackData.SetTargetHealthToOne();

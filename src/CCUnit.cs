@@ -310,17 +310,17 @@ public class CCUnit
     /// </summary>
     public CCStat GetMaxArmorKeptBetweenRounds() {
         int baseValue = 0;
-        CCStat armor = new CCStat(baseValue);
+        CCStat keptArmor = new CCStat(baseValue);
         foreach (CCEquipment equip in GetEquipmentAndRelics())
         {
             if (equip.GetEquipmentData().GetMaxArmorKeptBetweenRounds() != 0)
             {
                 int changeValue = equip.GetEquipmentData().GetMaxArmorKeptBetweenRounds();
-                armor.value = Mathf.Max(changeValue, armor.value);
+                keptArmor.value = Mathf.Max(changeValue, keptArmor.value);
             }
         }
-        armor.CheckValueAgainstBase(baseValue);
-        return armor;
+        keptArmor.CheckValueAgainstBase(baseValue);
+        return keptArmor;
 
     }
 
@@ -477,11 +477,11 @@ public class CCUnit
     public int BonusDamageFromDamageType(CSAttack.DamageType damageType)
     {
         int damageChange = 0;
-        foreach (CCEquipment Equipment in GetEquipmentAndRelics())
+        foreach (CCEquipment equip in GetEquipmentAndRelics())
         {
-            if (Equipment.GetEquipmentData().GetBonusDamageType() == damageType)
+            if (equip.GetEquipmentData().GetBonusDamageType() == damageType)
             {
-                damageChange = damageChange + Equipment.GetEquipmentData().GetBonusDamageAmount();
+                damageChange = damageChange + equip.GetEquipmentData().GetBonusDamageAmount();
             }
         }
         return damageChange;
