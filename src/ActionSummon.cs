@@ -98,13 +98,13 @@ public class ActionSummon : MonoBehaviour
     static void AlliedUnitWasSummonedTrigger(bool isEnemy, MetaManagerBattleScene data)
     {
         ControllerTile[,] battleTiles = data.tiles;
-        int maxB = battleTiles.GetUpperBound(0);
-        int maxC = battleTiles.GetUpperBound(1);
+        int maxX = battleTiles.GetUpperBound(0);
+        int maxY = battleTiles.GetUpperBound(1);
 
-        for (int y = battleTiles.GetLowerBound(0); y <= maxB; y++) {
-            for (int x = battleTiles.GetLowerBound(1); x <= maxC; x++) {
+        for (int x = battleTiles.GetLowerBound(0); x <= maxX; x++) {
+            for (int y = battleTiles.GetLowerBound(1); y <= maxY; y++) {
 
-                ControllerTile t = battleTiles[y, x];
+                ControllerTile t = battleTiles[x, y];
 
                 if (t.unitController == null) {
                     continue;
@@ -266,13 +266,13 @@ public class ActionSummon : MonoBehaviour
     static int[] FindEmptyPositionInFriendlyDeployZone(MetaManagerBattleScene data)
     {
         ControllerTile[,] battleTiles = data.tiles;
-        int maxB = battleTiles.GetUpperBound(0);
-        int maxC = battleTiles.GetUpperBound(1);
+        int maxX = battleTiles.GetUpperBound(0);
+        int maxY = battleTiles.GetUpperBound(1);
 
-        for (int y = battleTiles.GetLowerBound(0); y <= maxB; y++) {
-            for (int x = battleTiles.GetLowerBound(1); x <= maxC; x++) {
+        for (int x = battleTiles.GetLowerBound(0); x <= maxX; x++) {
+            for (int y = battleTiles.GetLowerBound(1); y <= maxY; y++) {
 
-                ControllerTile t = battleTiles[y, x];
+                ControllerTile t = battleTiles[x, y];
                 
                 if (t.IsFriendlyDeployArea() == false)
                 {

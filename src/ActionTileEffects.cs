@@ -59,12 +59,12 @@ public class ActionTileEffects : MonoBehaviour
     public static bool RemoveExpiredTileEffects(MetaManagerBattleScene data)
     {
         ControllerTile[,] battleTiles = data.tiles;
-        int maxB = battleTiles.GetUpperBound(0);
-        int maxC = battleTiles.GetUpperBound(1);
+        int maxX = battleTiles.GetUpperBound(0);
+        int maxY = battleTiles.GetUpperBound(1);
 
-        for (int y = battleTiles.GetLowerBound(0); y <= maxB; y++) {
-            for (int x = battleTiles.GetLowerBound(1); x <= maxC; x++) {
-                ControllerTile t = battleTiles[y, x];
+        for (int x = battleTiles.GetLowerBound(0); x <= maxX; x++) {
+            for (int y = battleTiles.GetLowerBound(1); y <= maxY; y++) {
+                ControllerTile t = battleTiles[x, y];
                 
                 if (t.GetTileEffect() == null)
                 {

@@ -450,13 +450,11 @@ public class ManagerActionQueue : MonoBehaviour
         ControllerTile[,] tiles = data.tiles;
         int maxX = tiles.GetUpperBound(0);
         int maxY = tiles.GetUpperBound(1);
-        // Bounds of dimension 0 drive y and bounds of dimension 1 drive x, so tiles are indexed
-        // [y, x]; the variable names maxX and maxY are swapped relative to this.
-        for (int y = tiles.GetLowerBound(0); y <= maxX; y++)
+        for (int x = tiles.GetLowerBound(0); x <= maxX; x++)
         {
-            for(int x = tiles.GetLowerBound(1); x <= maxY; x++)
+            for(int y = tiles.GetLowerBound(1); y <= maxY; y++)
             {
-                ControllerTile tile = tiles[y, x];
+                ControllerTile tile = tiles[x, y];
                 if (tile.unitController == null)
                 {
                     continue;

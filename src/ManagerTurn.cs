@@ -339,11 +339,11 @@ public class ManagerTurn : MonoBehaviour
         data.managerResources.controllerFastForward.DisableButton();
 
         tileArray = data.tiles;
-        tileArrayRowUpperBound = tileArray.GetUpperBound(0);
-        tileArrayCulumnUpperBound = tileArray.GetUpperBound(1);
-        for (int i = tileArray.GetLowerBound(0); i <= tileArrayRowUpperBound; i++)
+        tileArrayCulumnUpperBound = tileArray.GetUpperBound(0);
+        tileArrayRowUpperBound = tileArray.GetUpperBound(1);
+        for (int i = tileArray.GetLowerBound(0); i <= tileArrayCulumnUpperBound; i++)
         {
-            for (int j = tileArray.GetLowerBound(1); j <= tileArrayCulumnUpperBound; j++)
+            for (int j = tileArray.GetLowerBound(1); j <= tileArrayRowUpperBound; j++)
             {
                 ControllerTile tile = tileArray[i, j];
 
@@ -400,11 +400,11 @@ public class ManagerTurn : MonoBehaviour
         ManagerAnalytics.RunEnded(true, data);
 
         ControllerTile[,] tileArray = data.tiles;
-        int tileArrayRowUpperBound = tileArray.GetUpperBound(0);
-        int tileArrayCulumnUpperBound = tileArray.GetUpperBound(1);
-        for (int i = tileArray.GetLowerBound(0); i <= tileArrayRowUpperBound; i++)
+        int tileArrayCulumnUpperBound = tileArray.GetUpperBound(0);
+        int tileArrayRowUpperBound = tileArray.GetUpperBound(1);
+        for (int i = tileArray.GetLowerBound(0); i <= tileArrayCulumnUpperBound; i++)
         {
-            for (int j = tileArray.GetLowerBound(1); j <= tileArrayCulumnUpperBound; j++)
+            for (int j = tileArray.GetLowerBound(1); j <= tileArrayRowUpperBound; j++)
             {
                 ControllerTile tile = tileArray[i, j];
 

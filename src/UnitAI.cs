@@ -235,13 +235,13 @@ public class UnitAI : MonoBehaviour
         List<ControllerTile> allValidTargetTiles = ValidateAttack.FindAllTilesWithCorrectTypeAndAlliance(sourceTile, attackingUnit, attack, data);
 
         ControllerTile[,] allTiles = data.tiles;
-        int maxRow = allTiles.GetUpperBound(0);
-        int maxColumn = allTiles.GetUpperBound(1);
+        int maxColumn = allTiles.GetUpperBound(0);
+        int maxRow = allTiles.GetUpperBound(1);
 
         // Bounds are inclusive, from GetLowerBound to GetUpperBound.
-        for (int x = allTiles.GetLowerBound(0); x <= maxRow; x++)
+        for (int x = allTiles.GetLowerBound(0); x <= maxColumn; x++)
         {
-            for (int y = allTiles.GetLowerBound(1); y <= maxColumn; y++)
+            for (int y = allTiles.GetLowerBound(1); y <= maxRow; y++)
             {
                 ControllerTile targetTile = allTiles[x, y];
 
