@@ -151,12 +151,12 @@ public class ActionCreateAnimation : MonoBehaviour
     {
         // z = -5 keeps effects in front of the board and units.
         target.z = -5f;
-        var obj = Instantiate(prefab, target, Quaternion.identity);
+        var effect = Instantiate(prefab, target, Quaternion.identity);
         // Prefabs without a SpriteRenderer are spawned without flipping.
-        if (obj.GetComponent<SpriteRenderer>() != null)
+        if (effect.GetComponent<SpriteRenderer>() != null)
         {
-            obj.GetComponent<SpriteRenderer>().flipX = flip;
+            effect.GetComponent<SpriteRenderer>().flipX = flip;
         }
-        return obj;
+        return effect;
     }
 }

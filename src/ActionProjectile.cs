@@ -147,8 +147,8 @@ public class ActionProjectile : MonoBehaviour
         switch (actionSequence.substep)
         {
             case 0:
-                GameObject prefabProjectile = Resources.Load("Prefabs/LineRenderer") as GameObject;
-                actionSequence.effectObj = Instantiate(prefabProjectile);
+                GameObject prefabLineRenderer = Resources.Load("Prefabs/LineRenderer") as GameObject;
+                actionSequence.effectObj = Instantiate(prefabLineRenderer);
                 lineRenderer = actionSequence.effectObj.GetComponent<LineRenderer>();
                 Vector3 startPosition = actionSequence.actingUnit.gameObject.transform.position;
                 Vector3 endPosition = actionSequence.targetUnit.gameObject.transform.position;

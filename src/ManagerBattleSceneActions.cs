@@ -115,8 +115,8 @@ public class ManagerBattleSceneActions : MonoBehaviour
                             // amount removes armour.
                             attack.OverrideAmorGain(amountToRemove);
 
-                            CCAttacking attackActionSequence = new CCAttacking("armor loss", tile, tile, tile.unitController, attack);
-                            CCActionSequence actionSequence = new CCActionSequence(attackActionSequence);
+                            CCAttacking attacking = new CCAttacking("armor loss", tile, tile, tile.unitController, attack);
+                            CCActionSequence actionSequence = new CCActionSequence(attacking);
                             data.managerActionQueue.AddActionSequence(actionSequence, false);
 
                             // Each queued armour loss is followed by a wait so the effects play
@@ -158,8 +158,8 @@ public class ManagerBattleSceneActions : MonoBehaviour
                             CCAttack attack = new CCAttack(endOfBattleHeal);
                             attack.OverrideHealing(amountToHeal);
 
-                            CCAttacking attackActionSequence = new CCAttacking("end of battle heal", tile, tile, tile.unitController, attack);
-                            CCActionSequence actionSequence = new CCActionSequence(attackActionSequence);
+                            CCAttacking attacking = new CCAttacking("end of battle heal", tile, tile, tile.unitController, attack);
+                            CCActionSequence actionSequence = new CCActionSequence(attacking);
                             data.managerActionQueue.AddActionSequence(actionSequence, false);
 
                             // A wait follows each heal so they show in sequence.
@@ -462,11 +462,11 @@ public class ManagerBattleSceneActions : MonoBehaviour
     
     public void SpawnHealMarker(ControllerUnit unit)
     {
-        GameObject empty = Instantiate(healMarker, unit.unitObj.transform.position, Quaternion.identity);
+        GameObject marker = Instantiate(healMarker, unit.unitObj.transform.position, Quaternion.identity);
         // Parenting without keeping world position, then zeroing local position, pins the marker
         // to the unit's origin so it follows the unit.
-        empty.transform.SetParent(unit.unitObj.transform, false);
-        empty.transform.localPosition = Vector3.zero;
+        marker.transform.SetParent(unit.unitObj.transform, false);
+        marker.transform.localPosition = Vector3.zero;
     }
 
     public void RemoveSummonedUnits()

@@ -304,10 +304,10 @@ public class ManagerBattleTriggers : MonoBehaviour
             ManagerDebug.RecordError(String.Format("Unit {0} is missing a STATUS EFFECT in a BATTLE TRIGGER!", unitController.unit.GetNameID()));
         }
 
-        string text = unitController.unit.GetNameID();
+        string reason = unitController.unit.GetNameID();
 
         // Status effects apply at once, never through the action queue, so castImmediately is not
         // taken.
-        ActionStatusEffect.ApplyStatusEffectToTile(unitController, statusEffect, text, triggerLocID, data);
+        ActionStatusEffect.ApplyStatusEffectToTile(unitController, statusEffect, reason, triggerLocID, data);
     }
 } // End ManagerBattleTriggers()
