@@ -60,22 +60,20 @@ public class ActionXP : MonoBehaviour
             return;
         }
 
-        int totalXP = xpAmount;
-
-        if (totalXP == 0)
+        if (xpAmount == 0)
         {
             return;
         }
         
         ManagerBattleSceneActions.HoverTextCondition condition = ManagerBattleSceneActions.HoverTextCondition.Good;
-        if (totalXP < 0)
+        if (xpAmount < 0)
         {
             condition = ManagerBattleSceneActions.HoverTextCondition.Bad;
         }
 
         // The y coordinate is passed twice. The projection arguments are kept as they are.
         Vector3 pos = GridLocation.GridSpaceToWorldSpace(controllerUnit.unit.unitPosition[0], controllerUnit.unit.unitPosition[1], controllerUnit.unit.unitPosition[1], data);
-            string hoverText = $"+{totalXP} {data.managerLocalization.GetString("XPAmount")}";
+            string hoverText = $"+{xpAmount} {data.managerLocalization.GetString("XPAmount")}";
             data.managerBattleSceneActions.SpawnRisingTextString(pos, hoverText, condition);
             controllerUnit.unit.currentXP += xpAmount;
         
