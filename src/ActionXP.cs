@@ -160,30 +160,30 @@ public class ActionXP : MonoBehaviour
             return true;
         }
         
-        Color backgroundAlpha = actionSequence.targetUnit.levelUpBackGround.GetComponent<SpriteRenderer>().color;
-        Color spriteAlpha = actionSequence.targetUnit.levelUpEffect.GetComponent<SpriteRenderer>().color;
+        Color backgroundColor = actionSequence.targetUnit.levelUpBackGround.GetComponent<SpriteRenderer>().color;
+        Color spriteColor = actionSequence.targetUnit.levelUpEffect.GetComponent<SpriteRenderer>().color;
         // Alpha starts this far from its target. Fading stops within half of it from 0 or 1.
-        float mod = 0.02f;
+        float margin = 0.02f;
 
         switch (actionSequence.substep) {
             case 0:
                 actionSequence.targetUnit.levelUpBackGround.SetActive(true);
                 actionSequence.targetUnit.levelUpEffect.SetActive(true);
 
-                backgroundAlpha = Color.black;
-                spriteAlpha = Color.yellow;
+                backgroundColor = Color.black;
+                spriteColor = Color.yellow;
 
                 if (fadeIn) {
-                    backgroundAlpha.a = mod;
-                    actionSequence.targetUnit.levelUpBackGround.GetComponent<SpriteRenderer>().color = backgroundAlpha;
-                    spriteAlpha.a = mod;
-                    actionSequence.targetUnit.levelUpEffect.GetComponent<SpriteRenderer>().color = spriteAlpha;
+                    backgroundColor.a = margin;
+                    actionSequence.targetUnit.levelUpBackGround.GetComponent<SpriteRenderer>().color = backgroundColor;
+                    spriteColor.a = margin;
+                    actionSequence.targetUnit.levelUpEffect.GetComponent<SpriteRenderer>().color = spriteColor;
                 }
                 else {
-                    backgroundAlpha.a = 1f - mod;
-                    actionSequence.targetUnit.levelUpBackGround.GetComponent<SpriteRenderer>().color = backgroundAlpha;
-                    spriteAlpha.a = 1f - mod;
-                    actionSequence.targetUnit.levelUpEffect.GetComponent<SpriteRenderer>().color = spriteAlpha;
+                    backgroundColor.a = 1f - margin;
+                    actionSequence.targetUnit.levelUpBackGround.GetComponent<SpriteRenderer>().color = backgroundColor;
+                    spriteColor.a = 1f - margin;
+                    actionSequence.targetUnit.levelUpEffect.GetComponent<SpriteRenderer>().color = spriteColor;
                 }
 
                 actionSequence.substep++;
@@ -213,29 +213,29 @@ public class ActionXP : MonoBehaviour
             case 3:
                 // The background fades fully before the sprite starts. Out takes about 0.5 seconds
                 // each and in about 1 second.
-                if (backgroundAlpha.a > mod * 0.5f && backgroundAlpha.a < 1f - mod * 0.5f)
+                if (backgroundColor.a > margin * 0.5f && backgroundColor.a < 1f - margin * 0.5f)
                 {
                     if (fadeIn)
                     {
-                        backgroundAlpha.a += Time.deltaTime;
+                        backgroundColor.a += Time.deltaTime;
                     }
                     else
                     {
-                        backgroundAlpha.a += -Time.deltaTime * 2;
+                        backgroundColor.a += -Time.deltaTime * 2;
                     }
-                    actionSequence.targetUnit.levelUpBackGround.GetComponent<SpriteRenderer>().color = backgroundAlpha;
+                    actionSequence.targetUnit.levelUpBackGround.GetComponent<SpriteRenderer>().color = backgroundColor;
                 }
-                else if (spriteAlpha.a > mod * 0.5f && spriteAlpha.a < 1f - mod * 0.5f)
+                else if (spriteColor.a > margin * 0.5f && spriteColor.a < 1f - margin * 0.5f)
                 {
                     if (fadeIn)
                     {
-                        spriteAlpha.a += Time.deltaTime;
+                        spriteColor.a += Time.deltaTime;
                     }
                     else
                     {
-                        spriteAlpha.a += -Time.deltaTime * 2;
+                        spriteColor.a += -Time.deltaTime * 2;
                     }
-                    actionSequence.targetUnit.levelUpEffect.GetComponent<SpriteRenderer>().color = spriteAlpha;
+                    actionSequence.targetUnit.levelUpEffect.GetComponent<SpriteRenderer>().color = spriteColor;
                 }
                 else
                 {
