@@ -160,17 +160,15 @@ public class ManagerDeploy : MonoBehaviour
         {
             return;
         }
-        ControllerTile[,] array = data.tiles;
-        int upper = array.GetUpperBound(0);
-        // Despite its name this holds the upper bound of the second dimension; the loop walks the
-        // full y range of the grid.
-        int lower = array.GetUpperBound(1);
+        ControllerTile[,] tiles = data.tiles;
+        int upperX = tiles.GetUpperBound(0);
+        int upperY = tiles.GetUpperBound(1);
 
-        for (int x = array.GetLowerBound(0); x <= upper; x++)
+        for (int x = tiles.GetLowerBound(0); x <= upperX; x++)
         {
-            for (int y = array.GetLowerBound(1); y <= lower; y++)
+            for (int y = tiles.GetLowerBound(1); y <= upperY; y++)
             {
-                ControllerTile tile = array[x, y];
+                ControllerTile tile = tiles[x, y];
                 if(tile.unitController == null)
                 {
                     continue;
@@ -974,15 +972,15 @@ public class ManagerDeploy : MonoBehaviour
         // fails the do-not-move-hero objective. That call repeats once per occupied tile.
         if (data.managerTurn.IsBattlePlanningPhase())
         {
-            ControllerTile[,] array = data.tiles;
-            int upper = array.GetUpperBound(0);
-            int lower = array.GetUpperBound(1);
+            ControllerTile[,] tiles = data.tiles;
+            int upperX = tiles.GetUpperBound(0);
+            int upperY = tiles.GetUpperBound(1);
 
-            for (int x = array.GetLowerBound(0); x <= upper; x++)
+            for (int x = tiles.GetLowerBound(0); x <= upperX; x++)
             {
-                for (int y = array.GetLowerBound(1); y <= lower; y++)
+                for (int y = tiles.GetLowerBound(1); y <= upperY; y++)
                 {
-                    ControllerTile tile = array[x, y];
+                    ControllerTile tile = tiles[x, y];
                     if(tile.unitController == null)
                     {
                         continue;
@@ -1178,15 +1176,15 @@ public class ManagerDeploy : MonoBehaviour
 
     private void DeployHighlighting(DeployEntity.DeployType deployType)
     {
-        ControllerTile[,] array = data.tiles;
-        int upper = array.GetUpperBound(0);
-        int lower = array.GetUpperBound(1);
+        ControllerTile[,] tiles = data.tiles;
+        int upperX = tiles.GetUpperBound(0);
+        int upperY = tiles.GetUpperBound(1);
 
-        for (int x = array.GetLowerBound(0); x <= upper; x++)
+        for (int x = tiles.GetLowerBound(0); x <= upperX; x++)
         {
-            for (int y = array.GetLowerBound(1); y <= lower; y++)
+            for (int y = tiles.GetLowerBound(1); y <= upperY; y++)
             {
-                ControllerTile tile = array[x, y];
+                ControllerTile tile = tiles[x, y];
                 Highlight.HighlightDeployTile(tile, DeployHighlightingColor(tile, deployType));
             }
         }
@@ -1248,15 +1246,15 @@ public class ManagerDeploy : MonoBehaviour
 
     private void RemoveAllRelics()
     {
-        ControllerTile[,] array = data.tiles;
-        int upper = array.GetUpperBound(0);
-        int lower = array.GetUpperBound(1);
+        ControllerTile[,] tiles = data.tiles;
+        int upperX = tiles.GetUpperBound(0);
+        int upperY = tiles.GetUpperBound(1);
 
-        for (int x = array.GetLowerBound(0); x <= upper; x++)
+        for (int x = tiles.GetLowerBound(0); x <= upperX; x++)
         {
-            for (int y = array.GetLowerBound(1); y <= lower; y++)
+            for (int y = tiles.GetLowerBound(1); y <= upperY; y++)
             {
-                ControllerTile tile = array[x, y];
+                ControllerTile tile = tiles[x, y];
                 if (tile.equipmentController == null)
                 {
                     continue;
