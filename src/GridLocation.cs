@@ -13,34 +13,34 @@ public class GridLocation : MonoBehaviour
     /// </summary>
     public static Vector3 GridSpaceToWorldSpace(int x, int y, float z, int[] mapSize)
     {
-        Vector3 gridSpaceSpace = Vector3.zero;
+        Vector3 worldPosition = Vector3.zero;
         float offsetX = (mapSize[0] - 1) / 2f;
         float offsetY = (mapSize[1] - 1) / 2f;
         
 
-        gridSpaceSpace.x = x - offsetX;
-        gridSpaceSpace.y = y - offsetY;
+        worldPosition.x = x - offsetX;
+        worldPosition.y = y - offsetY;
 
-        gridSpaceSpace.z = z / 100f;
+        worldPosition.z = z / 100f;
 
-        return gridSpaceSpace;
+        return worldPosition;
     }
 
     public static int[] WorldSpaceToGridSpace(Vector3 position, MetaManagerBattleScene data)
     {
         int[] gridSize = data.managerAreas.GetCurrentEntity().GetRoomSize().gridSize;
 
-        int[] gridSpaceSpace = new int[2];
+        int[] gridPosition = new int[2];
         // Uses half the full size, not (size-1)/2, so a tile's world center lands mid-cell: with
         // width 5, world -2 plus 2.5 gives 0.5, rounded down to 0. Results are not range-checked;
         // pass them through ValidGridSpace.
         float offsetX = gridSize[0] / 2f;
         float offsetY = gridSize[1] / 2f;
 
-        gridSpaceSpace[0] = Mathf.FloorToInt(position.x + offsetX);
-        gridSpaceSpace[1] = Mathf.FloorToInt(position.y + offsetY);
+        gridPosition[0] = Mathf.FloorToInt(position.x + offsetX);
+        gridPosition[1] = Mathf.FloorToInt(position.y + offsetY);
 
-        return gridSpaceSpace;
+        return gridPosition;
     }
 
     public static int[] MousePositionToGridSpace(MetaManagerBattleScene data)
