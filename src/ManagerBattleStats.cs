@@ -33,15 +33,15 @@ public class ManagerBattleStats : MonoBehaviour
 
     public void RecordUnitComposition(MetaManagerBattleScene data)
     {
-        ControllerTile[,] t = data.tiles;
-        var cols = t.GetUpperBound(0);
-        var rows = t.GetUpperBound(1);
+        ControllerTile[,] tiles = data.tiles;
+        var upperX = tiles.GetUpperBound(0);
+        var upperY = tiles.GetUpperBound(1);
 
-        for (int i = t.GetLowerBound(0); i <= cols; i++)
+        for (int i = tiles.GetLowerBound(0); i <= upperX; i++)
         {
-            for (int j = t.GetLowerBound(1); j <= rows; j++)
+            for (int j = tiles.GetLowerBound(1); j <= upperY; j++)
             {
-                ControllerTile tile = t[i, j];
+                ControllerTile tile = tiles[i, j];
 
                 if (tile.unitController != null)
                 {

@@ -14,17 +14,17 @@ public class ManagerBoardInfo : MonoBehaviour {
 
     public static int GetNumberOfAdjacentUnitsWithType(CSUnitData.UnitType type, ControllerUnit controllerUnit, ControllerTile centerTile,  MetaManagerBattleScene meta)
     {
-        int ret = 0;
+        int count = 0;
 
         // A null unit gives 0 rather than counting every neighbor.
-        if (controllerUnit == null) { return ret; }
+        if (controllerUnit == null) { return count; }
 
         ControllerTile[,] tiles = meta.tiles;
-        int upperClearBounds = tiles.GetUpperBound(0);
-        int upperClearBounds2 = tiles.GetUpperBound(1);
-        for (int i = tiles.GetLowerBound(0); i <= upperClearBounds; i++)
+        int upperX = tiles.GetUpperBound(0);
+        int upperY = tiles.GetUpperBound(1);
+        for (int i = tiles.GetLowerBound(0); i <= upperX; i++)
         {
-            for (int j = tiles.GetLowerBound(1); j <= upperClearBounds2; j++)
+            for (int j = tiles.GetLowerBound(1); j <= upperY; j++)
             {
                 ControllerTile tile = tiles[i, j];
 
@@ -36,11 +36,11 @@ public class ManagerBoardInfo : MonoBehaviour {
 
                 if (tile.unitController == controllerUnit) { continue; }
 
-                ret += 1;
+                count += 1;
             }
         }
 
-        return ret;
+        return count;
     }
 
 //////////////////////////////////////////////////////////////////////
@@ -50,11 +50,11 @@ public class ManagerBoardInfo : MonoBehaviour {
         ControllerUnit controllerUnit = null;
 
         ControllerTile[,] tiles = meta.tiles;
-        int upperClearBounds = tiles.GetUpperBound(0);
-        int upperClearBounds2 = tiles.GetUpperBound(1);
-        for (int i = tiles.GetLowerBound(0); i <= upperClearBounds; i++)
+        int upperX = tiles.GetUpperBound(0);
+        int upperY = tiles.GetUpperBound(1);
+        for (int i = tiles.GetLowerBound(0); i <= upperX; i++)
         {
-            for (int j = tiles.GetLowerBound(1); j <= upperClearBounds2; j++)
+            for (int j = tiles.GetLowerBound(1); j <= upperY; j++)
             {
                 ControllerTile controllerTile = tiles[i, j];
                 if (controllerTile.unitController != null)
@@ -81,11 +81,11 @@ public class ManagerBoardInfo : MonoBehaviour {
         ControllerUnit controllerUnit = null;
 
         ControllerTile[,] tiles = meta.tiles;
-        int upperClearBounds = tiles.GetUpperBound(0);
-        int upperClearBounds2 = tiles.GetUpperBound(1);
-        for (int i = tiles.GetLowerBound(0); i <= upperClearBounds; i++)
+        int upperX = tiles.GetUpperBound(0);
+        int upperY = tiles.GetUpperBound(1);
+        for (int i = tiles.GetLowerBound(0); i <= upperX; i++)
         {
-            for (int j = tiles.GetLowerBound(1); j <= upperClearBounds2; j++)
+            for (int j = tiles.GetLowerBound(1); j <= upperY; j++)
             {
                 ControllerTile controllerTile = tiles[i, j];
                 if (controllerTile.unitController != null)
@@ -149,11 +149,11 @@ public class ManagerBoardInfo : MonoBehaviour {
     public static bool AuraExists(CSUnitData.UnitAura aura, MetaManagerBattleScene data)
     {
         ControllerTile[,] tiles = data.tiles;
-        int upperClearBounds = tiles.GetUpperBound(0);
-        int upperClearBounds2 = tiles.GetUpperBound(1);
-        for (int i = tiles.GetLowerBound(0); i <= upperClearBounds; i++)
+        int upperX = tiles.GetUpperBound(0);
+        int upperY = tiles.GetUpperBound(1);
+        for (int i = tiles.GetLowerBound(0); i <= upperX; i++)
         {
-            for (int j = tiles.GetLowerBound(1); j <= upperClearBounds2; j++)
+            for (int j = tiles.GetLowerBound(1); j <= upperY; j++)
             {
                 ControllerTile tile = tiles[i, j];
 
