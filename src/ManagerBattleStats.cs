@@ -148,15 +148,15 @@ public class ManagerBattleStats : MonoBehaviour
 
     private string CountEquipment(List<CCUnit> units, bool enemy)
     {
-        int equipment = 0;
+        int equipmentCount = 0;
         foreach (CCUnit unit in units)
         {
             if (enemy == unit.enemy && unit.GetEquipment() != null)
             {
-                equipment += unit.GetEquipment().Count;
+                equipmentCount += unit.GetEquipment().Count;
             }
         }
-        return equipment.ToString();
+        return equipmentCount.ToString();
     }
 
     private string GetDamage(List<CCUnit> units, bool enemy)

@@ -436,8 +436,8 @@ public class ManagerDeploy : MonoBehaviour
         data.managerSound.PlayGold();
         data.managerToolTip.DisableToolTip();
 
-        string valString = string.Format("{0} {1}", goldAmount, data.managerLocalization.GetString("Value_Gold"));
-        data.managerBattleSceneActions.SpawnRisingTextString(position, valString, ManagerBattleSceneActions.HoverTextCondition.Good);
+        string goldText = string.Format("{0} {1}", goldAmount, data.managerLocalization.GetString("Value_Gold"));
+        data.managerBattleSceneActions.SpawnRisingTextString(position, goldText, ManagerBattleSceneActions.HoverTextCondition.Good);
         Object.Instantiate(collectGoldEffect, position, Quaternion.identity);
     }
 
