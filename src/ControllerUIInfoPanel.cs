@@ -197,16 +197,16 @@ public class ControllerUIInfoPanel : MonoBehaviour {
         CompareToUnitChangeStringColor(otherUnit.GetUnitType().ToString(), displayUnit.GetUnitType().ToString(), unitType);
 
         //speed
-        CCStat otherecl = otherUnit.GetPriority();
+        CCStat otherSpeed = otherUnit.GetPriority();
         // Differences are found by comparing formatted strings, so equal values produce equal
         // text.
-        CCStat thiseccl = displayUnit.GetPriority();
-        CompareToUnitChangeStringColor(otherecl.value.ToString(), thiseccl.value.ToString(), unitSpeed);
+        CCStat thisSpeed = displayUnit.GetPriority();
+        CompareToUnitChangeStringColor(otherSpeed.value.ToString(), thisSpeed.value.ToString(), unitSpeed);
 
         //HP
-        CCStat otherMaxEnergy = otherUnit.GetMaxHP();
-        CCStat thisMaxEnergy = displayUnit.GetMaxHP();
-        CompareToUnitChangeStringColor(otherMaxEnergy.value.ToString(), thisMaxEnergy.value.ToString(), unitHP);
+        CCStat otherMaxHP = otherUnit.GetMaxHP();
+        CCStat thisMaxHP = displayUnit.GetMaxHP();
+        CompareToUnitChangeStringColor(otherMaxHP.value.ToString(), thisMaxHP.value.ToString(), unitHP);
 
         //Attack Damage
         CCStat otherAttackDamage = otherUnit.GetCurrentAttack().GetDamage(data, otherUnit, true, tile, true);
@@ -260,16 +260,16 @@ public class ControllerUIInfoPanel : MonoBehaviour {
         unitImage.sprite = displayUnit.GetSprites()[0];
 
         // Base mode shows the base maximum HP without modifiers.
-        string maxUnitEnergyString = justShowBaseValues ? FormatText.FormatStat(displayUnit.GetMaxHPBaseValue(), true, data.metaManagerAllScenes) : FormatText.FormatStat(displayUnit.GetMaxHP(), true, data.metaManagerAllScenes);
-        string unitEnergyString = displayUnit.hp.ToString();
+        string maxHPString = justShowBaseValues ? FormatText.FormatStat(displayUnit.GetMaxHPBaseValue(), true, data.metaManagerAllScenes) : FormatText.FormatStat(displayUnit.GetMaxHP(), true, data.metaManagerAllScenes);
+        string hpString = displayUnit.hp.ToString();
         // With alwaysShowAtMaxHealth, both halves show the maximum and the bar is full, for
         // example "12/12".
         if (alwaysShowAtMaxHealth) {
-            unitHP.text = string.Format("{0}/{1}", maxUnitEnergyString, maxUnitEnergyString);
+            unitHP.text = string.Format("{0}/{1}", maxHPString, maxHPString);
             unitHPSlider.value = 1;
         }
         else {
-            unitHP.text = string.Format("{0}/{1}", unitEnergyString, maxUnitEnergyString);
+            unitHP.text = string.Format("{0}/{1}", hpString, maxHPString);
             // The multiply by 1.0f forces float division. For example, hp 3 of max 12 gives 0.25.
             unitHPSlider.value = (1.0f * displayUnit.hp) / displayUnit.GetMaxHP().value;
         }
@@ -300,9 +300,9 @@ public class ControllerUIInfoPanel : MonoBehaviour {
 
 
         // Speed comes from GetPriority; base mode skips modifiers.
-        CCStat euclidSpeed = justShowBaseValues ? displayUnit.GetPriorityBaseValue() : displayUnit.GetPriority();
-        unitSpeed.text = euclidSpeed.value.ToString();
-        unitSpeed.color = FormatStatColor(euclidSpeed);
+        CCStat speed = justShowBaseValues ? displayUnit.GetPriorityBaseValue() : displayUnit.GetPriority();
+        unitSpeed.text = speed.value.ToString();
+        unitSpeed.color = FormatStatColor(speed);
     }
 
     void ShowAttacksInfo() {
@@ -421,9 +421,9 @@ public class ControllerUIInfoPanel : MonoBehaviour {
 
     void ShowStatusEffects() {
         // Removes every status icon in the scene, not only those under statusEffectHolder.
-        ControllerStatusEffectPanelIcon[] controllerSubs = FindObjectsOfType<ControllerStatusEffectPanelIcon>();
-        foreach (ControllerStatusEffectPanelIcon cont in controllerSubs) {
-            Destroy(cont.gameObject);
+        ControllerStatusEffectPanelIcon[] oldIcons = FindObjectsOfType<ControllerStatusEffectPanelIcon>();
+        foreach (ControllerStatusEffectPanelIcon oldIcon in oldIcons) {
+            Destroy(oldIcon.gameObject);
         }
 
 
@@ -486,13 +486,12 @@ public class ControllerUIInfoPanel : MonoBehaviour {
 
     void DestroyOldTooltips() {
         // Searches the whole scene for tooltips, not only those under tooltipHolder.
-        ControllerUnitInfoPanelTooltip[] controllerSubs = FindObjectsOfType<ControllerUnitInfoPanelTooltip>();
-        foreach (ControllerUnitInfoPanelTooltip cont in controllerSubs) {
-            Component c = cont;
+        ControllerUnitInfoPanelTooltip[] oldTooltips = FindObjectsOfType<ControllerUnitInfoPanelTooltip>();
+        foreach (ControllerUnitInfoPanelTooltip oldTooltip in oldTooltips) {
             // Deactivated first because Destroy only takes effect at end of frame; this hides the
             // old tips at once.
-            c.gameObject.SetActive(false);
-            Destroy(c.gameObject);
+            oldTooltip.gameObject.SetActive(false);
+            Destroy(oldTooltip.gameObject);
         }
     }
 
@@ -580,7 +579,7 @@ public class ControllerUIInfoPanel : MonoBehaviour {
     /// </summary>
     void AddToolTip(CSStatusEffect statusEffect, string text, int priority) {
         if(statusEffect == null) {
-            AddToolTip((Sprite)null, text, priority, 0, false);
+            AddToolTip(null, text, priority, 0, false);
             return;
         }
         AddToolTip(statusEffect.GetSprite(), text, priority, statusEffect.GetStackSize(), statusEffect.IsStackable());
