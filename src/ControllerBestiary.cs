@@ -64,17 +64,17 @@ public class ControllerBestiary : MonoBehaviour
         this.meta = _meta;
         this.windowIsSet = true;
         List<CSUnitData> allBestiaryUnits = this.meta.managerAssets.GetAllBestiaryUnits();
-        foreach (CSUnitData csunitData in allBestiaryUnits)
+        foreach (CSUnitData unitData in allBestiaryUnits)
         {
-            this.bestiaryEntries.Add(new BestiaryEntry(this.meta.managerLocalization.GetString(csunitData.GetNameID()), csunitData.GetInnLevel(), csunitData));
+            this.bestiaryEntries.Add(new BestiaryEntry(this.meta.managerLocalization.GetString(unitData.GetNameID()), unitData.GetInnLevel(), unitData));
         }
         this.bestiaryEntries.Sort((BestiaryEntry x, BestiaryEntry y) => x.CompareTo(y));
         // Starts at -1 so the first entry always opens a new page.
-        int num = -1;
+        int previousLevel = -1;
         Debug.Log(" bestiaryEntries = " + this.bestiaryEntries.Count);
         foreach (BestiaryEntry bestiaryEntry in this.bestiaryEntries)
         {
-            if (num != bestiaryEntry.innLevel)
+            if (previousLevel != bestiaryEntry.innLevel)
             {
                 this.bestiaryPages.Add(new BestiaryPage(bestiaryEntry.innLevel));
             }
@@ -87,7 +87,7 @@ public class ControllerBestiary : MonoBehaviour
                 bestiaryPage = this.bestiaryPages[this.bestiaryPages.Count - 1];
             }
             bestiaryPage.bestiaryEntries.Add(bestiaryEntry);
-            num = bestiaryEntry.unitData.GetInnLevel();
+            previousLevel = bestiaryEntry.unitData.GetInnLevel();
         }
         Debug.Log(" bestiaryPages = " + this.bestiaryPages.Count);
         this.SetPage(0, true);
@@ -106,10 +106,10 @@ public class ControllerBestiary : MonoBehaviour
         this.unitPreviews = new List<ControllerBestiaryUnitPreview>();
         foreach (BestiaryEntry bestiaryEntry in this.bestiaryPages[pageNumber].bestiaryEntries)
         {
-            ControllerBestiaryUnitPreview component = (UnityEngine.Object.Instantiate(Resources.Load("Prefabs/UI/BestiaryUnitPreview") as GameObject) as GameObject).GetComponent<ControllerBestiaryUnitPreview>();
-            component.SetController(bestiaryEntry.unitData, this, this.meta.metaManagerAllScenes);
-            this.unitPreviews.Add(component);
-            component.transform.SetParent(this.unitPreviewHolder, false);
+            ControllerBestiaryUnitPreview unitPreview = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/UI/BestiaryUnitPreview") as GameObject).GetComponent<ControllerBestiaryUnitPreview>();
+            unitPreview.SetController(bestiaryEntry.unitData, this, this.meta.metaManagerAllScenes);
+            this.unitPreviews.Add(unitPreview);
+            unitPreview.transform.SetParent(this.unitPreviewHolder, false);
             LayoutRebuilder.ForceRebuildLayoutImmediate(this.unitPreviewHolder);
         }
         // Non-short-circuit &, but both operands are plain values, so the result is the same as
@@ -177,17 +177,17 @@ public class ControllerBestiary : MonoBehaviour
         this.showLevel1.gameObject.SetActive(false);
         this.showLevel2.gameObject.SetActive(false);
         this.showLevel3.gameObject.SetActive(false);
-        foreach (CSUnitData csunitData in units)
+        foreach (CSUnitData unitForm in units)
         {
-            if (csunitData.GetInnLevel() == 1)
+            if (unitForm.GetInnLevel() == 1)
             {
                 this.showLevel1.gameObject.SetActive(true);
             }
-            if (csunitData.GetInnLevel() == 2)
+            if (unitForm.GetInnLevel() == 2)
             {
                 this.showLevel2.gameObject.SetActive(true);
             }
-            if (csunitData.GetInnLevel() == 3)
+            if (unitForm.GetInnLevel() == 3)
             {
                 this.showLevel3.gameObject.SetActive(true);
             }
@@ -242,18 +242,18 @@ public class ControllerBestiary : MonoBehaviour
     /// </summary>
     public void ShowLevel(int level)
     {
-        CSUnitData csunitData = null;
+        CSUnitData unitAtLevel = null;
         this.meta.managerSound.PlayPageTurn();
-        foreach (CSUnitData csunitData2 in this.currentlyDisplayedUnit)
+        foreach (CSUnitData unitForm in this.currentlyDisplayedUnit)
         {
-            if (csunitData2.GetInnLevel() == level)
+            if (unitForm.GetInnLevel() == level)
             {
-                csunitData = csunitData2;
+                unitAtLevel = unitForm;
             }
         }
-        if (csunitData != null)
+        if (unitAtLevel != null)
         {
-            this.DisplayUnit(csunitData);
+            this.DisplayUnit(unitAtLevel);
         }
     }
 
