@@ -78,11 +78,11 @@ public class ControllerRefreshCampfireButton : MonoBehaviour
         ControllerTile[,] tiles = data.tiles;
 
         // GetUpperBound gives the last index, not a count, hence the inclusive loop.
-        int amtOfTilesX = tiles.GetUpperBound(0);
-        int amtOfTilesZ = tiles.GetUpperBound(1);
-        for (int x = tiles.GetLowerBound(0); x <= amtOfTilesX; x++)
+        int lastTileX = tiles.GetUpperBound(0);
+        int lastTileZ = tiles.GetUpperBound(1);
+        for (int x = tiles.GetLowerBound(0); x <= lastTileX; x++)
         {
-            for (int z = tiles.GetLowerBound(1); z <= amtOfTilesZ; z++)
+            for (int z = tiles.GetLowerBound(1); z <= lastTileZ; z++)
             {
                 ControllerTile curTile = tiles[x, z];
                 if (curTile.unitController == null)

@@ -63,11 +63,11 @@ public class ControllerRefreshStore : MonoBehaviour
 
         ControllerTile[,] tiles = data.tiles;
 
-        int amtOfTilesX = tiles.GetUpperBound(0);
-        int amtOfTilesZ = tiles.GetUpperBound(1);
-        for (int x = tiles.GetLowerBound(0); x <= amtOfTilesX; x++)
+        int lastTileX = tiles.GetUpperBound(0);
+        int lastTileZ = tiles.GetUpperBound(1);
+        for (int x = tiles.GetLowerBound(0); x <= lastTileX; x++)
         {
-            for (int z = tiles.GetLowerBound(1); z <= amtOfTilesZ; z++)
+            for (int z = tiles.GetLowerBound(1); z <= lastTileZ; z++)
             {
                 ControllerTile curTile = tiles[x, z];
                 if (curTile.equipmentController == null)

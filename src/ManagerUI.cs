@@ -320,12 +320,11 @@ public class ManagerUI : MonoBehaviour
 
         ControllerTile[,] tiles = data.tiles;
         // These are upper bounds, inclusive indices rather than counts, hence the <= loops.
-        // Dimension 0 is indexed as row despite the variable names.
-        int numberOfColumns = tiles.GetUpperBound(0);
-        int numberOfRows = tiles.GetUpperBound(1);
+        int lastRow = tiles.GetUpperBound(0);
+        int lastCol = tiles.GetUpperBound(1);
 
-        for (int row = tiles.GetLowerBound(0); row <= numberOfColumns; row++)
-            for (int col = tiles.GetLowerBound(1); col <= numberOfRows; col++)
+        for (int row = tiles.GetLowerBound(0); row <= lastRow; row++)
+            for (int col = tiles.GetLowerBound(1); col <= lastCol; col++)
             {
                 ControllerTile tile = tiles[row, col];
                 if (tile.unitController == null)
