@@ -148,14 +148,14 @@ public class ControllerScorePanel : MonoBehaviour
 		if (data.managerSave.s.accountData.playerLevel >= progressionLevels.Count)
 			return;
 
-		var newXPLevel = currentXP + xpGained;
+		var newXP = currentXP + xpGained;
 
 		var xpToComplete = progressionLevels[data.managerSave.s.accountData.playerLevel].xpToComplete;
 
 		// This is a while loop, so one large gain can clear several levels. For example, with 90
 		// held, 50 gained and levels costing 100 then 200, 140 clears the first level and 40
 		// carries over.
-		while (newXPLevel >= xpToComplete)
+		while (newXP >= xpToComplete)
 		{
 			var unlockedUnitData = progressionLevels[data.managerSave.s.accountData.playerLevel].unlockedUnits[0];
 
@@ -164,7 +164,7 @@ public class ControllerScorePanel : MonoBehaviour
 				unlockedProgressionLevels.Add(progressionLevels[data.managerSave.s.accountData.playerLevel]);
 				shownProgressionLevels.Add(progressionLevels[data.managerSave.s.accountData.playerLevel]);
 
-				newXPLevel -= xpToComplete;
+				newXP -= xpToComplete;
 			}
 
 			data.managerSave.s.accountData.playerLevel++;
@@ -172,15 +172,15 @@ public class ControllerScorePanel : MonoBehaviour
 			// At the top level any leftover XP is discarded.
 			if (data.managerSave.s.accountData.playerLevel >= progressionLevels.Count)
 			{
-				newXPLevel = 0;
+				newXP = 0;
 				break;
 			}
 
 			xpToComplete = progressionLevels[data.managerSave.s.accountData.playerLevel].xpToComplete;
 		}
 
-		displayedNewXP = newXPLevel;
-		data.managerSave.s.accountData.currentXP = newXPLevel;
+		displayedNewXP = newXP;
+		data.managerSave.s.accountData.currentXP = newXP;
 		SaveGameSystem.SaveGame(data.metaManagerAllScenes.GetSaveFileName());
 	}
 
@@ -441,9 +441,9 @@ public class ControllerScorePanel : MonoBehaviour
 		if (addScoreLine == false)
 			return;
 
-		var prefabLine = Instantiate(Resources.Load("Prefabs/UI/ScoreLine")) as GameObject;
-		prefabLine.transform.SetParent(scoreLineParent.transform, false);
-		prefabLine.GetComponent<ControllerScoreLine>().SetScore(score, otherValue, locID, delay, data);
+		var scoreLine = Instantiate(Resources.Load("Prefabs/UI/ScoreLine")) as GameObject;
+		scoreLine.transform.SetParent(scoreLineParent.transform, false);
+		scoreLine.GetComponent<ControllerScoreLine>().SetScore(score, otherValue, locID, delay, data);
 	}
 
 	public void HidePanel()
