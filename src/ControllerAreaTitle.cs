@@ -15,12 +15,12 @@ public class ControllerAreaTitle : MonoBehaviour
     private void Awake()
     {
         this.panelObj.SetActive(true);
-        Color color = this.areaTitle.color;
-        Color color2 = this.bossTitle.color;
-        color.a = 0f;
-        color2.a = 0f;
-        this.areaTitle.color = color;
-        this.bossTitle.color = color2;
+        Color areaTitleColor = this.areaTitle.color;
+        Color bossTitleColor = this.bossTitle.color;
+        areaTitleColor.a = 0f;
+        bossTitleColor.a = 0f;
+        this.areaTitle.color = areaTitleColor;
+        this.bossTitle.color = bossTitleColor;
         this.line.transform.localScale = new Vector3(0f, 1f, 1f);
         this.areaTitle.text = "The Dungeon";
         this.bossTitle.text = "Area Boss: King Fetterbite";

@@ -48,9 +48,9 @@ public class ControllerDailyRunPanel : MonoBehaviour
     {
         panelObj.SetActive(true);
         day = ManagerResources.GetDay(meta.metaManagerAllScenes);
-        CSDailyRun _dailyRun = meta.metaManagerAllScenes.GetStartingData().GetDailyRun(day);
+        CSDailyRun dailyRunData = meta.metaManagerAllScenes.GetStartingData().GetDailyRun(day);
         dailyRun = new CCDailyRun(
-            _dailyRun
+            dailyRunData
             , day);
         // The shared random generator is seeded with the day's seed before any pick, so champion,
         // curse and artifact choices match for everyone on that day. Changing the order of the
@@ -59,24 +59,24 @@ public class ControllerDailyRunPanel : MonoBehaviour
         banner.text = dailyRun.GetDailyRunTitle();
         totalSeconds = ManagerResources.GetSecondsTillNewDay();
         UpdateClock();
-        runTitle.text = meta.managerLocalization.GetString(_dailyRun.GetDataID());
-        stringScenario.text = meta.managerLocalization.GetString(_dailyRun.GetDescriptionID());
+        runTitle.text = meta.managerLocalization.GetString(dailyRunData.GetDataID());
+        stringScenario.text = meta.managerLocalization.GetString(dailyRunData.GetDescriptionID());
         SetHighScore();
-        champion = _dailyRun.startingChampions[meta.metaManagerAllScenes.managerRandom.Range(0, _dailyRun.startingChampions.Count)];
+        champion = dailyRunData.startingChampions[meta.metaManagerAllScenes.managerRandom.Range(0, dailyRunData.startingChampions.Count)];
         startingArtifacts = new List<CSEquipment>();
         // startingCurses must not be empty; the curse is always the first artifact, which the
         // button shows.
-        CSEquipment curse = _dailyRun.startingCurses[meta.metaManagerAllScenes.managerRandom.Range(0, _dailyRun.startingCurses.Count)];
+        CSEquipment curse = dailyRunData.startingCurses[meta.metaManagerAllScenes.managerRandom.Range(0, dailyRunData.startingCurses.Count)];
         startingArtifacts.Add(curse);
         stringCurse.text = meta.managerLocalization.GetString(curse.GetEffectID());
         curseTitle.text = meta.managerLocalization.GetString(curse.GetDataID());
-        if (_dailyRun.startWithAllListedArtifacts == true)
+        if (dailyRunData.startWithAllListedArtifacts == true)
         {
-            startingArtifacts.AddRange(_dailyRun.startingArtifacts);
+            startingArtifacts.AddRange(dailyRunData.startingArtifacts);
         }
-        else if (_dailyRun.startingArtifacts.Count > 0)
+        else if (dailyRunData.startingArtifacts.Count > 0)
         {
-            startingArtifacts.Add(_dailyRun.startingArtifacts[meta.metaManagerAllScenes.managerRandom.Range(0, _dailyRun.startingArtifacts.Count)]);
+            startingArtifacts.Add(dailyRunData.startingArtifacts[meta.metaManagerAllScenes.managerRandom.Range(0, dailyRunData.startingArtifacts.Count)]);
         }
         // The curse added above means this count is never below 1 once this line runs.
         if (startingArtifacts.Count < 1)

@@ -29,9 +29,9 @@ public class ControllerDialogueButton : MonoBehaviour {
         actionSequence = _dialogueOption.optionActionSequence;
         data = _data;
 
-        string clear = data.managerLocalization.GetString(_dialogueOption.optionLocID);
+        string optionText = data.managerLocalization.GetString(_dialogueOption.optionLocID);
 
-        text.text = string.Format("{0}",clear);
+        text.text = string.Format("{0}",optionText);
 
     }
 

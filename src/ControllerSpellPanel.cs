@@ -43,9 +43,9 @@ public class ControllerSpellPanel : MonoBehaviour
 
     public void ActivateSpells(bool activate)
     {
-        foreach ( var spell in spellButtons)
+        foreach ( var spellButton in spellButtons)
         {
-            spell.ActivateButton(activate);
+            spellButton.ActivateButton(activate);
         }
     }
 }

@@ -22,18 +22,18 @@ public class ManagerLoss : MonoBehaviour
     public void ShowLossDialogue(MetaManagerBattleScene meta)
     {
         data = meta;
-        DialogueData d;
+        DialogueData areaDialogue;
         if (data.managerAreas.GetCurrentArea().GetAreaNumber() >= this.areaDialogues.Count)
         {
             ManagerDebug.RecordError(string.Format("Dialogue data missing!"));
-            d = this.areaDialogues[0];
+            areaDialogue = this.areaDialogues[0];
         }
         else
         {
-            d = areaDialogues[meta.managerAreas.GetCurrentArea().GetAreaNumber()];
+            areaDialogue = areaDialogues[meta.managerAreas.GetCurrentArea().GetAreaNumber()];
         }
         
-        data.managerBattleSceneActions.ShowDialogueAndChangeSpeaker(d, dialogueData.dialogueColor, dialogueData.dialogueSprite, dialogueData.speakerLocID, dialogueData.speakerVoiceFreq, null);
+        data.managerBattleSceneActions.ShowDialogueAndChangeSpeaker(areaDialogue, dialogueData.dialogueColor, dialogueData.dialogueSprite, dialogueData.speakerLocID, dialogueData.speakerVoiceFreq, null);
     }
 
     public void ShowDefeatedUnits()
@@ -81,8 +81,8 @@ public class ManagerLoss : MonoBehaviour
 
         Vector3 offset = new Vector3(0, 0.5f);
 
-        GameObject d = Instantiate(Resources.Load("Prefabs/DeadUnit") as GameObject, controllerLoseBattlePanel.champion.transform.position, Quaternion.identity);
-        d.GetComponent<SpriteRenderer>().sprite = unit.GetSprites()[0];
+        GameObject deadUnit = Instantiate(Resources.Load("Prefabs/DeadUnit") as GameObject, controllerLoseBattlePanel.champion.transform.position, Quaternion.identity);
+        deadUnit.GetComponent<SpriteRenderer>().sprite = unit.GetSprites()[0];
         // Bezier control points cross over, so each unit arcs out from the champion instead of
         // moving in a straight line.
         LTBezierPath path = new LTBezierPath(new Vector3[] {
@@ -92,7 +92,7 @@ public class ManagerLoss : MonoBehaviour
                 endPos,
             });
 
-        LeanTween.move(d, path, 0.5f).setEase(LeanTweenType.easeInOutQuad);
+        LeanTween.move(deadUnit, path, 0.5f).setEase(LeanTweenType.easeInOutQuad);
 
     }
 

@@ -34,8 +34,8 @@ public static class SpriteRendererExt
         if (!includeChildren)
             return;
 
-        int transforms = instance.transform.childCount;
-        for (int i = 0; i < transforms; i++)
+        int childCount = instance.transform.childCount;
+        for (int i = 0; i < childCount; i++)
         {
             // Only direct children with a SpriteRenderer are followed. A child without one ends
             // the descent along that branch.

@@ -133,25 +133,25 @@ public class ToolTipUIText : MonoBehaviour, IPointerEnterHandler, IPointerExitHa
             // Link ids must split into exactly two parts, e.g. "ability#Takes double damage" gives
             // category "ability" and body "Takes double damage". A second '#' in the body makes it
             // invalid.
-            string[] strings = linkId.Split('#');
-            if (strings.Length != 2)
+            string[] linkParts = linkId.Split('#');
+            if (linkParts.Length != 2)
             {
                 // FORMMATTED WRONG
                 ManagerDebug.RecordError($"Tooltip link {linkId} is not properly formatted. Should be of the form <b><link=category#Tooltip text>Trigger text</link></b>");
                 return;
             }
-            string category = strings[0];
+            string category = linkParts[0];
             switch (category)
             {
                 // The visible link text becomes the tooltip title and the part after '#' its body.
                 case "ability":
                     {
-                        StartToolTipTimer(new CCToolTipData(linkText, strings[1], toolTipType, toolTipFormat));
+                        StartToolTipTimer(new CCToolTipData(linkText, linkParts[1], toolTipType, toolTipFormat));
                         break;
                     }
                 default:
                     {
-                        ManagerDebug.RecordError($"Invalid link category: {strings[0]}");
+                        ManagerDebug.RecordError($"Invalid link category: {linkParts[0]}");
                         break;
                     }
             }
