@@ -53,10 +53,10 @@ public class ControllerBossPreview : MonoBehaviour
     public void ClosePanel()
     {
         this.panelObj.SetActive(false);
-        LeanTween.alpha(this.background.rectTransform, 0f, 0.25f).setEase(LeanTweenType.linear).setOnComplete(new Action(this.DestroyBackground));
+        LeanTween.alpha(this.background.rectTransform, 0f, 0.25f).setEase(LeanTweenType.linear).setOnComplete(new Action(this.HideBackground));
     }
 
-    private void DestroyBackground()
+    private void HideBackground()
     {
         this.background.gameObject.SetActive(false);
     }
