@@ -237,23 +237,16 @@ public class ManagerBonusObjectives : MonoBehaviour
 
     public void CheckIfAllEnemiesDefeated()
     {
-        ControllerTile[,] tiles = data.tiles;
-        int upperClearBounds = tiles.GetUpperBound(0);
-        int upperClearBounds2 = tiles.GetUpperBound(1);
-        for (int i = tiles.GetLowerBound(0); i <= upperClearBounds; i++)
+        foreach (ControllerTile tile in data.tiles)
         {
-            for (int j = tiles.GetLowerBound(1); j <= upperClearBounds2; j++)
+            // Any enemy still on a tile counts as alive; the scan stops at the first one.
+            if (tile.unitController != null)
             {
-                ControllerTile tile = tiles[i, j];
-                // Any enemy still on a tile counts as alive; the scan stops at the first one.
-                if (tile.unitController != null)
+                if (tile.unitController.unit.enemy)
                 {
-                    if (tile.unitController.unit.enemy)
-                    {
-                        DefeatAllEnemies(false);
-                        LeaveAnEnemyAlive(true);
-                        return;
-                    }
+                    DefeatAllEnemies(false);
+                    LeaveAnEnemyAlive(true);
+                    return;
                 }
             }
         }

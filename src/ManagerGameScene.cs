@@ -415,20 +415,12 @@ public class ManagerGameScene : MonoBehaviour
     /// </summary>
     public void MoveToNextScene(bool returnToInn)
     {
-        ControllerTile[,] tiles = data.tiles;
-
         //reset per battle stats for all units
-        int maxis = tiles.GetUpperBound(0);
-        int maxjs = tiles.GetUpperBound(1);
-        for (int i = tiles.GetLowerBound(0); i <= maxis; i++)
+        foreach (ControllerTile tileController in data.tiles)
         {
-            for (int j = tiles.GetLowerBound(1); j <= maxjs; j++)
+            if (tileController.unitController != null)
             {
-                ControllerTile tileController = tiles[i, j];
-                if (tileController.unitController != null)
-                {
-                    tileController.unitController.unit.ResetPerBattleStats();
-                }
+                tileController.unitController.unit.ResetPerBattleStats();
             }
         }
 
@@ -454,26 +446,16 @@ public class ManagerGameScene : MonoBehaviour
         data.managerAreas.GetCurrentEntity().MarkRoomAsVisited();
 
         //collect gold left on the board
-        tiles = data.tiles;
-        // The dimension bounds are swapped into the other variable names here. The loops still use
-        // dimension 0 for i and dimension 1 for j.
-        maxjs = tiles.GetUpperBound(0);
-        maxis = tiles.GetUpperBound(1);
-
-        for (int i = tiles.GetLowerBound(0); i <= maxjs; i++)
+        foreach (ControllerTile tileController in data.tiles)
         {
-            for (int j = tiles.GetLowerBound(1); j <= maxis; j++)
+            if (tileController.equipmentController != null)
             {
-                ControllerTile tileController = tiles[i, j];
-                if (tileController.equipmentController != null)
+                if (tileController.equipmentController.equipment.IsGold())
                 {
-                    if (tileController.equipmentController.equipment.IsGold())
-                    {
-                        data.managerResources.ChangeGold(tileController.equipmentController.equipment.GetGoldAmount(), data.metaManagerAllScenes);
-                        // Clearing the reference keeps this gold out of the equipment saved for
-                        // the room, so it cannot be collected again.
-                        tileController.equipmentController = null;
-                    }
+                    data.managerResources.ChangeGold(tileController.equipmentController.equipment.GetGoldAmount(), data.metaManagerAllScenes);
+                    // Clearing the reference keeps this gold out of the equipment saved for
+                    // the room, so it cannot be collected again.
+                    tileController.equipmentController = null;
                 }
             }
         }

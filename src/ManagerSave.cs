@@ -12,19 +12,12 @@ public class ManagerSave : MonoBehaviour
 	public void SaveParty(ControllerTile[,] tiles, MetaManagerBattleScene data)
 	{
 		List<CCUnit> list = new List<CCUnit>();
-		ControllerTile[,] array = tiles;
-		int upperBound = array.GetUpperBound(0);
-		int upperBound2 = array.GetUpperBound(1);
-		for (int i = array.GetLowerBound(0); i <= upperBound; i++)
+		foreach (ControllerTile controllerTile in tiles)
 		{
-			for (int j = array.GetLowerBound(1); j <= upperBound2; j++)
+			if (!(controllerTile == null) && !(controllerTile.unitController == null) && controllerTile.unitController.unit != null && !controllerTile.unitController.unit.isDead && !controllerTile.unitController.unit.enemy && !controllerTile.unitController.unit.isSummonedUnit)
 			{
-				ControllerTile controllerTile = array[i, j];
-				if (!(controllerTile == null) && !(controllerTile.unitController == null) && controllerTile.unitController.unit != null && !controllerTile.unitController.unit.isDead && !controllerTile.unitController.unit.enemy && !controllerTile.unitController.unit.isSummonedUnit)
-				{
-					controllerTile.unitController.unit.SetSavedPosition(controllerTile.position);
-					list.Add(controllerTile.unitController.unit);
-				}
+				controllerTile.unitController.unit.SetSavedPosition(controllerTile.position);
+				list.Add(controllerTile.unitController.unit);
 			}
 		}
 		// Replaces the whole saved party, so a unit missing from the grid at save time is dropped
@@ -45,26 +38,19 @@ public class ManagerSave : MonoBehaviour
 		// A fresh list every save, so pieces picked up since the last save vanish rather than
 		// duplicate.
 		data.managerAreas.GetCurrentEntity().equipmentLeftInRoom = new List<CCEquipment>();
-		ControllerTile[,] array = data.tiles;
-		int upperBound = array.GetUpperBound(0);
-		int upperBound2 = array.GetUpperBound(1);
-		for (int i = array.GetLowerBound(0); i <= upperBound; i++)
+		foreach (ControllerTile controllerTile in data.tiles)
 		{
-			for (int j = array.GetLowerBound(1); j <= upperBound2; j++)
+			if (!(controllerTile.equipmentController == null))
 			{
-				ControllerTile controllerTile = array[i, j];
-				if (!(controllerTile.equipmentController == null))
+				// Copied with its own position array so later tile changes don't alter the
+				// saved record.
+				CCEquipment cCEquipment = new CCEquipment(controllerTile.equipmentController.equipment);
+				cCEquipment.position = new int[2]
 				{
-					// Copied with its own position array so later tile changes don't alter the
-					// saved record.
-					CCEquipment cCEquipment = new CCEquipment(controllerTile.equipmentController.equipment);
-					cCEquipment.position = new int[2]
-					{
-						controllerTile.position[0],
-						controllerTile.position[1]
-					};
-					data.managerAreas.GetCurrentEntity().equipmentLeftInRoom.Add(cCEquipment);
-				}
+					controllerTile.position[0],
+					controllerTile.position[1]
+				};
+				data.managerAreas.GetCurrentEntity().equipmentLeftInRoom.Add(cCEquipment);
 			}
 		}
 		Debug.Log(string.Format("[<color=green>SAVE</color>] Saved {0} pieces of equipment", data.managerAreas.GetCurrentEntity().equipmentLeftInRoom.Count));
