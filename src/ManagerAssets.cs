@@ -73,19 +73,19 @@ public class ManagerAssets : MonoBehaviour
 
         List<string> unlockedUnitNames = new List<string>();
 
-        foreach (CSUnitData data2 in units)
+        foreach (CSUnitData unitData in units)
         {
-            if (data2 == null)
+            if (unitData == null)
                 continue;
-            bool isUnlocked = this.data.managerSave.s.GetUnitAccountData(data2.GetLocID()).isUnlocked;
-            bool isHighEnough = data2.GetInnLevel() == level;
+            bool isUnlocked = this.data.managerSave.s.GetUnitAccountData(unitData.GetLocID()).isUnlocked;
+            bool isHighEnough = unitData.GetInnLevel() == level;
 
-            bool showAtCampfire = !data2.DontShowAtCampfires();
+            bool showAtCampfire = !unitData.DontShowAtCampfires();
 
             if (isUnlocked && showAtCampfire && (isHighEnough || ignoreLevel))
             {
-                unlockedUnitNames.Add(data2.GetLocID());
-                unlockedUnitDatas.Add(data2);
+                unlockedUnitNames.Add(unitData.GetLocID());
+                unlockedUnitDatas.Add(unitData);
             }
         }
 
@@ -99,11 +99,11 @@ public class ManagerAssets : MonoBehaviour
     {
         List<CSUnitData> bestiaryUnitDatas = new List<CSUnitData>();
         
-        foreach (CSUnitData data2 in units)
+        foreach (CSUnitData unitData in units)
         {
-            if (data2 != null && data2.ShowInBestiary())
+            if (unitData != null && unitData.ShowInBestiary())
             {
-                bestiaryUnitDatas.Add(data2);
+                bestiaryUnitDatas.Add(unitData);
             }
         }
 
@@ -148,8 +148,8 @@ public class ManagerAssets : MonoBehaviour
 
                 // Units hidden at campfires are still exported, marked with " (removed)" in the
                 // INNLEVEL column.
-                string delete = unit.DontShowAtCampfires() ? " (removed)" : "";
-                stringsList.Add(unit.GetInnLevel().ToString() + delete);
+                string removedMark = unit.DontShowAtCampfires() ? " (removed)" : "";
+                stringsList.Add(unit.GetInnLevel().ToString() + removedMark);
                 stringsList.Add(unit.GetMaxHP(0).ToString());
                 stringsList.Add(unit.GetMaxHP(1).ToString());
                 stringsList.Add(unit.GetMaxHP(2).ToString());

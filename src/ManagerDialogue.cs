@@ -119,19 +119,19 @@ public class ManagerDialogue : MonoBehaviour
 
             if (tileController.unitController != null && tileController.unitController.unit.enemy == false)
             {
-                foreach (CCDialogue d in tileController.unitController.unit.GetDialogue())
+                foreach (CCDialogue dialogue in tileController.unitController.unit.GetDialogue())
                 {
-                    UnitDialogueData da = d.GetDialogueData();
-                    if (da.dialogueTrigger == trigger && d.dialogueAlreadyShow == false && ValidateWorldRequirements.Validate(da.worldRequirements, data.metaManagerAllScenes).isValid)
+                    UnitDialogueData unitDialogueData = dialogue.GetDialogueData();
+                    if (unitDialogueData.dialogueTrigger == trigger && dialogue.dialogueAlreadyShow == false && ValidateWorldRequirements.Validate(unitDialogueData.worldRequirements, data.metaManagerAllScenes).isValid)
                     {
 
                         totalRolls++;
                         // The roll stays below 0.99, so a chance of 0.99 or more always passes and
                         // a chance below 0 never does.
-                        if (UnityEngine.Random.Range(0f, 0.99f) <= da.chance)
+                        if (UnityEngine.Random.Range(0f, 0.99f) <= unitDialogueData.chance)
                         {
 
-                            validOptions.Add(new UnitAndDialogue(tileController.unitController, d));
+                            validOptions.Add(new UnitAndDialogue(tileController.unitController, dialogue));
                         }
                     }
                 }
@@ -150,9 +150,9 @@ public class ManagerDialogue : MonoBehaviour
         UnitAndDialogue chosenOption = validOptions[data.managerRandom.Range(0, validOptions.Count)];
         // Marked before showing, so the same dialogue can never be chosen again for that unit.
         chosenOption.dialogue.dialogueAlreadyShow = true;
-        DialogueData d2 = chosenOption.dialogue.GetDialogueData().dialogueData;
+        DialogueData dialogueData = chosenOption.dialogue.GetDialogueData().dialogueData;
 
-        data.managerBattleSceneActions.ShowDialogueAndChangeSpeaker(d2, chosenOption.unit.unit.GetColor(), chosenOption.unit.unit.GetSprites()[0], data.managerLocalization.GetString(chosenOption.unit.unit.GetNameID() ), chosenOption.unit.unit.GetVoiceFreq(), chosenOption.unit);
+        data.managerBattleSceneActions.ShowDialogueAndChangeSpeaker(dialogueData, chosenOption.unit.unit.GetColor(), chosenOption.unit.unit.GetSprites()[0], data.managerLocalization.GetString(chosenOption.unit.unit.GetNameID() ), chosenOption.unit.unit.GetVoiceFreq(), chosenOption.unit);
         return true;
     }
 
@@ -181,9 +181,9 @@ public class ManagerDialogue : MonoBehaviour
                 }
                 else
                 {
-                    foreach (CSUnitData u in room.possibleSpeakers)
+                    foreach (CSUnitData speaker in room.possibleSpeakers)
                     {
-                        if (tileController.unitController.unit.GetLocID() == u.GetLocID())
+                        if (tileController.unitController.unit.GetLocID() == speaker.GetLocID())
                         {
                             possibleUnits.Add(tileController.unitController);
                         }

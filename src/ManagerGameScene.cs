@@ -432,9 +432,9 @@ public class ManagerGameScene : MonoBehaviour
 
         data.managerSave.s.runData.resetUsed = false;
 
-        foreach (CCEquipment e in data.managerSave.s.runData.relics)
+        foreach (CCEquipment relic in data.managerSave.s.runData.relics)
         {
-            e.ResetTimesTriggered();
+            relic.ResetTimesTriggered();
         }
 
         //-dont add inn
@@ -514,13 +514,13 @@ public class ManagerGameScene : MonoBehaviour
     void CreateData(List<InitialPartyMember> partyMembers)
     {
         //hero is in (0, 0)
-        foreach (InitialPartyMember d in partyMembers)
+        foreach (InitialPartyMember partyMember in partyMembers)
         {
             // Each member is chosen at random from its possible units, using the seeded room
             // random, so daily runs get the same party.
-            CCUnit newUnit = GenerateUnit.CreateUnitFromUnitData(d.pos[0], d.pos[1], d.possibleUnits[data.managerRandom.Range(0, d.possibleUnits.Count)], false, false, data);
+            CCUnit newUnit = GenerateUnit.CreateUnitFromUnitData(partyMember.pos[0], partyMember.pos[1], partyMember.possibleUnits[data.managerRandom.Range(0, partyMember.possibleUnits.Count)], false, false, data);
             
-            newUnit.SetSavedPositionUsingRelativePosition(d.pos);
+            newUnit.SetSavedPositionUsingRelativePosition(partyMember.pos);
             newUnit.permanentPartyMember = true;
             data.managerSave.s.runData.partyUnits.Add(newUnit);
         }

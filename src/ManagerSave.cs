@@ -11,19 +11,19 @@ public class ManagerSave : MonoBehaviour
 	/// </summary>
 	public void SaveParty(ControllerTile[,] tiles, MetaManagerBattleScene data)
 	{
-		List<CCUnit> list = new List<CCUnit>();
+		List<CCUnit> partyUnits = new List<CCUnit>();
 		foreach (ControllerTile controllerTile in tiles)
 		{
 			if (!(controllerTile == null) && !(controllerTile.unitController == null) && controllerTile.unitController.unit != null && !controllerTile.unitController.unit.isDead && !controllerTile.unitController.unit.enemy && !controllerTile.unitController.unit.isSummonedUnit)
 			{
 				controllerTile.unitController.unit.SetSavedPosition(controllerTile.position);
-				list.Add(controllerTile.unitController.unit);
+				partyUnits.Add(controllerTile.unitController.unit);
 			}
 		}
 		// Replaces the whole saved party, so a unit missing from the grid at save time is dropped
 		// from the run.
-		s.runData.partyUnits = list;
-		Debug.Log(string.Format("[<color=green>SAVE</color>] Saved {0} party members", list.Count));
+		s.runData.partyUnits = partyUnits;
+		Debug.Log(string.Format("[<color=green>SAVE</color>] Saved {0} party members", partyUnits.Count));
 	}
 
 	public void SaveEquipmentInRoom(MetaManagerBattleScene data)
@@ -44,13 +44,13 @@ public class ManagerSave : MonoBehaviour
 			{
 				// Copied with its own position array so later tile changes don't alter the
 				// saved record.
-				CCEquipment cCEquipment = new CCEquipment(controllerTile.equipmentController.equipment);
-				cCEquipment.position = new int[2]
+				CCEquipment savedEquipment = new CCEquipment(controllerTile.equipmentController.equipment);
+				savedEquipment.position = new int[2]
 				{
 					controllerTile.position[0],
 					controllerTile.position[1]
 				};
-				data.managerAreas.GetCurrentEntity().equipmentLeftInRoom.Add(cCEquipment);
+				data.managerAreas.GetCurrentEntity().equipmentLeftInRoom.Add(savedEquipment);
 			}
 		}
 		Debug.Log(string.Format("[<color=green>SAVE</color>] Saved {0} pieces of equipment", data.managerAreas.GetCurrentEntity().equipmentLeftInRoom.Count));
@@ -114,14 +114,14 @@ public class ManagerSave : MonoBehaviour
 		// and the loop stops at index 2.
 		for (int i = 0; i < meta.GetStartingData().progression.progressionLevels.Count; i++)
 		{
-			CSProgressionLevel cSProgressionLevel = meta.GetStartingData().progression.progressionLevels[i];
+			CSProgressionLevel progressionLevel = meta.GetStartingData().progression.progressionLevels[i];
 			if (s.accountData.playerLevel <= i)
 			{
 				break;
 			}
-			foreach (CSUnitData unlockedUnit2 in cSProgressionLevel.unlockedUnits)
+			foreach (CSUnitData unlockedUnit in progressionLevel.unlockedUnits)
 			{
-				s.UnlockUnit(unlockedUnit2.GetLocID());
+				s.UnlockUnit(unlockedUnit.GetLocID());
 			}
 		}
 	}

@@ -187,10 +187,10 @@ public class ManagerSound : MonoBehaviour
 		playedTracks.Add(nextTrackNumber);
 		for (int i = 0; i < currentMusicPack.tracks.Count; i++)
 		{
-			int num = (nextTrackNumber + i + 1) % currentMusicPack.tracks.Count;
-			if (!playedTracks.Contains(num) || currentMusicPack.tracks[num].musicTrackType != 0)
+			int trackNumber = (nextTrackNumber + i + 1) % currentMusicPack.tracks.Count;
+			if (!playedTracks.Contains(trackNumber) || currentMusicPack.tracks[trackNumber].musicTrackType != 0)
 			{
-				nextTrackNumber = num;
+				nextTrackNumber = trackNumber;
 				break;
 			}
 		}
