@@ -47,12 +47,12 @@ public class ManagerDebugMenu : MonoBehaviour
             if(meta != null)
             {
                 List<CSUnitData> units = meta.managerAssets.GetAllUnlockedUnits();
-                string text = units.Count.ToString() +": \n";
+                string unitList = units.Count.ToString() +": \n";
                 foreach (CSUnitData unitData in units)
                 {
-                    text = text + unitData.GetLocID()+"\n";
+                    unitList = unitList + unitData.GetLocID()+"\n";
                 }
-                unlockedUnitsText.text = text;
+                unlockedUnitsText.text = unitList;
             }
         }
     }
@@ -76,9 +76,9 @@ public class ManagerDebugMenu : MonoBehaviour
         var titleScreenMenu = FindObjectOfType<ControllerTitleScreenMenu>();
         titleScreenMenu.StartNewGame();
 
-        CSStartingData sd = meta.GetStartingData();
+        CSStartingData startingData = meta.GetStartingData();
 
-        foreach (CSUnitData startingUnit in sd.unlockedUnits)
+        foreach (CSUnitData startingUnit in startingData.unlockedUnits)
         {
             if (startingUnit != null)
             {

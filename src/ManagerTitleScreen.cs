@@ -34,9 +34,9 @@ public class ManagerTitleScreen : MonoBehaviour
 	/// </summary>
 	public void StartScene()
 	{
-		GameObject original = Resources.Load("Prefabs/SceneIntro") as GameObject;
+		GameObject sceneIntro = Resources.Load("Prefabs/SceneIntro") as GameObject;
 		meta.managerSound.PlayMagic();
-		Object.Instantiate(original);
+		Object.Instantiate(sceneIntro);
 		titleScreenMenu.SetTitleMenu(championMenu, controllerDailyRunPanel, meta);
 		championMenu.SetButtons(meta);
 		meta.managerSound.PlayMusicTrack(musicPack);

@@ -192,10 +192,10 @@ public class MetaManagerAllScenes : MonoBehaviour
 
 	public static void OpenFeedbackLink(string gameVersion)
 	{
-		string text = string.Format("{0} - {1}", gameVersion, SystemInfo.operatingSystem);
+		string formEntry = string.Format("{0} - {1}", gameVersion, SystemInfo.operatingSystem);
 		// Spaces become plus signs for the prefilled form query value.
-		text = text.Replace(" ", "+");
-		Application.OpenURL("https://docs.google.com/forms/d/e/YOUR_FORM_ID/viewform?usp=pp_url&entry.YOUR_ENTRY_ID=" + text);
+		formEntry = formEntry.Replace(" ", "+");
+		Application.OpenURL("https://docs.google.com/forms/d/e/YOUR_FORM_ID/viewform?usp=pp_url&entry.YOUR_ENTRY_ID=" + formEntry);
 	}
 
 	public static void OpenTwitterLink()

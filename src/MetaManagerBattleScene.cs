@@ -68,8 +68,8 @@ public class MetaManagerBattleScene : MonoBehaviour
         metaManagerAllScenes = FindObjectOfType<MetaManagerAllScenes>();
         if (metaManagerAllScenes == null)
         {
-            GameObject prefab = Instantiate(Resources.Load("Prefabs/MetaManagerAllScenes") as GameObject);
-            metaManagerAllScenes = prefab.GetComponent<MetaManagerAllScenes>();
+            GameObject metaManagerGameObject = Instantiate(Resources.Load("Prefabs/MetaManagerAllScenes") as GameObject);
+            metaManagerAllScenes = metaManagerGameObject.GetComponent<MetaManagerAllScenes>();
             metaManagerAllScenes.LoadManagers();
         }
 
