@@ -29,11 +29,11 @@ public class CCDailyRun
         }
         // The ID must match an asset name under Resources/Data/DailyRun. On failure an error is
         // recorded and null is cached, so each later call retries the load.
-        string locToUse = "Data/DailyRun/" + dataID;
-        CSDailyRun loadedResource = Resources.Load(locToUse) as CSDailyRun;
+        string loadPath = "Data/DailyRun/" + dataID;
+        CSDailyRun loadedResource = Resources.Load(loadPath) as CSDailyRun;
         if (loadedResource == null)
         {
-            ManagerDebug.RecordError(string.Format("Could not load entity data at {0}!", locToUse));
+            ManagerDebug.RecordError(string.Format("Could not load entity data at {0}!", loadPath));
         }
         dailyRunData = loadedResource;
         return dailyRunData;

@@ -33,11 +33,11 @@ public class CCMapEntity
     public CSMapEntity GetEntityData()
     {
         // This load is not cached, so each call goes through Resources again.
-        string locToUse = "Data/MapEntities/" + dataID;
-        CSMapEntity loadedResource = Resources.Load(locToUse) as CSMapEntity;
+        string loadPath = "Data/MapEntities/" + dataID;
+        CSMapEntity loadedResource = Resources.Load(loadPath) as CSMapEntity;
         if (loadedResource == null)
         {
-            ManagerDebug.RecordError(string.Format("Could not load entity data at {0}!", locToUse));
+            ManagerDebug.RecordError(string.Format("Could not load entity data at {0}!", loadPath));
         }
         return loadedResource;
     }

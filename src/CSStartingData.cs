@@ -103,9 +103,9 @@ public class CSStartingData : ScriptableObject
     {
         foreach (CSDailyRun dailyRun in dailyRunSchedule.schedule)
         {
-            CCValidateReason validate = ValidateDailyRun.Validate(dailyRun, UnityEngine.Object.FindObjectOfType<ManagerLocalization>());
+            CCValidateReason validation = ValidateDailyRun.Validate(dailyRun, UnityEngine.Object.FindObjectOfType<ManagerLocalization>());
 
-            if (!validate.isValid)
+            if (!validation.isValid)
             {
                 // A null entry in the schedule is reported separately, because GetDataID cannot be
                 // called on it.
@@ -115,7 +115,7 @@ public class CSStartingData : ScriptableObject
                 }
                 else
                 {
-                    ManagerDebug.RecordError(string.Format("Daily Run {0} is invalid:\n{1}", dailyRun.GetDataID(), validate.GetReasons()));
+                    ManagerDebug.RecordError(string.Format("Daily Run {0} is invalid:\n{1}", dailyRun.GetDataID(), validation.GetReasons()));
                 }
             }
         }

@@ -14,74 +14,74 @@ public class ValidateDailyRun : MonoBehaviour
 	/// </summary>
 	public static CCValidateReason Validate(CSDailyRun dailyRun, ManagerLocalization managerLocalization)
 	{
-		CCValidateReason dataIsValid = new CCValidateReason();
+		CCValidateReason result = new CCValidateReason();
 
 		// if it doesn't exist
 		if(dailyRun == null)
 		{
-			dataIsValid.isValid = false;
-			dataIsValid.AddReason("<color=red> - </color> Missing daily run data!");
+			result.isValid = false;
+			result.AddReason("<color=red> - </color> Missing daily run data!");
 			
-			return dataIsValid;
+			return result;
 		}
 
 		// does it have all the localization entries
 		if(dailyRun.GetDataID() == null || dailyRun.GetDataID() == "DailyRunName" || !managerLocalization.StringExists(dailyRun.GetDataID()) || dailyRun.GetDescriptionID() == null || dailyRun.GetDescriptionID() == "DailyRunName_Description" || !managerLocalization.StringExists(dailyRun.GetDescriptionID()))
 		{
-			dataIsValid.isValid = false;
-			dataIsValid.AddReason("<color=red> - </color> Missing localization entry!");
+			result.isValid = false;
+			result.AddReason("<color=red> - </color> Missing localization entry!");
 		}
 
 		// does it have a starting party
 		if(dailyRun.startingParty == null)
 		{
-			dataIsValid.isValid = false;
-			dataIsValid.AddReason("<color=red> - </color> No starting party!");
+			result.isValid = false;
+			result.AddReason("<color=red> - </color> No starting party!");
 			
-			return dataIsValid;
+			return result;
 		}
 
 		if(dailyRun.startingParty.Count == 0)
 		{
-			dataIsValid.isValid = false;
-			dataIsValid.AddReason("<color=red> - </color> No starting party!");
+			result.isValid = false;
+			result.AddReason("<color=red> - </color> No starting party!");
 	
-			return dataIsValid;
+			return result;
 		}
 
 		// does it have a starting hero
 		if(dailyRun.startingChampions == null)
 		{
-			dataIsValid.isValid = false;
-			dataIsValid.AddReason("<color=red> - </color> No starting hero!");
+			result.isValid = false;
+			result.AddReason("<color=red> - </color> No starting hero!");
 			
-			return dataIsValid;
+			return result;
 		}
 
 		if(dailyRun.startingChampions.Count == 0)
 		{
-			dataIsValid.isValid = false;
-			dataIsValid.AddReason("<color=red> - </color> No starting hero!");
+			result.isValid = false;
+			result.AddReason("<color=red> - </color> No starting hero!");
 	
-			return dataIsValid;
+			return result;
 		}
 
 		// does it have some artifacts inside
 		if(dailyRun.startingArtifacts == null)
 		{
-			dataIsValid.isValid = false;
-			dataIsValid.AddReason("<color=red> - </color> No starting artifacts!");
+			result.isValid = false;
+			result.AddReason("<color=red> - </color> No starting artifacts!");
 			
-			return dataIsValid;
+			return result;
 		}
 
 		if(dailyRun.startingArtifacts.Count == 0)
 		{
-			dataIsValid.isValid = false;
-			dataIsValid.AddReason("<color=red> - </color> No starting artifacts!");
-			return dataIsValid;
+			result.isValid = false;
+			result.AddReason("<color=red> - </color> No starting artifacts!");
+			return result;
 		}
 
-		return dataIsValid;
+		return result;
 	}
 }
