@@ -223,8 +223,7 @@ public class ManagerSound : MonoBehaviour
 	/// </summary>
 	public void PlaySFX(AudioClip clip, float volume, float pitchMin, float pitchMax)
 	{
-		AudioSource[] array = audioSourcesSFX;
-		foreach (AudioSource audioSource in array)
+		foreach (AudioSource audioSource in audioSourcesSFX)
 		{
 			if (!audioSource.isPlaying)
 			{

@@ -57,10 +57,9 @@ public class ManagerSteam : MonoBehaviour
 			if (Input.GetKeyDown(KeyCode.O))
 			{
 				meta.managerSound.PlayMagic();
-				string[] array = achievementsDebugList;
-				foreach (string iD in array)
+				foreach (string achievementID in achievementsDebugList)
 				{
-					DEBUG_LockAchievement(iD);
+					DEBUG_LockAchievement(achievementID);
 				}
 			}
 		}

@@ -179,7 +179,6 @@ public class ManagerTitleScreen : MonoBehaviour
 	/// </summary>
 	private void SetDifficulty()
 	{
-		int lastSelectedDifficultyLevel = meta.managerSave.s.accountData.lastSelectedDifficultyLevel;
-		meta.managerSave.s.runData.currentDifficulty = lastSelectedDifficultyLevel;
+		meta.managerSave.s.runData.currentDifficulty = meta.managerSave.s.accountData.lastSelectedDifficultyLevel;
 	}
 }

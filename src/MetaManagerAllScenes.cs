@@ -101,7 +101,7 @@ public class MetaManagerAllScenes : MonoBehaviour
 		}
 		managerToolTip.SetToolTip(tooltip);
 		managerSound.SetMusic(this);
-		if ((bool)Object.FindObjectOfType<ManagerDebugMenu>())
+		if (Object.FindObjectOfType<ManagerDebugMenu>())
 		{
 			Object.FindObjectOfType<ManagerDebugMenu>().SetData(this);
 		}
