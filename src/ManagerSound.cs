@@ -178,7 +178,7 @@ public class ManagerSound : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Picks the next index after the current one, wrapping around; a track type of 0 that was
+	/// Picks the next index after the current one, wrapping around; a PlayOnce track that was
 	/// already played is skipped, others may repeat. If every candidate is skipped, nextTrackNumber
 	/// stays unchanged.
 	/// </summary>
@@ -188,7 +188,7 @@ public class ManagerSound : MonoBehaviour
 		for (int i = 0; i < currentMusicPack.tracks.Count; i++)
 		{
 			int trackNumber = (nextTrackNumber + i + 1) % currentMusicPack.tracks.Count;
-			if (!playedTracks.Contains(trackNumber) || currentMusicPack.tracks[trackNumber].musicTrackType != 0)
+			if (!playedTracks.Contains(trackNumber) || currentMusicPack.tracks[trackNumber].musicTrackType != MusicTrack.MusicTrackType.PlayOnce)
 			{
 				nextTrackNumber = trackNumber;
 				break;
