@@ -14,7 +14,7 @@ public class ManagerSave : MonoBehaviour
 		List<CCUnit> partyUnits = new List<CCUnit>();
 		foreach (ControllerTile controllerTile in tiles)
 		{
-			if (!(controllerTile == null) && !(controllerTile.unitController == null) && controllerTile.unitController.unit != null && !controllerTile.unitController.unit.isDead && !controllerTile.unitController.unit.enemy && !controllerTile.unitController.unit.isSummonedUnit)
+			if (controllerTile != null && controllerTile.unitController != null && controllerTile.unitController.unit != null && !controllerTile.unitController.unit.isDead && !controllerTile.unitController.unit.enemy && !controllerTile.unitController.unit.isSummonedUnit)
 			{
 				controllerTile.unitController.unit.SetSavedPosition(controllerTile.position);
 				partyUnits.Add(controllerTile.unitController.unit);
@@ -40,7 +40,7 @@ public class ManagerSave : MonoBehaviour
 		data.managerAreas.GetCurrentEntity().equipmentLeftInRoom = new List<CCEquipment>();
 		foreach (ControllerTile controllerTile in data.tiles)
 		{
-			if (!(controllerTile.equipmentController == null))
+			if (controllerTile.equipmentController != null)
 			{
 				// Copied with its own position array so later tile changes don't alter the
 				// saved record.
@@ -105,7 +105,7 @@ public class ManagerSave : MonoBehaviour
 		// saves too.
 		foreach (CSUnitData unlockedUnit in meta.GetStartingData().unlockedUnits)
 		{
-			if (!(unlockedUnit == null))
+			if (unlockedUnit != null)
 			{
 				s.UnlockUnit(unlockedUnit.GetLocID());
 			}

@@ -45,7 +45,7 @@ public class ManagerSteam : MonoBehaviour
 	/// </summary>
 	private void SteamDebug()
 	{
-		if (!(meta == null) && meta.steamDebug)
+		if (meta != null && meta.steamDebug)
 		{
 			if (Input.GetKeyDown(KeyCode.P))
 			{

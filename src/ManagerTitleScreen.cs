@@ -142,7 +142,7 @@ public class ManagerTitleScreen : MonoBehaviour
 		{
 			foreach (CSEquipment relic in relics)
 			{
-				if (!(relic == null))
+				if (relic != null)
 				{
 					meta.managerSave.s.runData.relics.Add(new CCEquipment(relic));
 				}
