@@ -7,15 +7,15 @@ public class HandleTextFile
     {
         // The path is relative to the Assets folder in the editor or the data folder in a build,
         // and the folder must already exist because only the file is created here.
-        string p = $"{Application.dataPath}/{path}";
+        string fullPath = $"{Application.dataPath}/{path}";
 
-        if(!File.Exists(p))
+        if(!File.Exists(fullPath))
         {
-            Debug.Log($"Creating file at: {p}");
-            File.WriteAllText(p, "");
+            Debug.Log($"Creating file at: {fullPath}");
+            File.WriteAllText(fullPath, "");
         }
 
-        StreamWriter sw = new StreamWriter(p, true);
+        StreamWriter sw = new StreamWriter(fullPath, true);
         sw.WriteLine(text);
 
         sw.Close();

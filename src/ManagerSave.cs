@@ -62,18 +62,18 @@ public class ManagerSave : MonoBehaviour
 	/// </summary>
 	public List<CCEquipment> GetRelics()
 	{
-		List<CCEquipment> list = new List<CCEquipment>();
+		List<CCEquipment> noRelics = new List<CCEquipment>();
 		if (s == null)
 		{
-			return list;
+			return noRelics;
 		}
 		if (s.runData == null)
 		{
-			return list;
+			return noRelics;
 		}
 		if (s.runData.relics == null)
 		{
-			return list;
+			return noRelics;
 		}
 		return s.runData.relics;
 	}
