@@ -17,11 +17,11 @@ public class ManagerDebug : MonoBehaviour
     string unitString;
     string deployString;
     string soundString;
-    Text text;
+    Text debugText;
 
-    public void SetDebugText(Text _text)
+    public void SetDebugText(Text _debugText)
     {
-        text = _text;
+        debugText = _debugText;
     }
 
     public void SetPhase(string _phase)
@@ -166,14 +166,14 @@ public class ManagerDebug : MonoBehaviour
 
     void UpdateDebugText()
     {
-        if (text == null)
+        if (debugText == null)
         {
             return;
         }
 
         if (!Application.isEditor)
         {
-            text.text = "";
+            debugText.text = "";
             return;
         }
 
@@ -186,7 +186,7 @@ public class ManagerDebug : MonoBehaviour
             textString = $"<color=red>TESTING DATA IN USE</color>\n" + textString;
         }
 
-        text.text = textString;
+        debugText.text = textString;
     }
 
     /// <summary>
