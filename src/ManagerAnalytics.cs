@@ -82,12 +82,12 @@ public class ManagerAnalytics : MonoBehaviour
         string runEndPoint = string.Format("runended-{0}", data.managerAreas.GetCurrentEntity().dataID);
         ReportEvent(runEndPoint, parameters, data.metaManagerAllScenes);
 
-        var type = defeatedAbaddon ? "won" : "def";
+        var outcome = defeatedAbaddon ? "won" : "def";
         // One extra event per party member, e.g. a win with three units sends four events in
         // total, all sharing the same difficulty parameter.
         foreach (CCUnit unit in data.managerSave.s.runData.partyUnits)
         {
-            string endEvent = string.Format("runendwithchar-{0}-{1}", type, unit.GetLocID());
+            string endEvent = string.Format("runendwithchar-{0}-{1}", outcome, unit.GetLocID());
             ReportEvent(endEvent, parameters, data.metaManagerAllScenes);
         }
     }
