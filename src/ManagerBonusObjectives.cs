@@ -237,16 +237,23 @@ public class ManagerBonusObjectives : MonoBehaviour
 
     public void CheckIfAllEnemiesDefeated()
     {
-        foreach (ControllerTile tile in data.tiles)
+        ControllerTile[,] tiles = data.tiles;
+        int upperX = tiles.GetUpperBound(0);
+        int upperY = tiles.GetUpperBound(1);
+        for (int i = tiles.GetLowerBound(0); i <= upperX; i++)
         {
-            // Any enemy still on a tile counts as alive; the scan stops at the first one.
-            if (tile.unitController != null)
+            for (int j = tiles.GetLowerBound(1); j <= upperY; j++)
             {
-                if (tile.unitController.unit.enemy)
+                ControllerTile tile = tiles[i, j];
+                // Any enemy still on a tile counts as alive; the scan stops at the first one.
+                if (tile.unitController != null)
                 {
-                    DefeatAllEnemies(false);
-                    LeaveAnEnemyAlive(true);
-                    return;
+                    if (tile.unitController.unit.enemy)
+                    {
+                        DefeatAllEnemies(false);
+                        LeaveAnEnemyAlive(true);
+                        return;
+                    }
                 }
             }
         }

@@ -415,12 +415,20 @@ public class ManagerGameScene : MonoBehaviour
     /// </summary>
     public void MoveToNextScene(bool returnToInn)
     {
+        ControllerTile[,] tiles = data.tiles;
+
         //reset per battle stats for all units
-        foreach (ControllerTile tileController in data.tiles)
+        int upperX = tiles.GetUpperBound(0);
+        int upperY = tiles.GetUpperBound(1);
+        for (int i = tiles.GetLowerBound(0); i <= upperX; i++)
         {
-            if (tileController.unitController != null)
+            for (int j = tiles.GetLowerBound(1); j <= upperY; j++)
             {
-                tileController.unitController.unit.ResetPerBattleStats();
+                ControllerTile tileController = tiles[i, j];
+                if (tileController.unitController != null)
+                {
+                    tileController.unitController.unit.ResetPerBattleStats();
+                }
             }
         }
 
@@ -446,16 +454,24 @@ public class ManagerGameScene : MonoBehaviour
         data.managerAreas.GetCurrentEntity().MarkRoomAsVisited();
 
         //collect gold left on the board
-        foreach (ControllerTile tileController in data.tiles)
+        tiles = data.tiles;
+        upperX = tiles.GetUpperBound(0);
+        upperY = tiles.GetUpperBound(1);
+
+        for (int i = tiles.GetLowerBound(0); i <= upperX; i++)
         {
-            if (tileController.equipmentController != null)
+            for (int j = tiles.GetLowerBound(1); j <= upperY; j++)
             {
-                if (tileController.equipmentController.equipment.IsGold())
+                ControllerTile tileController = tiles[i, j];
+                if (tileController.equipmentController != null)
                 {
-                    data.managerResources.ChangeGold(tileController.equipmentController.equipment.GetGoldAmount(), data.metaManagerAllScenes);
-                    // Clearing the reference keeps this gold out of the equipment saved for
-                    // the room, so it cannot be collected again.
-                    tileController.equipmentController = null;
+                    if (tileController.equipmentController.equipment.IsGold())
+                    {
+                        data.managerResources.ChangeGold(tileController.equipmentController.equipment.GetGoldAmount(), data.metaManagerAllScenes);
+                        // Clearing the reference keeps this gold out of the equipment saved for
+                        // the room, so it cannot be collected again.
+                        tileController.equipmentController = null;
+                    }
                 }
             }
         }

@@ -274,27 +274,32 @@ public class ManagerResources : MonoBehaviour {
     public int GetNumberOfPartyMembers(MetaManagerBattleScene meta)
     {
         int count = 0;
+        ControllerTile[,] tiles = meta.tiles;
         // Counts only friendly units that are not summoned and not exempt from the limit, so
         // summons never fill the party.
-        foreach (ControllerTile tile in meta.tiles)
+        for (int i = tiles.GetLowerBound(0); i <= tiles.GetUpperBound(0); i++)
         {
-            if (tile.unitController == null)
+            for (int j = tiles.GetLowerBound(1); j <= tiles.GetUpperBound(1); j++)
             {
-                continue;
+                ControllerTile tile = tiles[i, j];
+                if (tile.unitController == null)
+                {
+                    continue;
+                }
+                if (tile.unitController.unit.enemy)
+                {
+                    continue;
+                }
+                if (tile.unitController.unit.isSummonedUnit)
+                {
+                    continue;
+                }
+                if (tile.unitController.unit.IgnorePartySizeLimits())
+                {
+                    continue;
+                }
+                count++;
             }
-            if (tile.unitController.unit.enemy)
-            {
-                continue;
-            }
-            if (tile.unitController.unit.isSummonedUnit)
-            {
-                continue;
-            }
-            if (tile.unitController.unit.IgnorePartySizeLimits())
-            {
-                continue;
-            }
-            count++;
         }
         return count;
     }
@@ -344,13 +349,18 @@ public class ManagerResources : MonoBehaviour {
     {
         // The relic is added before status effects are refreshed, so units already see its effect.
         data.managerSave.s.runData.relics.Add(equipment);
-        foreach (ControllerTile tile in data.tiles)
+        ControllerTile[,] tiles = data.tiles;
+        for (int i = tiles.GetLowerBound(0); i <= tiles.GetUpperBound(0); i++)
         {
-            if(tile.unitController == null)
+            for (int j = tiles.GetLowerBound(1); j <= tiles.GetUpperBound(1); j++)
             {
-                continue;
+                ControllerTile tile = tiles[i, j];
+                if(tile.unitController == null)
+                {
+                    continue;
+                }
+                tile.unitController.ShowStatusEffects(data);
             }
-            tile.unitController.ShowStatusEffects(data);
         }
         ShowRelics(data);
     }

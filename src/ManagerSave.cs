@@ -12,12 +12,18 @@ public class ManagerSave : MonoBehaviour
 	public void SaveParty(ControllerTile[,] tiles, MetaManagerBattleScene data)
 	{
 		List<CCUnit> partyUnits = new List<CCUnit>();
-		foreach (ControllerTile controllerTile in tiles)
+		int upperX = tiles.GetUpperBound(0);
+		int upperY = tiles.GetUpperBound(1);
+		for (int i = tiles.GetLowerBound(0); i <= upperX; i++)
 		{
-			if (controllerTile != null && controllerTile.unitController != null && controllerTile.unitController.unit != null && !controllerTile.unitController.unit.isDead && !controllerTile.unitController.unit.enemy && !controllerTile.unitController.unit.isSummonedUnit)
+			for (int j = tiles.GetLowerBound(1); j <= upperY; j++)
 			{
-				controllerTile.unitController.unit.SetSavedPosition(controllerTile.position);
-				partyUnits.Add(controllerTile.unitController.unit);
+				ControllerTile controllerTile = tiles[i, j];
+				if (controllerTile != null && controllerTile.unitController != null && controllerTile.unitController.unit != null && !controllerTile.unitController.unit.isDead && !controllerTile.unitController.unit.enemy && !controllerTile.unitController.unit.isSummonedUnit)
+				{
+					controllerTile.unitController.unit.SetSavedPosition(controllerTile.position);
+					partyUnits.Add(controllerTile.unitController.unit);
+				}
 			}
 		}
 		// Replaces the whole saved party, so a unit missing from the grid at save time is dropped
@@ -38,19 +44,26 @@ public class ManagerSave : MonoBehaviour
 		// A fresh list every save, so pieces picked up since the last save vanish rather than
 		// duplicate.
 		data.managerAreas.GetCurrentEntity().equipmentLeftInRoom = new List<CCEquipment>();
-		foreach (ControllerTile controllerTile in data.tiles)
+		ControllerTile[,] tiles = data.tiles;
+		int upperX = tiles.GetUpperBound(0);
+		int upperY = tiles.GetUpperBound(1);
+		for (int i = tiles.GetLowerBound(0); i <= upperX; i++)
 		{
-			if (controllerTile.equipmentController != null)
+			for (int j = tiles.GetLowerBound(1); j <= upperY; j++)
 			{
-				// Copied with its own position array so later tile changes don't alter the
-				// saved record.
-				CCEquipment savedEquipment = new CCEquipment(controllerTile.equipmentController.equipment);
-				savedEquipment.position = new int[2]
+				ControllerTile controllerTile = tiles[i, j];
+				if (controllerTile.equipmentController != null)
 				{
-					controllerTile.position[0],
-					controllerTile.position[1]
-				};
-				data.managerAreas.GetCurrentEntity().equipmentLeftInRoom.Add(savedEquipment);
+					// Copied with its own position array so later tile changes don't alter the
+					// saved record.
+					CCEquipment savedEquipment = new CCEquipment(controllerTile.equipmentController.equipment);
+					savedEquipment.position = new int[2]
+					{
+						controllerTile.position[0],
+						controllerTile.position[1]
+					};
+					data.managerAreas.GetCurrentEntity().equipmentLeftInRoom.Add(savedEquipment);
+				}
 			}
 		}
 		Debug.Log(string.Format("[<color=green>SAVE</color>] Saved {0} pieces of equipment", data.managerAreas.GetCurrentEntity().equipmentLeftInRoom.Count));
