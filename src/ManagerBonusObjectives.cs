@@ -238,11 +238,11 @@ public class ManagerBonusObjectives : MonoBehaviour
     public void CheckIfAllEnemiesDefeated()
     {
         ControllerTile[,] tiles = data.tiles;
-        int upperClearBounds = tiles.GetUpperBound(0);
-        int upperClearBounds2 = tiles.GetUpperBound(1);
-        for (int i = tiles.GetLowerBound(0); i <= upperClearBounds; i++)
+        int upperX = tiles.GetUpperBound(0);
+        int upperY = tiles.GetUpperBound(1);
+        for (int i = tiles.GetLowerBound(0); i <= upperX; i++)
         {
-            for (int j = tiles.GetLowerBound(1); j <= upperClearBounds2; j++)
+            for (int j = tiles.GetLowerBound(1); j <= upperY; j++)
             {
                 ControllerTile tile = tiles[i, j];
                 // Any enemy still on a tile counts as alive; the scan stops at the first one.

@@ -418,11 +418,11 @@ public class ManagerGameScene : MonoBehaviour
         ControllerTile[,] tiles = data.tiles;
 
         //reset per battle stats for all units
-        int maxis = tiles.GetUpperBound(0);
-        int maxjs = tiles.GetUpperBound(1);
-        for (int i = tiles.GetLowerBound(0); i <= maxis; i++)
+        int upperX = tiles.GetUpperBound(0);
+        int upperY = tiles.GetUpperBound(1);
+        for (int i = tiles.GetLowerBound(0); i <= upperX; i++)
         {
-            for (int j = tiles.GetLowerBound(1); j <= maxjs; j++)
+            for (int j = tiles.GetLowerBound(1); j <= upperY; j++)
             {
                 ControllerTile tileController = tiles[i, j];
                 if (tileController.unitController != null)
@@ -440,9 +440,9 @@ public class ManagerGameScene : MonoBehaviour
 
         data.managerSave.s.runData.resetUsed = false;
 
-        foreach (CCEquipment e in data.managerSave.s.runData.relics)
+        foreach (CCEquipment relic in data.managerSave.s.runData.relics)
         {
-            e.ResetTimesTriggered();
+            relic.ResetTimesTriggered();
         }
 
         //-dont add inn
@@ -455,14 +455,12 @@ public class ManagerGameScene : MonoBehaviour
 
         //collect gold left on the board
         tiles = data.tiles;
-        // The dimension bounds are swapped into the other variable names here. The loops still use
-        // dimension 0 for i and dimension 1 for j.
-        maxjs = tiles.GetUpperBound(0);
-        maxis = tiles.GetUpperBound(1);
+        upperX = tiles.GetUpperBound(0);
+        upperY = tiles.GetUpperBound(1);
 
-        for (int i = tiles.GetLowerBound(0); i <= maxjs; i++)
+        for (int i = tiles.GetLowerBound(0); i <= upperX; i++)
         {
-            for (int j = tiles.GetLowerBound(1); j <= maxis; j++)
+            for (int j = tiles.GetLowerBound(1); j <= upperY; j++)
             {
                 ControllerTile tileController = tiles[i, j];
                 if (tileController.equipmentController != null)
@@ -532,13 +530,13 @@ public class ManagerGameScene : MonoBehaviour
     void CreateData(List<InitialPartyMember> partyMembers)
     {
         //hero is in (0, 0)
-        foreach (InitialPartyMember d in partyMembers)
+        foreach (InitialPartyMember partyMember in partyMembers)
         {
             // Each member is chosen at random from its possible units, using the seeded room
             // random, so daily runs get the same party.
-            CCUnit newUnit = GenerateUnit.CreateUnitFromUnitData(d.pos[0], d.pos[1], d.possibleUnits[data.managerRandom.Range(0, d.possibleUnits.Count)], false, false, data);
+            CCUnit newUnit = GenerateUnit.CreateUnitFromUnitData(partyMember.pos[0], partyMember.pos[1], partyMember.possibleUnits[data.managerRandom.Range(0, partyMember.possibleUnits.Count)], false, false, data);
             
-            newUnit.SetSavedPositionUsingRelativePosition(d.pos);
+            newUnit.SetSavedPositionUsingRelativePosition(partyMember.pos);
             newUnit.permanentPartyMember = true;
             data.managerSave.s.runData.partyUnits.Add(newUnit);
         }

@@ -11,26 +11,25 @@ public class ManagerSave : MonoBehaviour
 	/// </summary>
 	public void SaveParty(ControllerTile[,] tiles, MetaManagerBattleScene data)
 	{
-		List<CCUnit> list = new List<CCUnit>();
-		ControllerTile[,] array = tiles;
-		int upperBound = array.GetUpperBound(0);
-		int upperBound2 = array.GetUpperBound(1);
-		for (int i = array.GetLowerBound(0); i <= upperBound; i++)
+		List<CCUnit> partyUnits = new List<CCUnit>();
+		int upperX = tiles.GetUpperBound(0);
+		int upperY = tiles.GetUpperBound(1);
+		for (int i = tiles.GetLowerBound(0); i <= upperX; i++)
 		{
-			for (int j = array.GetLowerBound(1); j <= upperBound2; j++)
+			for (int j = tiles.GetLowerBound(1); j <= upperY; j++)
 			{
-				ControllerTile controllerTile = array[i, j];
-				if (!(controllerTile == null) && !(controllerTile.unitController == null) && controllerTile.unitController.unit != null && !controllerTile.unitController.unit.isDead && !controllerTile.unitController.unit.enemy && !controllerTile.unitController.unit.isSummonedUnit)
+				ControllerTile controllerTile = tiles[i, j];
+				if (controllerTile != null && controllerTile.unitController != null && controllerTile.unitController.unit != null && !controllerTile.unitController.unit.isDead && !controllerTile.unitController.unit.enemy && !controllerTile.unitController.unit.isSummonedUnit)
 				{
 					controllerTile.unitController.unit.SetSavedPosition(controllerTile.position);
-					list.Add(controllerTile.unitController.unit);
+					partyUnits.Add(controllerTile.unitController.unit);
 				}
 			}
 		}
 		// Replaces the whole saved party, so a unit missing from the grid at save time is dropped
 		// from the run.
-		s.runData.partyUnits = list;
-		Debug.Log(string.Format("[<color=green>SAVE</color>] Saved {0} party members", list.Count));
+		s.runData.partyUnits = partyUnits;
+		Debug.Log(string.Format("[<color=green>SAVE</color>] Saved {0} party members", partyUnits.Count));
 	}
 
 	public void SaveEquipmentInRoom(MetaManagerBattleScene data)
@@ -45,25 +44,25 @@ public class ManagerSave : MonoBehaviour
 		// A fresh list every save, so pieces picked up since the last save vanish rather than
 		// duplicate.
 		data.managerAreas.GetCurrentEntity().equipmentLeftInRoom = new List<CCEquipment>();
-		ControllerTile[,] array = data.tiles;
-		int upperBound = array.GetUpperBound(0);
-		int upperBound2 = array.GetUpperBound(1);
-		for (int i = array.GetLowerBound(0); i <= upperBound; i++)
+		ControllerTile[,] tiles = data.tiles;
+		int upperX = tiles.GetUpperBound(0);
+		int upperY = tiles.GetUpperBound(1);
+		for (int i = tiles.GetLowerBound(0); i <= upperX; i++)
 		{
-			for (int j = array.GetLowerBound(1); j <= upperBound2; j++)
+			for (int j = tiles.GetLowerBound(1); j <= upperY; j++)
 			{
-				ControllerTile controllerTile = array[i, j];
-				if (!(controllerTile.equipmentController == null))
+				ControllerTile controllerTile = tiles[i, j];
+				if (controllerTile.equipmentController != null)
 				{
 					// Copied with its own position array so later tile changes don't alter the
 					// saved record.
-					CCEquipment cCEquipment = new CCEquipment(controllerTile.equipmentController.equipment);
-					cCEquipment.position = new int[2]
+					CCEquipment savedEquipment = new CCEquipment(controllerTile.equipmentController.equipment);
+					savedEquipment.position = new int[2]
 					{
 						controllerTile.position[0],
 						controllerTile.position[1]
 					};
-					data.managerAreas.GetCurrentEntity().equipmentLeftInRoom.Add(cCEquipment);
+					data.managerAreas.GetCurrentEntity().equipmentLeftInRoom.Add(savedEquipment);
 				}
 			}
 		}
@@ -76,18 +75,18 @@ public class ManagerSave : MonoBehaviour
 	/// </summary>
 	public List<CCEquipment> GetRelics()
 	{
-		List<CCEquipment> list = new List<CCEquipment>();
+		List<CCEquipment> noRelics = new List<CCEquipment>();
 		if (s == null)
 		{
-			return list;
+			return noRelics;
 		}
 		if (s.runData == null)
 		{
-			return list;
+			return noRelics;
 		}
 		if (s.runData.relics == null)
 		{
-			return list;
+			return noRelics;
 		}
 		return s.runData.relics;
 	}
@@ -119,7 +118,7 @@ public class ManagerSave : MonoBehaviour
 		// saves too.
 		foreach (CSUnitData unlockedUnit in meta.GetStartingData().unlockedUnits)
 		{
-			if (!(unlockedUnit == null))
+			if (unlockedUnit != null)
 			{
 				s.UnlockUnit(unlockedUnit.GetLocID());
 			}
@@ -128,14 +127,14 @@ public class ManagerSave : MonoBehaviour
 		// and the loop stops at index 2.
 		for (int i = 0; i < meta.GetStartingData().progression.progressionLevels.Count; i++)
 		{
-			CSProgressionLevel cSProgressionLevel = meta.GetStartingData().progression.progressionLevels[i];
+			CSProgressionLevel progressionLevel = meta.GetStartingData().progression.progressionLevels[i];
 			if (s.accountData.playerLevel <= i)
 			{
 				break;
 			}
-			foreach (CSUnitData unlockedUnit2 in cSProgressionLevel.unlockedUnits)
+			foreach (CSUnitData unlockedUnit in progressionLevel.unlockedUnits)
 			{
-				s.UnlockUnit(unlockedUnit2.GetLocID());
+				s.UnlockUnit(unlockedUnit.GetLocID());
 			}
 		}
 	}

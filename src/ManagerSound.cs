@@ -178,7 +178,7 @@ public class ManagerSound : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Picks the next index after the current one, wrapping around; a track type of 0 that was
+	/// Picks the next index after the current one, wrapping around; a PlayOnce track that was
 	/// already played is skipped, others may repeat. If every candidate is skipped, nextTrackNumber
 	/// stays unchanged.
 	/// </summary>
@@ -187,10 +187,10 @@ public class ManagerSound : MonoBehaviour
 		playedTracks.Add(nextTrackNumber);
 		for (int i = 0; i < currentMusicPack.tracks.Count; i++)
 		{
-			int num = (nextTrackNumber + i + 1) % currentMusicPack.tracks.Count;
-			if (!playedTracks.Contains(num) || currentMusicPack.tracks[num].musicTrackType != 0)
+			int trackNumber = (nextTrackNumber + i + 1) % currentMusicPack.tracks.Count;
+			if (!playedTracks.Contains(trackNumber) || currentMusicPack.tracks[trackNumber].musicTrackType != MusicTrack.MusicTrackType.PlayOnce)
 			{
-				nextTrackNumber = num;
+				nextTrackNumber = trackNumber;
 				break;
 			}
 		}
@@ -223,8 +223,7 @@ public class ManagerSound : MonoBehaviour
 	/// </summary>
 	public void PlaySFX(AudioClip clip, float volume, float pitchMin, float pitchMax)
 	{
-		AudioSource[] array = audioSourcesSFX;
-		foreach (AudioSource audioSource in array)
+		foreach (AudioSource audioSource in audioSourcesSFX)
 		{
 			if (!audioSource.isPlaying)
 			{

@@ -34,9 +34,9 @@ public class ManagerTitleScreen : MonoBehaviour
 	/// </summary>
 	public void StartScene()
 	{
-		GameObject original = Resources.Load("Prefabs/SceneIntro") as GameObject;
+		GameObject sceneIntro = Resources.Load("Prefabs/SceneIntro") as GameObject;
 		meta.managerSound.PlayMagic();
-		Object.Instantiate(original);
+		Object.Instantiate(sceneIntro);
 		titleScreenMenu.SetTitleMenu(championMenu, controllerDailyRunPanel, meta);
 		championMenu.SetButtons(meta);
 		meta.managerSound.PlayMusicTrack(musicPack);
@@ -142,7 +142,7 @@ public class ManagerTitleScreen : MonoBehaviour
 		{
 			foreach (CSEquipment relic in relics)
 			{
-				if (!(relic == null))
+				if (relic != null)
 				{
 					meta.managerSave.s.runData.relics.Add(new CCEquipment(relic));
 				}
@@ -179,7 +179,6 @@ public class ManagerTitleScreen : MonoBehaviour
 	/// </summary>
 	private void SetDifficulty()
 	{
-		int lastSelectedDifficultyLevel = meta.managerSave.s.accountData.lastSelectedDifficultyLevel;
-		meta.managerSave.s.runData.currentDifficulty = lastSelectedDifficultyLevel;
+		meta.managerSave.s.runData.currentDifficulty = meta.managerSave.s.accountData.lastSelectedDifficultyLevel;
 	}
 }
