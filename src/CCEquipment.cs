@@ -27,11 +27,11 @@ public class CCEquipment
 
         }
         // A failed load records an error and caches null, so the next call tries again.
-        string locToUse = "Data/Equipment/" + dataID;
-        CSEquipment loadedResource = Resources.Load(locToUse) as CSEquipment;
+        string loadPath = "Data/Equipment/" + dataID;
+        CSEquipment loadedResource = Resources.Load(loadPath) as CSEquipment;
         if (loadedResource == null)
         {
-            ManagerDebug.RecordError(string.Format("Could not load entity data at {0}!", locToUse));
+            ManagerDebug.RecordError(string.Format("Could not load entity data at {0}!", loadPath));
         }
         equipmentData = loadedResource;
         return loadedResource;

@@ -36,11 +36,11 @@ public class CCSpell
     /// </summary>
     public CSSpellData GetSpellData()
     {
-        string locToUse = "Data/Spells/" + dataID;
-        CSSpellData loadedResource = Resources.Load(locToUse) as CSSpellData;
+        string loadPath = "Data/Spells/" + dataID;
+        CSSpellData loadedResource = Resources.Load(loadPath) as CSSpellData;
         if (loadedResource == null)
         {
-            ManagerDebug.RecordError(string.Format("Could not load entity data at {0}!", locToUse));
+            ManagerDebug.RecordError(string.Format("Could not load entity data at {0}!", loadPath));
         }
         return loadedResource;
     }

@@ -25,11 +25,11 @@ public class CCStatusEffect
 
         }
         // The loc ID doubles as the asset name under Resources/Data/StatusEffect.
-        string locToUse = "Data/StatusEffect/" + locID;
-        CSStatusEffect loadedResource = Resources.Load(locToUse) as CSStatusEffect;
+        string loadPath = "Data/StatusEffect/" + locID;
+        CSStatusEffect loadedResource = Resources.Load(loadPath) as CSStatusEffect;
         if (loadedResource == null)
         {
-            ManagerDebug.RecordError(string.Format("Could not load status effect at {0}!", locToUse));
+            ManagerDebug.RecordError(string.Format("Could not load status effect at {0}!", loadPath));
         }
         statusEffecData = loadedResource;
         return statusEffecData;
