@@ -32,7 +32,7 @@ public class ManagerToolTip : MonoBehaviour
 
 	public void DisableToolTip()
 	{
-		if (!(tooltip == null))
+		if (tooltip != null)
 		{
 			tooltip.transform.gameObject.SetActive(false);
 		}
